@@ -1,0 +1,16 @@
+/*
+ * Defines a MonoBehaviour whose Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class FightingEffects : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses MeeleeWeapon's raycast attack unchanged.
+/// </summary>
+public class Knife : MeeleeWeapon
+{
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Bottle that breaks on its first contact of any kind, leaving a fire where it broke.
+/// </summary>
+[RequireComponent(typeof(Rigidbody))]
+public class MolotovBottle : MonoBehaviour
+{
+    public GameObject firePrefab;
+
+
+    AudioSource audioSource;
+
+    // Use this for initialization
+    void Start()
+    {
+        audioSource = GetComponent<AudioSource>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    void OnCollisionEnter(Collision other)
+    {
+        Instantiate(firePrefab, transform.position, Quaternion.identity);
+        // The object is destroyed straight after, so the sound may be cut off almost at once.
+        audioSource.Play();
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses ThrowingWeapon unchanged.
+/// </summary>
+public class MolotovCocktail : ThrowingWeapon
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * An empty component with no fields or behaviour.
+ */
+using UnityEngine;
+
+public class RocketGunController : MonoBehaviour {
+
+}
