@@ -6,6 +6,7 @@
  * instead.
  */
 using UnityEngine;
+using ThirdPersonCharacter = UnityStandardAssets.Characters.ThirdPerson.GTAThirdPersonCharacter;
 
 namespace UnityStandardAssets.Characters.ThirdPerson
 {

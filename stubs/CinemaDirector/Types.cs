@@ -1,0 +1,34 @@
+// Stand-in for Cinema Director's shot event arguments, track and item genres, and the TimelineTrack attribute.
+using System;
+
+namespace CinemaDirector
+{
+    public enum TimelineTrackGenre { ActorTrack, GlobalTrack, MultiActorTrack, CharacterTrack }
+
+    public enum CutsceneItemGenre { CameraShot, TransformItem }
+
+    public class ShotEventArgs : EventArgs
+    {
+        public CinemaGlobalAction currentShot;
+
+        public ShotEventArgs(CinemaGlobalAction shot)
+        {
+            currentShot = shot;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class TimelineTrackAttribute : Attribute
+    {
+        public string Label { get; }
+        public TimelineTrackGenre TrackGenre { get; }
+        public CutsceneItemGenre[] AllowedItemGenres { get; }
+
+        public TimelineTrackAttribute(string label, TimelineTrackGenre trackGenre, params CutsceneItemGenre[] allowedItemGenres)
+        {
+            Label = label;
+            TrackGenre = trackGenre;
+            AllowedItemGenres = allowedItemGenres;
+        }
+    }
+}
