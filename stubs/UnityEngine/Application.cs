@@ -1,0 +1,54 @@
+// Stand-in for Unity's Application and Screen: values the host sets; OpenURL, Quit and screenshots are logged.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
+
+    public static class Application
+    {
+        static string persistent;
+        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+        public static string productName { get; set; } = "Game";
+        public static string version { get; set; } = "1.0";
+        public static string identifier { get; set; } = "com.example.game";
+        public static bool runInBackground { get; set; }
+        public static int targetFrameRate { get; set; } = -1;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        /// <summary>A setting: whether the game sees a network (GAME_INTERNET=0 turns it off).</summary>
+        public static NetworkReachability internetReachability { get; set; } =
+            Environment.GetEnvironmentVariable("GAME_INTERNET") == "0" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static string dataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Data");
+        public static string persistentDataPath
+        {
+            get { return persistent ?? (persistent = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-data")); }
+            set { persistent = value; }
+        }
+        public static int levelCount { get { return Engine.SceneCount; } }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
+        public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot: " + filename); }
+        public static void CaptureScreenshot(string filename, int superSize) { CaptureScreenshot(filename); }
+        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) { return false; }
+    }
+
+    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
+        public static float dpi { get; set; } = 160f;
+        public static int sleepTimeout { get; set; }
+        public static bool fullScreen { get; set; } = true;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+    }
+}
