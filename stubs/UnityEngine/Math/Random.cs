@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
-
         /// <summary>A float in [0, 1], both ends included.</summary>
         public static float value => rng.Next(0x1000001) / (float)0x1000000;
 
