@@ -167,13 +167,18 @@ namespace UnityEngine
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 offsetMin
         {
-            get { return anchoredPosition - sizeDelta * pivot; }
-            set { Vector2 d = value - offsetMin; sizeDelta -= d; anchoredPosition += d * (Vector2.one - pivot); }
+            get { return new Vector2(localPosition.x - sizeDelta.x * pivot.x, localPosition.y - sizeDelta.y * pivot.y); }
+            set { Vector2 max = offsetMax; Stretch(value.x, value.y, max.x, max.y); }
         }
         public Vector2 offsetMax
         {
-            get { return anchoredPosition + sizeDelta * (Vector2.one - pivot); }
-            set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += d * pivot; }
+            get { return new Vector2(localPosition.x + sizeDelta.x * (1f - pivot.x), localPosition.y + sizeDelta.y * (1f - pivot.y)); }
+            set { Vector2 min = offsetMin; Stretch(min.x, min.y, value.x, value.y); }
+        }
+        void Stretch(float x0, float y0, float x1, float y1)
+        {
+            sizeDelta = new Vector2(x1 - x0, y1 - y0);
+            anchoredPosition = new Vector2(x0 + sizeDelta.x * pivot.x, y0 + sizeDelta.y * pivot.y);
         }
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
