@@ -143,9 +143,9 @@ public class WaypointPlacer : MonoBehaviour
 
     private void MarkWaypoint(GameObject waypoint, CarWayPoint.Mark mark, bool rewriteMarks = false)
     { //Метод для маркировки единичной путевой точки
-        // A mark is written only over Mark.normal unless rewriteMarks is true, so the first mark
+        // A mark is written only over Mark.none unless rewriteMarks is true, so the first mark
         // assigned wins.
-        if(waypoint.GetComponent<CarWayPoint>().mark == CarWayPoint.Mark.normal || rewriteMarks == true) {
+        if(waypoint.GetComponent<CarWayPoint>().mark == CarWayPoint.Mark.none || rewriteMarks == true) {
             waypoint.GetComponent<CarWayPoint>().mark = mark;
         }
     }

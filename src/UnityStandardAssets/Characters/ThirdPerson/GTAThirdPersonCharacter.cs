@@ -683,9 +683,9 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             PickableObject _temp = obj.GetComponentInChildren<PickableObject> ();
             if (_temp != null) {
                 if (_pickUpObjectController != null) {
-                    if (_pickUpObjectController.PickingUpState == CharPickingUpObject.PickingState.free)
+                    if (_pickUpObjectController.PickingUpState == CharPickingUpObject.PickingState.none)
                     {
-                        // A controller in the free stage is destroyed and replaced below with a
+                        // A controller in the none stage is destroyed and replaced below with a
                         // fresh one. Destroy takes effect at the end of the frame, so the field
                         // still refers to it for the null check.
                         Destroy(_pickUpObjectController);
@@ -769,7 +769,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             CarSeatsSystem _carSS = car.GetComponentInChildren<CarSeatsSystem>();
             if (_carSS != null) {
                 if (_sitInCarController != null) {
-                    if (_sitInCarController.CurState == CharSitInCarController.CharState.free)
+                    if (_sitInCarController.CurState == CharSitInCarController.CharState.exitComplited)
                     {
                         // Destroy is deferred, so the null check below still sees this controller
                         // and reuses it.
