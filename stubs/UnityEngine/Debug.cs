@@ -3,6 +3,8 @@ using System;
 
 namespace UnityEngine
 {
+    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug

@@ -10,6 +10,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         public bool isLoaded { get { return buildIndex >= 0; } }
         public bool IsValid() { return buildIndex >= 0; }
+        public GameObject[] GetRootGameObjects() { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(Engine.SceneObjects(), g => g.transform.parent == null)); }
     }
 
     public static class SceneManager
