@@ -12,6 +12,8 @@ public static class LeanTween
 
     public static void init()
     {
+        // Looked up each time, so a runner dropped by an engine reset is replaced.
+        runner = UnityEngine.Object.FindObjectOfType<LeanTweenRunner>();
         if (runner != null) return;
         var go = new GameObject("~LeanTween");
         go.hideFlags = HideFlags.HideInHierarchy;

@@ -2,7 +2,7 @@
 // element, holding its colour and offset; no mesh is drawn here.
 namespace UnityEngine.UI.Extensions
 {
-    public class NicerOutline : MonoBehaviour
+    public class NicerOutline : BaseMeshEffect
     {
         public Color effectColor;
         public Vector2 effectDistance;
