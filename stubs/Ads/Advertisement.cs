@@ -14,6 +14,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         static bool initialized;
+        static Advertisement() { Engine.Resetting += () => initialized = false; }
 
         public static void Initialize(string gameId, bool testMode = false)
         {

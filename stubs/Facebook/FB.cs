@@ -22,6 +22,7 @@ namespace Facebook.Unity
     public static class FB
     {
         public static bool IsInitialized { get; private set; }
+        static FB() { Engine.Resetting += () => IsInitialized = false; }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {

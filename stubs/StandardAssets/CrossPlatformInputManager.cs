@@ -11,6 +11,8 @@ namespace UnityStandardAssets.CrossPlatformInput
         static readonly Dictionary<string, int> downFrames = new Dictionary<string, int>();
         static readonly Dictionary<string, int> upFrames = new Dictionary<string, int>();
 
+        static CrossPlatformInputManager() { Engine.Resetting += () => { axes.Clear(); downFrames.Clear(); upFrames.Clear(); }; }
+
         public static void SetAxis(string name, float value)
         {
             axes[name] = value;

@@ -43,6 +43,8 @@ namespace UnityEngine
         /// <summary>Length of one frame in seconds (unscaled); one FixedUpdate runs each frame.</summary>
         public static float FrameTime = 0.02f;
         public static bool QuitRequested { get; internal set; }
+        /// <summary>Raised by Reset, so the plug-in stand-ins forget their state too.</summary>
+        internal static event Action Resetting;
 
         internal static void Log(LogType type, string text) { Logged?.Invoke(type, text); }
 
@@ -50,12 +52,14 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, prefab and the time; PlayerPrefs are reloaded from their file.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects) go.OnDestroyObject();
             objects.Clear(); ScriptableObjects.Clear(); destroyQueue.Clear(); coroutines.Clear(); pendingAwake.Clear();
             started.Clear(); scenes.Clear(); prefabBuilders.Clear(); loadedAssets.Clear(); Exceptions.Clear();
             pendingOperations.Clear();
             suspend = 0; buildingAsset = false; activeScene = null; pendingScene = null; QuitRequested = false;
             Logged = null;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
+            Resetting?.Invoke();
         }
         public static void RegisterScene(int buildIndex, string name, Action build)
         {
