@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows a panel. ResetPoints keeps a field of this type but never uses it.
+/// A panel-showing component. ResetPoints keeps a field of this type but never assigns or uses it,
+/// so it has no members.
 /// </summary>
 public class ShowPanel : MonoBehaviour
 {
