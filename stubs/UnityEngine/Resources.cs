@@ -28,6 +28,9 @@ namespace UnityEngine
                 var go = asset as GameObject;
                 return go != null && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
             }
+            if (type == typeof(Object) && File.Exists(Path.Combine(Folder, path + ".json")))
+                type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                    .FirstOrDefault(t => t.Name == Path.GetFileName(path) && typeof(ScriptableObject).IsAssignableFrom(t)) ?? type;
             string key = type.FullName + ":" + path;
             if (Engine.loadedAssets.TryGetValue(key, out asset)) return asset;
             if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject))
