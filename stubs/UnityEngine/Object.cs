@@ -82,7 +82,10 @@ namespace UnityEngine
             }
             foreach (ScriptableObject so in Engine.ScriptableObjects)
                 if (type.IsInstanceOfType(so) && !so.destroyed) found.Add(so);
-            return found.ToArray();
+            // An array of the asked type, so callers can cast it, e.g. (Collider[]).
+            var result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
         }
     }
 }

@@ -147,7 +147,7 @@ static class QuestScene
             });
         Engine.RegisterPrefab("Npc", () => new GameObject("Npc", typeof(Animator), typeof(GTAThirdPersonCharacter), typeof(AICharacter)));
         NpcAsset.Instance.Npcs = new System.Collections.Generic.List<NpcItem> { new NpcItem { npcType = type, npcPrefab = ((GameObject)Resources.Load("Npc")).transform } };
-        Engine.Build(() => new GameObject("Masters", typeof(NPCEventMaster), typeof(TrafficEventMaster)));
+        if (TrafficEventMaster.Instance == null) Engine.Build(() => new GameObject("Masters", typeof(NPCEventMaster), typeof(TrafficEventMaster)));
     }
 
     public static string Journal { get { return File.ReadAllText(Application.persistentDataPath + "/LogFile.txt"); } }
