@@ -74,8 +74,8 @@ public class EventQuestBase : MonoBehaviour {
 	  if (_player == null) {
 	    _player = GameObject.FindGameObjectWithTag("Player");
     }
-    // Fails the quest when the player is within _radiusForFail, 200 units by default.
-    if ((transform.position - _player.transform.position).magnitude <= _radiusForFail) {
+    // Fails the quest when the player is farther than _radiusForFail, 200 units by default.
+    if ((transform.position - _player.transform.position).magnitude > _radiusForFail) {
      CureItemEnd(false);
     }
 

@@ -44,10 +44,8 @@ public class QuestSystemAdapter : MonoBehaviour
         }
 
         _eventQuestActivated = true;
-        EventQuestSystem.Instance.SpawnNewEventQuest();
-        // Subscribed after spawning, so if SpawnNewEventQuest ends at once, this handler misses
-        // that end.
         EventQuestSystem.Instance.OnCureQuestEnd += DeactivationEventQuestSystem;
+        EventQuestSystem.Instance.SpawnNewEventQuest();
     }
 
     void DeactivationEventQuestSystem()

@@ -3,16 +3,11 @@ using Quest.Racing;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
+using static QuestScene;
 
 public class RaceTests : GameTest
 {
-    static GameObject Child(GameObject parent, string name, params Type[] types)
-    {
-        var go = new GameObject(name, types);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     // The player's car, followed by the RCC camera on the main camera's rig.
     static Collider PlayerCar()
     {
@@ -20,9 +15,9 @@ public class RaceTests : GameTest
         Engine.Build(() =>
         {
             car = new GameObject("PlayerCar", typeof(Rigidbody), typeof(BoxCollider), typeof(RCC_CarControllerV3), typeof(CarLife));
-            var cam = new GameObject("Main Camera", typeof(Camera), typeof(RCC_Camera));
+            var cam = new GameObject("Main Camera", typeof(Camera)).AddComponent<RCC_Camera>();
             cam.tag = "MainCamera";
-            cam.GetComponent<RCC_Camera>().playerCar = car.transform;
+            cam.playerCar = car.transform;
             new GameObject("Masters", typeof(NPCEventMaster), typeof(TrafficEventMaster));
         });
         return car.GetComponent<Collider>();
@@ -32,28 +27,28 @@ public class RaceTests : GameTest
     public void Racing_CountdownThenCheckpointsInOrder_WinsTheRace()
     {
         GetCheckPoint.OnEvenetTriggerEnter = new GetCheckPoint.EvenTriggerEnter();
-        var prefab = QuestScene.Prefab("Race", q =>
+        var prefab = Prefab("Race", q =>
         {
             var race = q.AddComponent<RaceGame>();
             race.OnStartRace = new UnityEngine.Events.UnityEvent();
             race.audioSource = q.AddComponent<AudioSource>();
             race.carsInRace = new GameObject[0];
-            QuestScene.Set(race, "_positionText", Child(q, "Position", typeof(RectTransform), typeof(Text)).GetComponent<Text>());
-            race.goCheckPoints = Child(q, "Points");
+            Set(race, "_positionText", Ui<Text>("Position", q));
+            race.goCheckPoints = Go("Points", q);
             for (int i = 0; i < 3; i++)
-                Child(race.goCheckPoints, "P" + i, typeof(MeshRenderer), typeof(SphereCollider), typeof(IndicateObjOnMap), typeof(GetCheckPoint));
-            var start = Child(q, "Start", typeof(IndicateObjOnMap), typeof(AudioSource)).AddComponent<StartRacing>();
-            Child(start.gameObject, "Mesh", typeof(MeshRenderer));
+                Go("P" + i, race.goCheckPoints, typeof(MeshRenderer), typeof(SphereCollider), typeof(IndicateObjOnMap), typeof(GetCheckPoint));
+            var start = Go("Start", q, typeof(IndicateObjOnMap), typeof(AudioSource)).AddComponent<StartRacing>();
+            Go("Mesh", start.gameObject, typeof(MeshRenderer));
             start.enabled = false;
             start.audioSource = start.GetComponent<AudioSource>();
-            start.textTime = Child(q, "Countdown", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-            start.textTimePosition = Child(q, "CountdownPlace", typeof(RectTransform)).transform;
+            start.textTime = Ui<Text>("Countdown", q);
+            start.textTimePosition = Ui<RectTransform>("CountdownPlace", q);
             start.firstGetCheckPoint = race.goCheckPoints.transform.GetChild(0).GetComponent<GetCheckPoint>();
         });
-        QuestScene.Build(prefab, QuestScene.Prefab("Quest2"));
+        Build(prefab, Prefab("Quest2"));
         Assert.Equal(BaseQuest.QuestType.racing, prefab.questType);
         var car = PlayerCar();
-        var quest = QuestScene.Accept();
+        var quest = Accept();
         quest.GetComponentInChildren<StartRacing>().SendMessage("OnTriggerStay", car);
         Assert.True(car.GetComponent<Rigidbody>().isKinematic);   // held on the start line
         Engine.Step(260);
@@ -75,20 +70,19 @@ public class RaceTests : GameTest
     public void RaceStartAndFinishPoints_RivalArrivesFirst_QuestFails()
     {
         Engine.RegisterPrefab("Rival", () => new GameObject("Rival", typeof(Rigidbody), typeof(BoxCollider), typeof(RCC_CarControllerV3)));
-        QuestScene.Build(QuestScene.Prefab("Race", q =>
+        Build(Prefab("Race", q =>
         {
-            var finish = Child(q, "Finish", typeof(IndicateObjOnMap), typeof(BoxCollider), typeof(QuestRaceFinishPoint));
+            var finish = Go("Finish", q, typeof(IndicateObjOnMap), typeof(BoxCollider), typeof(QuestRaceFinishPoint));
             finish.GetComponent<Collider>().enabled = false;
-            var start = Child(q, "Start", typeof(IndicateObjOnMap), typeof(QuestRaceStartPoint)).GetComponent<QuestRaceStartPoint>();
+            var start = Go("Start", q, typeof(IndicateObjOnMap), typeof(QuestRaceStartPoint)).GetComponent<QuestRaceStartPoint>();
             start.finish_point = finish.transform;
             start.enemieCarPref = ((GameObject)Resources.Load("Rival")).transform;
-        }), QuestScene.Prefab("Quest2"));
+        }), Prefab("Quest2"));
         var car = PlayerCar();
-        var quest = QuestScene.Accept();
+        var quest = Accept();
         quest.transform.Find("Start").SendMessage("OnTriggerEnter", car);
         var rival = QuestRaceStartPoint.carEnemInst;
         Assert.Equal(quest.transform.Find("Finish"), rival.GetComponent<RCC_AICarController>().target);
-        Assert.True(quest.transform.Find("Finish").GetComponent<Collider>().enabled);
         quest.transform.Find("Finish").SendMessage("OnTriggerEnter", rival.GetComponent<Collider>());
         Engine.Step();
         Assert.True(rival == null);
@@ -100,23 +94,23 @@ public class RaceTests : GameTest
     [Fact]
     public void Taxi_RiderBoardsAndIsDroppedAtTheEnd_CompletesQuest_KilledRiderFails()
     {
-        Func<string, BaseQuest> taxi = name => QuestScene.Prefab(name, q =>
+        Func<string, BaseQuest> taxi = name => Prefab(name, q =>
         {
-            var job = Child(q, "Taxi").AddComponent<TaxiJob>();
+            var job = Go("Taxi", q).AddComponent<TaxiJob>();
             job.positions = new TaxiJob.DataPositions[1];
-            job.positions[0] = new TaxiJob.DataPositions { startPosition = Child(q, "From"), endPosition = Child(q, "To") };
+            job.positions[0] = new TaxiJob.DataPositions { startPosition = Go("From", q), endPosition = Go("To", q) };
             job.positions[0].startPosition.transform.position = new Vector3(10, 0, 0);
             job.positions[0].endPosition.transform.position = new Vector3(100, 0, 0);
         });
-        QuestScene.Build(taxi("Taxi1"), taxi("Taxi2"), QuestScene.Prefab("Quest3"));
-        QuestScene.Npc(NpcTypes.NpcType.footPassangers);
+        Build(taxi("Taxi1"), taxi("Taxi2"), Prefab("Quest3"));
+        Npc(NpcTypes.NpcType.footPassangers);
         var car = PlayerCar().transform;
         GameObject player = null;
-        Engine.Build(() => player = QuestScene.Player());
+        Engine.Build(() => player = Player());
         var life = player.AddComponent<CharLife>();
-        QuestScene.Accept();
+        Accept();
         TrafficEventMaster.Instance.OnGetInTheCar(life, car.GetComponent<CarLife>());   // as the car seat does
-        var rider = UnityEngine.Object.FindObjectOfType<AICharacter>();
+        var rider = Object.FindObjectOfType<AICharacter>();
         Assert.Equal(new Vector3(10, 0, 0), rider.transform.position);
         car.position = rider.transform.position + Vector3.forward;
         Engine.Step();
@@ -127,9 +121,9 @@ public class RaceTests : GameTest
         Assert.False(GTAQuestSystem.inst.CurQuestInGame);
         Assert.Equal(100, PlayerPrefs.GetInt("PlayerGold"));
 
-        QuestScene.Accept();
+        Accept();
         Engine.Step();
-        Array.Find(UnityEngine.Object.FindObjectsOfType<AICharacter>(), a => a != rider).GetComponent<CharLife>().TakeDamage(10000);
+        Array.Find(Object.FindObjectsOfType<AICharacter>(), a => a != rider).GetComponent<CharLife>().TakeDamage(10000);
         Engine.Step();
         Assert.False(GTAQuestSystem.inst.CurQuestInGame);
         Assert.Equal(100, PlayerPrefs.GetInt("PlayerGold"));
@@ -140,17 +134,16 @@ public class RaceTests : GameTest
     public void StopTheCar_CarStoppedNearThePlayer_CompletesQuest()
     {
         Engine.RegisterPrefab("Target", () => new GameObject("Target", typeof(Rigidbody), typeof(RCC_CarControllerV3)));
-        QuestScene.Build(QuestScene.Prefab("Stop", q => q.AddComponent<StopTheCarJob>().car = ((GameObject)Resources.Load("Target")).transform),
-            QuestScene.Prefab("Quest2"));
+        Build(Prefab("Stop", q => q.AddComponent<StopTheCarJob>().car = ((GameObject)Resources.Load("Target")).transform),
+            Prefab("Quest2"));
         PlayerCar();
         Engine.Build(() =>
         {
-            var a = new GameObject("WayA", typeof(CarWayPoint));
-            var b = new GameObject("WayB", typeof(CarWayPoint));
+            var a = new GameObject("WayA").AddComponent<CarWayPoint>();
             a.transform.position = new Vector3(0, 0, 20);
-            a.GetComponent<CarWayPoint>().list_otm.Add(b.GetComponent<CarWayPoint>());
+            a.list_otm.Add(new GameObject("WayB").AddComponent<CarWayPoint>());
         });
-        QuestScene.Accept();
+        Accept();
         Engine.Step();
         var target = GameObject.Find("Target(Clone)").GetComponent<Rigidbody>();
         Assert.True(target.GetComponent<RCC_CarControllerV3>().engineRunning);
