@@ -50,7 +50,8 @@ namespace UnityEngine
             return asset;
         }
         public static T[] LoadAll<T>(string path) where T : Object { var a = Load<T>(path); return a == null ? new T[0] : new[] { a }; }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
+        // Inactive objects too, unlike FindObjectsOfType.
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.SceneObjects().SelectMany(g => g.components.Cast<Object>().Prepend(g)).OfType<T>().Where(o => !o.destroyed).ToArray(); }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 
