@@ -70,6 +70,6 @@ public class Level : MonoBehaviour
     void OnClick()
     {
         if (unlocked)
-            MainMenu.Instance.LoadLevel(levelID);
+            MainMenu.Instance.LoadLevel(levelID - 1);
     }
 }

@@ -118,9 +118,10 @@ public class LevelTests : SceneTest
             return go;
         });
         RegisterLevels();
-        Engine.RegisterScene(0, "Menu", () =>
+        Levels(3);
+        RegisterMenu(extra: root =>
         {
-            var info = new GameObject("Levels", typeof(LevelsInfo)).GetComponent<LevelsInfo>();
+            var info = Add<LevelsInfo>(root, "Levels");
             info.levelsCount = 9;
             info.buttonPrefab = Resources.Load<Level>("Level");
             info.container = Child(info.gameObject, "Grid");
@@ -133,6 +134,11 @@ public class LevelTests : SceneTest
         Assert.True(Get<Level>("level1").unlocked);
         Assert.True(Get<Level>("level2").unlocked);
         Assert.Same(lockImage, Get<Image>("level3").sprite);
+
+        // The first button loads the first level.
+        Click("level1");
+        Engine.Step();
+        Assert.Equal("Level1", Scene);
 
         LevelsInfo.LoadLevel(2);
         Engine.Step();
