@@ -1,9 +1,11 @@
 /*
  * Registers the player as a user of the app, kept across scenes; a second copy removes itself.
- * An e-mail registration is kept in PlayerPrefs and counts from then on. The Facebook sign-in
- * service is not available, so a Facebook registration always fails.
+ * An e-mail registration is kept in PlayerPrefs and counts from then on. A Facebook registration
+ * succeeds when the Facebook log-in does.
  */
 using System;
+using System.Collections.Generic;
+using Facebook.Unity;
 using UnityEngine;
 
 public class AppUsers : MonoBehaviour
@@ -40,9 +42,11 @@ public class AppUsers : MonoBehaviour
 
     public void LoginFBAndRegisterUser(Action onSuccess, Action onFail = null)
     {
-        Debug.Log("[AppUsers] Facebook sign-in is not available");
-
-        if (onFail != null)
-            onFail();
+        FB.LogInWithReadPermissions(new List<string> { "public_profile", "email" }, result =>
+        {
+            Action done = result.Cancelled || !string.IsNullOrEmpty(result.Error) ? onFail : onSuccess;
+            if (done != null)
+                done();
+        });
     }
 }
