@@ -49,10 +49,11 @@ namespace UnityEngine
         internal static void Log(LogType type, string text) { Logged?.Invoke(type, text); }
 
         // ---- setup ----
-        /// <summary>Forgets every object, scene, prefab and the time; PlayerPrefs are reloaded from their file.</summary>
+        /// <summary>Destroys every object (OnDisable and OnDestroy run, as when the player quits), then forgets the
+        /// scenes, prefabs and the time; PlayerPrefs are reloaded from their file.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects) go.OnDestroyObject();
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); ScriptableObjects.Clear(); destroyQueue.Clear(); coroutines.Clear(); pendingAwake.Clear();
             started.Clear(); scenes.Clear(); prefabBuilders.Clear(); loadedAssets.Clear(); Exceptions.Clear();
             pendingOperations.Clear();

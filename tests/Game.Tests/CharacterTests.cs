@@ -9,7 +9,6 @@ public class CharacterTests : GameTest
 {
     public CharacterTests()
     {
-        Parts.ClearEvents(typeof(AchievementsManager), typeof(StaticParams), typeof(MainCharactersCollectionBasedNPCAsset));
         AchievementsManager.LoadAchievements();
         Parts.RegisterNotice();
         Parts.RegisterDialog();
@@ -235,7 +234,6 @@ public class CharacterTests : GameTest
 
         // The next session loads it back.
         Engine.Reset();
-        Parts.ClearEvents(typeof(AchievementsManager));
         Button aid = null, drink = null;
         Engine.Build(() =>
         {

@@ -7,7 +7,6 @@ using Xunit;
 
 public class ProgressTests : GameTest
 {
-    public ProgressTests() { Parts.ClearEvents(typeof(AchievementsManager)); }
 
     [Fact]
     public void Progress_XpAndGold_RaiseLevelAndHud()
@@ -159,14 +158,6 @@ static class Parts
     public static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
-    // Scripts of earlier tests never got OnDestroy: drop their handlers from the game's static events.
-    public static void ClearEvents(params System.Type[] types)
-    {
-        foreach (var t in types)
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                if (typeof(System.Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
     }
 
     public static T Ui<T>(string name, GameObject parent = null) where T : Component

@@ -4,7 +4,6 @@ using Xunit;
 
 public class SettingsTests : GameTest
 {
-    public SettingsTests() { Parts.ClearEvents(typeof(GTAQualitySettingsParams)); }
 
     SoundSettings settings;
     Slider sound, music;

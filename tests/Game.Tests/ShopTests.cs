@@ -5,7 +5,6 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    public ShopTests() { Parts.ClearEvents(typeof(Shop), typeof(AchievementsManager)); }
 
     // The menu's managers (UI, ads, sound, the shop's reward listener) and the prefabs ShopUI.Show
     // and the sharing payment load.
