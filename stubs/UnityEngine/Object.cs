@@ -82,7 +82,10 @@ namespace UnityEngine
             }
             foreach (ScriptableObject so in Engine.ScriptableObjects)
                 if (type.IsInstanceOfType(so) && !so.destroyed) found.Add(so);
-            return found.ToArray();
+            // As in Unity, the array's element type is the type asked for (callers cast it).
+            var typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
     }
 }

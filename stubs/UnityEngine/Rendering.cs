@@ -84,7 +84,16 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = true; }
         }
 
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        // A sprite renderer covers its sprite, placed and scaled by the transform; other renderers have no extent.
+        public Bounds bounds
+        {
+            get
+            {
+                Sprite s = (this as SpriteRenderer)?.sprite;
+                return s == null ? new Bounds(transform.position, Vector3.zero)
+                    : new Bounds(transform.TransformPoint(s.bounds.center), Vector3.Scale(s.bounds.size, transform.lossyScale));
+            }
+        }
     }
 
     public class MeshRenderer : Renderer { }
