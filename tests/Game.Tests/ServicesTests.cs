@@ -17,7 +17,6 @@ public class ServicesTests : GameTest
     [Fact]
     public void Sharing_FacebookAndTwitterRefuse_SoNothingIsGranted()
     {
-        Engine.RegisterPrefab("TwitterSettings", () => ScriptableObject.CreateInstance<TwitterSettings>());
         Engine.RegisterPrefab("SharingUI", () =>
         {
             var ui = Ui("SharingUI", null, typeof(Canvas), typeof(Sharing), typeof(SharingUI)).GetComponent<SharingUI>();
