@@ -132,6 +132,7 @@ public class SharingUI : MonoBehaviour
         if (UIManager.isTopWindow(canvas) && Input.GetKeyDown(KeyCode.Escape))
         {
             Close();
+            return;
         }
         // Refreshed every frame so the label picks up a Twitter login that finishes later. An
         // empty user name shows the localized prompt.

@@ -41,6 +41,8 @@ public class ServicesTests : GameTest
         Assert.Equal(0, granted);
         Assert.Equal(SharingUI.SHARING_STATE.TWITTER, sharing.STATE); // a posted tweet would close the panel
         Assert.DoesNotContain(log, l => l.StartsWith("OpenURL"));
+        for (int i = 0; i < 2; i++) { Input.Press(KeyCode.Escape); Engine.Step(); } // Twitter panel, then the window
+        Assert.Equal(SharingUI.SHARING_STATE.NONE, sharing.STATE);
         AppInfo.Instance.Pause = false;
         Assert.Empty(Engine.Exceptions);
     }
