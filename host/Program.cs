@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -10,7 +11,7 @@ using UnityEngine.UI;
 
 static class Program
 {
-    const string Help = "commands: click <name> | key <KeyCode> | type <name> <text> | trigger <name> [<other name>] | frames <N> | show | quit";
+    const string Help = "commands: click <name>[#n] | key <KeyCode> | type <name> <text> | trigger <name> [<other name>] | frames <N> | show | quit";
 
     static void Main()
     {
@@ -55,18 +56,29 @@ static class Program
         return true;
     }
 
-    // The active object of that name; one that fits (e.g. has a click handler) first.
+    // The active object of that name; one that fits (e.g. has a click handler) first, then the one on the topmost
+    // window (UIManager's canvas order). "name#n" takes the n-th of that name that fits, in hierarchy order.
     static GameObject Find(string name, Func<GameObject, bool> fits = null)
     {
-        GameObject go = Live().Where(g => g.name == name).OrderBy(g => fits != null && fits(g) ? 0 : 1).FirstOrDefault();
+        int hash = name.LastIndexOf('#'), n;
+        GameObject go = hash > 0 && int.TryParse(name.Substring(hash + 1), out n)
+            ? Live().Where(g => g.name == name.Substring(0, hash) && (fits == null || fits(g))).Skip(n - 1).FirstOrDefault()
+            : Live().Where(g => g.name == name).OrderBy(g => fits != null && fits(g) ? 0 : 1)
+                .ThenByDescending(g => UIManager.Canvases.IndexOf(g.transform.root.GetComponent<Canvas>())).FirstOrDefault();
         if (go == null) Console.WriteLine("no active object named '" + name + "'");
         return go;
+    }
+
+    // Has an enabled pointer click/up handler.
+    static bool Clickable(GameObject g)
+    {
+        return g.GetComponents<Component>().Any(c => (c is IPointerClickHandler || c is IPointerUpHandler) && (!(c is Behaviour) || ((Behaviour)c).enabled));
     }
 
     // A tap: in the next frame, pointer up and click go to every handler on the object.
     static void Click(string name)
     {
-        GameObject go = Find(name, g => g.GetComponent<IPointerClickHandler>() != null || g.GetComponent<IPointerUpHandler>() != null);
+        GameObject go = Find(name, Clickable);
         if (go == null) return;
         InputModule.pending = () =>
         {
@@ -98,17 +110,19 @@ static class Program
         trigger.SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
     }
 
-    // The scene, its active panels (objects named ...Panel), the active buttons and every active text.
+    // The scene, its active panels (objects named ...Panel), the active buttons (a repeated name numbered name#n) and
+    // every active text (rich-text tags stripped, as the Text draws them).
     static void Show()
     {
         List<GameObject> live = Live();
         Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
         Console.WriteLine("panels: " + string.Join(", ", live.Where(g => g.name.EndsWith("Panel") && g.GetComponent<Button>() == null).Select(g => g.name)));
-        Console.WriteLine("buttons: " + string.Join(", ", live.Where(g => g.GetComponent<Button>() != null || g.GetComponent<IPointerUpHandler>() != null).Select(g => g.name)));
+        List<string> buttons = live.Where(Clickable).Select(g => g.name).ToList();
+        Console.WriteLine("buttons: " + string.Join(", ", buttons.Select((b, i) => buttons.Count(x => x == b) > 1 ? b + "#" + buttons.Take(i + 1).Count(x => x == b) : b)));
         foreach (GameObject g in live)
         {
             Text t = g.GetComponent<Text>();
-            if (t != null && t.enabled) Console.WriteLine("  " + g.name + ": " + t.text.Replace("\n", " / "));
+            if (t != null && t.enabled) Console.WriteLine("  " + g.name + ": " + Regex.Replace(t.text, "</?(color|b|i|size)[^>]*>", "").Replace("\n", " / "));
             InputField f = g.GetComponent<InputField>();
             if (f != null) Console.WriteLine("  " + g.name + ": [" + f.text + "]");
         }

@@ -2,6 +2,7 @@
 // objects, their fields wired as the inspector would (only what the classes need to start and play the
 // menu -> level path).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -18,6 +19,12 @@ static class Scenes
         Engine.RegisterPrefab("AchievementUI", AchievementUI);
         Engine.RegisterPrefab("GTADialogWindow", GTADialogWindowPrefab);
         Engine.RegisterPrefab("UINotification", UINotificationPrefab);
+        Engine.RegisterPrefab("ShopUI", ShopUIPrefab);
+        Engine.RegisterPrefab("SharingUI", SharingUIPrefab);
+        Engine.RegisterPrefab("MultiplayerPanel", MultiplayerPanelPrefab);
+        Engine.RegisterPrefab("LineLeaderBoard", () => Row(null, "LineLeaderBoard", "Nick", "Levels", "Score"));
+        Engine.RegisterPrefab("CollectionUI", CollectionUIPrefab);
+        Engine.RegisterPrefab("AlertWindow", AlertWindowPrefab);
     }
 
     // ---- helpers ----
@@ -45,6 +52,18 @@ static class Scenes
         if (action != null) b.onClick.AddListener(action);
         return b;
     }
+    static Image Picture(GameObject parent, string name)
+    {
+        return Obj(parent, name, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+    }
+    static RectTransform Rect(GameObject go) { return (RectTransform)go.transform; }
+    // An object holding one Text child per name.
+    static GameObject Row(GameObject parent, string name, params string[] texts)
+    {
+        GameObject row = Obj(parent, name, typeof(RectTransform));
+        foreach (string t in texts) Label(row, t, t);
+        return row;
+    }
     static Text Label(GameObject parent, string name, string text = "")
     {
         var t = Obj(parent, name, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
@@ -68,6 +87,7 @@ static class Scenes
     {
         PrefabInstance("Analytics");
         PrefabInstance("AppUsers");
+        ShopServices();
         GameObject canvas = CanvasRoot("MainMenu", typeof(MainMenu), typeof(UIManager));
         var menu = canvas.GetComponent<MainMenu>();
         Banner(canvas, canvas.GetComponent<UIManager>());
@@ -82,7 +102,9 @@ static class Scenes
         ButtonTo(menu.mainPanel, "LevelsButton", menu.LevelsButton);
         ButtonTo(menu.mainPanel, "SettingsButton", menu.SettingsButton);
         ButtonTo(menu.mainPanel, "AchievementsButton", menu.AchievementsButton);
-        menu.shopButton = ButtonTo(menu.mainPanel, "ShopButton", null).gameObject;
+        menu.shopButton = ButtonTo(menu.mainPanel, "ShopButton", menu.ShopButton_OnClick).gameObject;
+        ButtonTo(menu.mainPanel, "LeaderboardButton", menu.LeaderboardButton_OnClick);
+        ButtonTo(menu.mainPanel, "CollectionButton", menu.CollectionButton_OnClick);
         menu.facebookButtonH = ButtonTo(menu.mainPanel, "FacebookButton", menu.FBButton_OnClick).gameObject;
         menu.facebookButtonV = menu.facebookButtonH;
         menu.soldedexButton = ButtonTo(menu.mainPanel, "SoldedexButton", null).gameObject;
@@ -131,6 +153,13 @@ static class Scenes
         ButtonTo(menu.privacyPolicyPanel, "BackButton", menu.BackButton);
     }
 
+    // The shop's sound effects and the listener granting what is bought, as each scene holds them.
+    static void ShopServices()
+    {
+        Obj(null, "SoundPlayer", typeof(AudioSource), typeof(SoundPlayer));
+        Obj(null, "ShopListener", typeof(ShopListener));
+    }
+
     // A prefab placed in the scene (it keeps the prefab's name).
     static void PrefabInstance(string name)
     {
@@ -151,6 +180,7 @@ static class Scenes
     {
         GameObject system = Obj(null, "GameSystem", typeof(NPCEventMaster), typeof(PlayerState), typeof(QuestLogSystem));
         Obj(null, "MMusic", typeof(AudioSource), typeof(MMusic));
+        ShopServices();
 
         GameObject player = Obj(null, "Player", typeof(Animator), typeof(Rigidbody), typeof(CapsuleCollider), typeof(CharLife),
             typeof(CharInventory), typeof(GTAThirdPersonCharacter), typeof(GTAThirdPersonUserControl), typeof(FightningController));
@@ -268,7 +298,7 @@ static class Scenes
             Label(ap.rewardButton.gameObject, "RewardText");
             return a;
         });
-        w.shopButton = ButtonTo(panel, "ShopButton", null).gameObject;
+        w.shopButton = ButtonTo(panel, "ShopButton", ui.ShopButton_OnClick).gameObject;
         ButtonTo(panel, "CloseButton", ui.CloseProfileWindow);
         return canvas;
     }
@@ -296,6 +326,108 @@ static class Scenes
         n.notificationPanel = (RectTransform)panel.transform;
         n.icon = Obj(panel.gameObject, "Icon", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
         n.message = Label(panel.gameObject, "Message");
+        return canvas;
+    }
+
+    static GameObject ShopUIPrefab()
+    {
+        GameObject canvas = CanvasRoot("ShopUI", typeof(ShopUI));
+        var ui = canvas.GetComponent<ShopUI>();
+        GameObject panel = Panel(canvas, "ShopPanel");
+        Label(panel, "TitleText", "Shop");
+        ui.currentGold = Label(panel, "GoldText");
+        ui.itemsContainer = Rect(Obj(panel, "Items", typeof(RectTransform)));
+        ui.shopItemButtonPrefab = Asset<ShopItemButton>("ShopItemButton", () =>
+        {
+            GameObject row = Panel(null, "ShopItemButton");
+            var b = row.AddComponent<ShopItemButton>();
+            b.icon = Picture(row, "Icon");
+            b.itemName = Label(row, "ItemName");
+            b.payTypeImage = Picture(row, "PayType");
+            b.costText = Label(row, "CostText");
+            b.buyButton = ButtonTo(row, "BuyButton", b.BuyItem);
+            b.buyText = Label(b.buyButton.gameObject, "BuyText", "Buy");
+            return row;
+        });
+        ui.restoreButton = ButtonTo(panel, "RestoreButton", ui.RestorePurchases);
+        ButtonTo(panel, "CloseButton", ui.Close);
+        return canvas;
+    }
+
+    static GameObject SharingUIPrefab()
+    {
+        GameObject canvas = CanvasRoot("SharingUI", typeof(Sharing), typeof(SharingUI));
+        var ui = canvas.GetComponent<SharingUI>();
+        GameObject sharing = Panel(canvas, "SharingPanel");
+        ui.sharingPanel = Rect(sharing);
+        // Its label (the Twitter user or "Touch to log in") is refreshed every frame, so it stays in view.
+        ui.loginButton = ButtonTo(sharing, "TwitterLoginButton", ui.TwitterLoginButton_OnClick);
+        Label(ui.loginButton.gameObject, "LoginText");
+        GameObject main = Panel(sharing, "ShareMainPanel");
+        ui.mainPanel = Rect(main);
+        ui.messageText = Label(main, "MessageText");
+        ui.fbText = Label(main, "FBText");
+        ui.twitterText = Label(main, "TwitterText");
+        ui.FBButton = ButtonTo(main, "FacebookShareButton", ui.FBButton_OnClick);
+        ui.FBCompleteImage = Picture(ui.FBButton.gameObject, "Done");
+        ui.TwitterButton = ButtonTo(main, "TwitterShareButton", ui.ShowTwitterPanel);
+        ui.TwitterCompleteImage = Picture(ui.TwitterButton.gameObject, "Done");
+        ButtonTo(main, "CloseButton", ui.Close);
+        GameObject twitter = Panel(sharing, "TwitterPanel", false);
+        ui.twitterPanel = Rect(twitter);
+        ui.twitterPinField = Obj(twitter, "TwitterPinInput", typeof(RectTransform), typeof(Image), typeof(InputField)).GetComponent<InputField>();
+        ButtonTo(twitter, "TwitterPinButton", ui.TwitterPinButton);
+        ButtonTo(twitter, "TweetButton", ui.TwitterPostButton);
+        ButtonTo(twitter, "BackButton", ui.Close);
+        return canvas;
+    }
+
+    static GameObject MultiplayerPanelPrefab()
+    {
+        GameObject canvas = CanvasRoot("MultiplayerPanel", typeof(MultiplayerPanel));
+        var mp = canvas.GetComponent<MultiplayerPanel>();
+        GameObject panel = Panel(canvas, "LeaderboardPanel");
+        GameObject titles = Row(panel, "Titles", "Nick", "Levels", "Score");
+        Label(titles, "TitleText", "Leaderboard");
+        Set(mp, "_replaceColoredToText", new List<Text>(titles.GetComponentsInChildren<Text>()));
+        GameObject board = Obj(panel, "Leaderboard", typeof(RectTransform), typeof(MultiplayerLeaderboard));
+        board.GetComponent<MultiplayerLeaderboard>().textTable = Obj(board, "Table", typeof(RectTransform));
+        ButtonTo(panel, "ShareButton", mp.Sharing);
+        ButtonTo(panel, "AchievementsButton", mp.AchievementsButton);
+        ButtonTo(panel, "CloseButton", mp.Close);
+        return canvas;
+    }
+
+    static GameObject CollectionUIPrefab()
+    {
+        GameObject canvas = CanvasRoot("CollectionUI", typeof(CollectionUI));
+        var ui = canvas.GetComponent<CollectionUI>();
+        GameObject panel = Panel(canvas, "CollectionPanel");
+        ui.mainWindow = Rect(panel);
+        Label(panel, "TitleText", "Collection");
+        ui.itemsContainer = Rect(Obj(panel, "Cards", typeof(RectTransform)));
+        ui.collectionItemButtonPrefab = Asset<CollectionItemButton>("CollectionItemButton", () =>
+        {
+            GameObject item = Obj(null, "CollectionItemButton", typeof(RectTransform), typeof(CollectionItemButton));
+            var c = item.GetComponent<CollectionItemButton>();
+            c.card = ButtonTo(item, "Card", c.ClickCard).GetComponent<Image>();
+            c.cross = Picture(c.card.gameObject, "Cross");
+            c.slider = Obj(item, "Slider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+            Label(c.slider.gameObject, "SliderText");
+            c.openItem = ButtonTo(item, "OpenButton", c.OpenCard);
+            return item;
+        });
+        ButtonTo(panel, "CloseButton", ui.Close);
+        return canvas;
+    }
+
+    static GameObject AlertWindowPrefab()
+    {
+        GameObject canvas = CanvasRoot("AlertWindow", typeof(AlertWindow));
+        var w = canvas.GetComponent<AlertWindow>();
+        GameObject panel = Panel(canvas, "AlertPanel");
+        w.messageText = Label(panel, "AlertText");
+        w.okButton = ButtonTo(panel, "OkButton", null);
         return canvas;
     }
 }
