@@ -82,10 +82,10 @@ namespace UnityEngine
             }
             foreach (ScriptableObject so in Engine.ScriptableObjects)
                 if (type.IsInstanceOfType(so) && !so.destroyed) found.Add(so);
-            // An array of the asked type, so callers can cast it, e.g. (Collider[]).
-            var result = (Object[])Array.CreateInstance(type, found.Count);
-            found.CopyTo(result);
-            return result;
+            // As in Unity, the array's element type is the type asked for (callers cast it).
+            var typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
     }
 }
