@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static QuestScene;
 
-public class EventQuestTests : GameTest
+public class EventQuestTests : QuestTest
 {
     [Fact]
     public void EventQuests_AfterTheCooldownTheSystemLooksForAPoint_QuestButtonMovesAsideAndBack()

@@ -65,8 +65,6 @@ static class QuestScene
     /// <summary>Builds the scene; the quests are configured as the editor's menu does it.</summary>
     public static void Build(params BaseQuest[] quests)
     {
-        foreach (FieldInfo f in typeof(GTAQuestSystem).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);   // handlers of earlier tests' scenes
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         ConfiguaratorBaseQuest.AutoConfigMainQuestePrefubs(quests, 1);
         XLocalization.LoadLocalization();
@@ -139,7 +137,18 @@ static class QuestScene
     }
 }
 
-public class QuestTests : GameTest
+// Base of the quest tests: the minimap's request queue is static, so this test's markers must not reach the next test's map.
+public abstract class QuestTest : GameTest, IDisposable
+{
+    void IDisposable.Dispose()
+    {
+        Dispose();
+        var requests = typeof(MiniMapMarksController).GetField("_markCreateRequestes", BindingFlags.Static | BindingFlags.NonPublic);
+        ((List<Action<MiniMapMark>>)requests.GetValue(null)).Clear();
+    }
+}
+
+public class QuestTests : QuestTest
 {
     [Fact]
     public void MainQuestChain_AcceptAndComplete_PaysGoldAndXPAndWritesJournal()

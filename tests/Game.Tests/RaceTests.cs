@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using static QuestScene;
 
-public class RaceTests : GameTest
+public class RaceTests : QuestTest
 {
     // The player's car, followed by the RCC camera on the main camera's rig.
     static Collider PlayerCar()
