@@ -1,6 +1,7 @@
 // The start: plays Unity's part. It registers the scenes and prefabs (Scenes.cs), loads scene 0 and runs the
 // player loop, reading one command a line from standard input (see Help).
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -29,6 +30,7 @@ static class Program
             if (cmd == "") continue;
             if (!Run(cmd, arg)) Console.WriteLine(Help);
         }
+        PlayerPrefs.Save(); // as Unity does when the player quits
         foreach (Exception e in Engine.Exceptions) Console.WriteLine("exception: " + e.GetType().Name + ": " + e.Message);
     }
 
@@ -92,10 +94,15 @@ static class Program
     static void Type(string arg)
     {
         int space = arg.IndexOf(' ');
-        GameObject go = Find(space < 0 ? arg : arg.Substring(0, space), g => g.GetComponent<InputField>() != null);
-        InputField field = go == null ? null : go.GetComponent<InputField>();
-        if (field != null) field.text = space < 0 ? "" : arg.Substring(space + 1);
-        else if (go != null) Console.WriteLine(go.name + " has no InputField");
+        string text = space < 0 ? "" : arg.Substring(space + 1);
+        float number;
+        float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+        GameObject go = Find(space < 0 ? arg : arg.Substring(0, space), g => g.GetComponent<InputField>() != null || g.GetComponent<Slider>() != null || g.GetComponent<Dropdown>() != null);
+        if (go == null) return;
+        if (go.GetComponent<InputField>() != null) go.GetComponent<InputField>().text = text;
+        else if (go.GetComponent<Slider>() != null) go.GetComponent<Slider>().value = number;
+        else if (go.GetComponent<Dropdown>() != null) go.GetComponent<Dropdown>().value = (int)number;
+        else Console.WriteLine(go.name + " has no InputField, Slider or Dropdown");
     }
 
     // As physics would: OnTriggerEnter on the trigger's object with the other's collider (by default the player's).
@@ -125,6 +132,8 @@ static class Program
             if (t != null && t.enabled) Console.WriteLine("  " + g.name + ": " + Regex.Replace(t.text, "</?(color|b|i|size)[^>]*>", "").Replace("\n", " / "));
             InputField f = g.GetComponent<InputField>();
             if (f != null) Console.WriteLine("  " + g.name + ": [" + f.text + "]");
+            Slider sl = g.GetComponent<Slider>();
+            if (sl != null) Console.WriteLine("  " + g.name + ": [" + sl.value.ToString(CultureInfo.InvariantCulture) + "]");
         }
     }
 

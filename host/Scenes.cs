@@ -116,6 +116,21 @@ static class Scenes
         ButtonTo(menu.settingsPanel, "PrivacyPolicyButton", menu.OpenPrivacyPolicyButton_OnClick);
         menu.privacyPolicyAcceptImage = Obj(menu.settingsPanel, "PrivacyPolicyAccepted", typeof(RectTransform), typeof(Image));
         ButtonTo(menu.settingsPanel, "BackButton", menu.BackButton);
+        var sound = menu.settingsPanel.AddComponent<SoundSettings>();
+        sound.onChangeSoundVolume = new SoundSettings.EventChangeSound();
+        sound.onChangeMusicVolume = new SoundSettings.EventChangeSound();
+        sound.soundVolume = Obj(menu.settingsPanel, "SoundSlider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+        sound.musicVolume = Obj(menu.settingsPanel, "MusicSlider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+        sound.soundVolume.onValueChanged.AddListener(v => sound.SoundSlider_OnUpdate());
+        sound.musicVolume.onValueChanged.AddListener(v => sound.MusicSlider_OnUpdate());
+        sound.soundOn = ButtonTo(menu.settingsPanel, "SoundOnButton", sound.Sound).gameObject;
+        sound.soundOff = ButtonTo(menu.settingsPanel, "SoundOffButton", sound.Sound).gameObject;
+        sound.musicOn = ButtonTo(menu.settingsPanel, "MusicOnButton", sound.Music).gameObject;
+        sound.musicOff = ButtonTo(menu.settingsPanel, "MusicOffButton", sound.Music).gameObject;
+        GameObject quality = Obj(menu.settingsPanel, "QualityDropdown", typeof(RectTransform), typeof(Dropdown));
+        quality.GetComponent<Dropdown>().captionText = Label(quality, "QualityLabel");
+        quality.AddComponent<QualitySettingsDropDownUI>();
+        Obj(canvas, "QualitySystem", typeof(AutoQualitySettingSystem));
 
         menu.levelsPanel = Panel(canvas, "LevelsPanel", false);
         var levels = menu.levelsPanel.AddComponent<LevelsUI>();
