@@ -193,9 +193,9 @@ public class CharLife : DestroyableObject, IFire
         {
 			_difficultyParam = Mathf.Clamp(_difficultyParam * 0.8f, 0.3f, 2f);
         }
-		else
+		if (!isPlayer)
 		{
-            // Gold is paid only when a player dies to a player-rooted source.
+            // The reward is paid when the player caused the death.
             if (_lastDamageSource && _lastDamageSource.transform.root.gameObject.CompareTag("Player"))
             {
                 AchievementsManager.AddGold(_rewardMoney);

@@ -16,7 +16,7 @@ public class TapContinueWindow : MonoBehaviour
 
    
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         if (!Instance)
         {
