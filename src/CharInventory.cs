@@ -65,8 +65,7 @@ public class CharInventory : Inventory
     public override int TakeBullets(Weapon.WeaponID weaponID, int amountNeeded)
     {
         int bullets = base.TakeBullets(weaponID, amountNeeded);
-        // TakeBullets does not change the counts, but it saves whenever a nonzero amount is asked
-        // for.
+        // The counts are saved whenever a nonzero amount is asked for.
         if (amountNeeded != 0)
         {
             SaveBullets();

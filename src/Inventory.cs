@@ -26,9 +26,11 @@ public class Inventory : MonoBehaviour
 
     public virtual int TakeBullets(Weapon.WeaponID weaponID, int amountNeeded)
     {
-        if (availableBullets.ContainsKey(weaponID))
-            return Mathf.Min(availableBullets[weaponID], amountNeeded);
-        return 0;
+        if (!availableBullets.ContainsKey(weaponID))
+            return 0;
+        int taken = Mathf.Min(availableBullets[weaponID], amountNeeded);
+        availableBullets[weaponID] -= taken;
+        return taken;
     }
 
     public virtual Weapon GiveWeapon(Weapon.WeaponID weaponID)

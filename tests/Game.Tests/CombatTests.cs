@@ -215,6 +215,7 @@ public class CombatTests : GameTest
         Assert.True(empty > 0 && ammo[empty - 1] == 1, string.Join(",", ammo));   // a bullet a shot
         Assert.True(ammo.GetRange(empty, 25).TrueForAll(a => a == 0));           // 0.5 s reloading
         Assert.Equal(2, ammo[empty + 30]);                                        // reloaded, firing again
+        Assert.Equal(94, gunman.GetComponent<Inventory>().BulletsCount(Weapon.WeaponID.pistol)); // two magazines taken
         Assert.Empty(Engine.Exceptions);
     }
 
