@@ -29,7 +29,7 @@ namespace UnityEngine
         public static string dataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Data");
         public static string persistentDataPath
         {
-            get { return persistent ?? (persistent = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-data")); }
+            get { return Directory.CreateDirectory(persistent ?? (persistent = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-data"))).FullName; }
             set { persistent = value; }
         }
         public static int levelCount { get { return Engine.SceneCount; } }
