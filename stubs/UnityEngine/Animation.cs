@@ -14,9 +14,8 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string name;
         public float normalizedTime;
-        public bool IsName(string name) { return this.name == name; }
+        public bool IsName(string name) { return false; }
     }
 
     public struct AnimatorClipInfo { }
@@ -35,7 +34,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
 
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        readonly Dictionary<int, string> states = new Dictionary<int, string>();
         readonly Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
         readonly Dictionary<Type, StateMachineBehaviour> behaviours = new Dictionary<Type, StateMachineBehaviour>();
 
@@ -76,15 +74,7 @@ namespace UnityEngine
         public Vector3 deltaPosition { get { return Vector3.zero; } }
         public Quaternion deltaRotation { get { return Quaternion.identity; } }
 
-        // Puts a layer into the named state, as the state machine would.
-        public void Play(string stateName, int layer = 0) { states[layer] = stateName; }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            string name;
-            states.TryGetValue(layerIndex, out name);
-            return new AnimatorStateInfo { name = name };
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
 
