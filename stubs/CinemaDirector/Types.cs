@@ -9,26 +9,16 @@ namespace CinemaDirector
 
     public class ShotEventArgs : EventArgs
     {
-        public CinemaGlobalAction currentShot;
-
         public ShotEventArgs(CinemaGlobalAction shot)
         {
-            currentShot = shot;
         }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class TimelineTrackAttribute : Attribute
     {
-        public string Label { get; }
-        public TimelineTrackGenre TrackGenre { get; }
-        public CutsceneItemGenre[] AllowedItemGenres { get; }
-
         public TimelineTrackAttribute(string label, TimelineTrackGenre trackGenre, params CutsceneItemGenre[] allowedItemGenres)
         {
-            Label = label;
-            TrackGenre = trackGenre;
-            AllowedItemGenres = allowedItemGenres;
         }
     }
 }

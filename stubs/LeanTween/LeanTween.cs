@@ -16,7 +16,6 @@ public static class LeanTween
         runner = UnityEngine.Object.FindObjectOfType<LeanTweenRunner>();
         if (runner != null) return;
         var go = new GameObject("~LeanTween");
-        go.hideFlags = HideFlags.HideInHierarchy;
         UnityEngine.Object.DontDestroyOnLoad(go);
         runner = go.AddComponent<LeanTweenRunner>();
     }

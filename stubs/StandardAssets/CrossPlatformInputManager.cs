@@ -1,5 +1,5 @@
 // Stand-in for Standard Assets' CrossPlatformInputManager: virtual axes and buttons set by on-screen
-// controls (SetAxis, SetButtonDown, SetButtonUp), else Input's axes and buttons.
+// controls (SetAxis, SetButtonDown), else Input's axes and buttons.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,9 +9,8 @@ namespace UnityStandardAssets.CrossPlatformInput
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, int> downFrames = new Dictionary<string, int>();
-        static readonly Dictionary<string, int> upFrames = new Dictionary<string, int>();
 
-        static CrossPlatformInputManager() { Engine.Resetting += () => { axes.Clear(); downFrames.Clear(); upFrames.Clear(); }; }
+        static CrossPlatformInputManager() { Engine.Resetting += () => { axes.Clear(); downFrames.Clear(); }; }
 
         public static void SetAxis(string name, float value)
         {
@@ -25,15 +24,10 @@ namespace UnityStandardAssets.CrossPlatformInput
             return axes.TryGetValue(name, out value) && value != 0f ? value : Input.GetAxis(name);
         }
 
-        // A virtual press or release is seen in the frame after it is set, as a button event between frames.
+        // A virtual press is seen in the frame after it is set, as a button event between frames.
         public static void SetButtonDown(string name)
         {
             downFrames[name] = Time.frameCount;
-        }
-
-        public static void SetButtonUp(string name)
-        {
-            upFrames[name] = Time.frameCount;
         }
 
         public static bool GetButtonDown(string name)
@@ -43,7 +37,7 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         public static bool GetButtonUp(string name)
         {
-            return InFrame(upFrames, name) || Input.GetButtonUp(name);
+            return Input.GetButtonUp(name);
         }
 
         static bool InFrame(Dictionary<string, int> frames, string name)

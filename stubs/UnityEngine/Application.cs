@@ -15,13 +15,8 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static string productName { get; set; } = "Game";
-        public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.example.game";
         public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         /// <summary>A setting: whether the game sees a network (GAME_INTERNET=0 turns it off).</summary>
         public static NetworkReachability internetReachability { get; set; } =
@@ -32,7 +27,6 @@ namespace UnityEngine
             get { return Directory.CreateDirectory(persistent ?? (persistent = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-data"))).FullName; }
             set { persistent = value; }
         }
-        public static int levelCount { get { return Engine.SceneCount; } }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
         public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot: " + filename); }
@@ -40,15 +34,10 @@ namespace UnityEngine
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) { return false; }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get; set; } = 160f;
         public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public Color color = Color.white;
 
-        public Material() { }
         public Material(Material source)
         {
             name = source.name;

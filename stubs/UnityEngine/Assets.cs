@@ -1,5 +1,5 @@
 // Stand-in for Unity's asset classes: TextAsset holds the text of a file in Resources; Sprite, Texture, Material,
-// Shader, Font and Mesh are engine assets holding data (other stand-in files add their members).
+// Font and Mesh are engine assets holding data (other stand-in files add their members).
 using System.Text;
 
 namespace UnityEngine
@@ -7,8 +7,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text { get { return Encoding.UTF8.GetString(data); } }
         public byte[] bytes { get { return data; } }
@@ -18,7 +16,6 @@ namespace UnityEngine
     public partial class Texture2D : Texture { }
     public partial class Sprite : Object { }
     public partial class Material : Object { }
-    public partial class Shader : Object { }
     public partial class Font : Object { }
     public partial class Mesh : Object { }
 }

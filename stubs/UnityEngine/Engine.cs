@@ -101,8 +101,7 @@ namespace UnityEngine
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
 
         internal static int SceneCount { get { return scenes.Count; } }
-        internal static Scene ActiveScene { get { return activeScene == null ? new Scene(-1, "") : new Scene(activeScene.index, activeScene.name); } }
-        internal static Scene SceneInfo(int index) { SceneEntry e = Scene(index); return e == null ? new Scene(-1, "") : new Scene(e.index, e.name); }
+        internal static Scene ActiveScene { get { return new Scene(activeScene == null ? "" : activeScene.name); } }
         static SceneEntry Scene(int index) { return scenes.FirstOrDefault(s => s.index == index); }
         internal static void RequestLoad(string name, int index, AsyncOperation op)
         {
@@ -356,8 +355,7 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float until;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.realtimeSinceStartup + time; }
+        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
@@ -369,18 +367,6 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -391,7 +377,6 @@ namespace UnityEngine
         internal float resumeAt;
         internal int startFrame;
         internal bool done;
-        internal string methodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Root = routine; stack.Push(routine); }
         internal void Stop() { done = true; owner.coroutines.Remove(this); }
@@ -425,8 +410,6 @@ namespace UnityEngine
     {
         public bool isDone { get; private set; }
         public float progress { get { return isDone ? 1f : 0.9f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; completed?.Invoke(this); }
     }

@@ -136,10 +136,7 @@ namespace UnityEngine
         public Transform transform { get { return collider.transform; } }
     }
 
-    public struct SoftJointLimit
-    {
-        public float limit;
-    }
+    public struct SoftJointLimit { }
 
     public class Joint : Component
     {

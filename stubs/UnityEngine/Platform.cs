@@ -59,20 +59,14 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         volatile bool done;
 
-        public string error { get; private set; }
-        public bool isDone { get { return done; } }
         public override bool keepWaiting { get { return !done; } }
 
         public WWW(string url, WWWForm form)
         {
             Task.Run(async () =>
             {
-                try
-                {
-                    using (HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields)))
-                        if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
-                }
-                catch (Exception e) { error = e.Message; }
+                try { using (await client.PostAsync(url, new FormUrlEncodedContent(form.fields))) { } }
+                catch (Exception) { }
                 done = true;
             });
         }

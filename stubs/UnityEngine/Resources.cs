@@ -52,10 +52,8 @@ namespace UnityEngine
             if (asset != null) Engine.loadedAssets[key] = asset;
             return asset;
         }
-        public static T[] LoadAll<T>(string path) where T : Object { var a = Load<T>(path); return a == null ? new T[0] : new[] { a }; }
         // Inactive objects too, unlike FindObjectsOfType.
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.SceneObjects().SelectMany(g => g.components.Cast<Object>().Prepend(g)).OfType<T>().Where(o => !o.destroyed).ToArray(); }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 
     /// <summary>Fills an object's serialized fields from JSON, as Unity's serializer fills them from an asset.</summary>

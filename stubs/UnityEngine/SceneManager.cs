@@ -5,11 +5,8 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal Scene(int index, string name) { buildIndex = index; this.name = name; }
-        public int buildIndex { get; }
+        internal Scene(string name) { this.name = name; }
         public string name { get; }
-        public bool isLoaded { get { return buildIndex >= 0; } }
-        public bool IsValid() { return buildIndex >= 0; }
         public GameObject[] GetRootGameObjects() { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(Engine.SceneObjects(), g => g.transform.parent == null)); }
     }
 
@@ -19,14 +16,9 @@ namespace UnityEngine.SceneManagement
         public static int sceneCountInBuildSettings { get { return Engine.SceneCount; } }
         public static Scene GetActiveScene() { return Engine.ActiveScene; }
         public static Scene GetSceneAt(int index) { return Engine.ActiveScene; }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { return Engine.SceneInfo(buildIndex); }
-        public static void LoadScene(string sceneName) { Engine.RequestLoad(sceneName, -1, null); }
         public static void LoadScene(int sceneBuildIndex) { Engine.RequestLoad(null, sceneBuildIndex, null); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { var op = new AsyncOperation(); Engine.RequestLoad(sceneName, -1, op); return op; }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { var op = new AsyncOperation(); Engine.RequestLoad(null, sceneBuildIndex, op); return op; }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadSceneAsync(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(sceneBuildIndex); }
     }
 }

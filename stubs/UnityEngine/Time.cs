@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float fixedTime { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get { return scale; } set { scale = Mathf.Max(0f, value); } }
 

@@ -8,10 +8,6 @@ namespace UnityEngine
         int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
 
-        public static implicit operator int(LayerMask m) => m.m_Mask;
-        public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
         public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : System.Array.IndexOf(names, name);
 
         public static int GetMask(params string[] layerNames)

@@ -6,10 +6,7 @@ namespace UnityEngine
         public int sortingOrder;
     }
 
-    public interface ICanvasRaycastFilter
-    {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
-    }
+    public interface ICanvasRaycastFilter { }
 
     public static class RectTransformUtility
     {
