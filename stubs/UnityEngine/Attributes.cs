@@ -1,4 +1,4 @@
-// Stand-in for Unity's inspector and editor attributes (they only mark code; nothing reads them here).
+// Stand-in for Unity's inspector and editor attributes: marks on the code; AddComponent honours RequireComponent.
 using System;
 
 namespace UnityEngine
