@@ -113,6 +113,7 @@ public class UseAid : MonoBehaviour
                     case ShowADSType.severalTimes:
                         if (CurrentShowAllertAmount < _showAmount)
                         {
+                            CurrentShowAllertAmount++;
                             // The video starts from the dialog's confirm callback, and null is
                             // passed as the dialog's other callback.
                             DialogWindowExpPoint.Show(XLocalization.Get("ads_get_aid"), () =>

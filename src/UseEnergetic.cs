@@ -112,6 +112,7 @@ public class UseEnergetic : MonoBehaviour
                     case ShowADSType.severalTimes:
                         if (CurrentShowAllertAmount < _showAmount)
                         {
+                            CurrentShowAllertAmount++;
                             // Confirming the dialog starts the video, and null is passed as the
                             // dialog's other callback.
                             DialogWindowExpPoint.Show(XLocalization.Get("ads_get_energy_drink"),()=>

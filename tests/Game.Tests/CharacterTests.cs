@@ -234,10 +234,12 @@ public class CharacterTests : GameTest
 
         // The next session loads it back.
         Engine.Reset();
+        Parts.RegisterDialog();
         Button aid = null, drink = null;
         Engine.Build(() =>
         {
             Parts.Player();
+            Parts.Manager();
             new GameObject("Analytics").AddComponent<AdsManager>();
             var useAid = Parts.Add<UseAid>(aid = Parts.Ui<Button>("Aid"));
             useAid.EnableRewardVideo = true;
@@ -258,6 +260,18 @@ public class CharacterTests : GameTest
         // No kit left: a watched video gives two; at full health a kit is kept.
         Parts.Click(aid);
         Parts.Click(aid);
+        Assert.Equal(2, inventory.AidKit);
+
+        // Asked through a dialog only the first time, then the video plays at once.
+        Parts.Set(aid.GetComponent<UseAid>(), "_showAdsType", ShowADSType.severalTimes);
+        Parts.Set(aid.GetComponent<UseAid>(), "_showAmount", 1);
+        inventory.AidKit = 0;
+        Parts.Click(aid);
+        Parts.Click(Object.FindObjectOfType<DialogWindowExpPoint>().acceptButton);
+        Engine.Step();
+        inventory.AidKit = 0;
+        Parts.Click(aid);
+        Assert.Null(Object.FindObjectOfType<DialogWindowExpPoint>());
         Assert.Equal(2, inventory.AidKit);
 
         player.GetComponent<GTAThirdPersonCharacter>().staminaParam = 0.2f;

@@ -213,13 +213,14 @@ static class Parts
 
     public static void RegisterDialog()
     {
-        Engine.RegisterPrefab("DialogWindow", () =>
-        {
-            var d = Add<DialogWindow>(Ui<Canvas>("DialogWindow"));
-            d.acceptButton = Ui<Button>("Yes", d.gameObject);
-            d.discardButton = Ui<Button>("No", d.gameObject);
-            d.questionText = Ui<Text>("Question", d.gameObject);
-            return d.gameObject;
-        });
+        foreach (var type in new[] { typeof(DialogWindow), typeof(DialogWindowExpPoint) })
+            Engine.RegisterPrefab(type.Name, () =>
+            {
+                var d = Ui<Canvas>(type.Name).gameObject.AddComponent(type);
+                Set(d, "acceptButton", Ui<Button>("Yes", d.gameObject));
+                Set(d, "discardButton", Ui<Button>("No", d.gameObject));
+                Set(d, "questionText", Ui<Text>("Question", d.gameObject));
+                return d.gameObject;
+            });
     }
 }
