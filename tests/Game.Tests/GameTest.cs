@@ -1,4 +1,4 @@
-// Base of the tests: a fresh engine for each test, PlayerPrefs in a temporary file.
+// Base of the tests: a fresh engine for each test, PlayerPrefs in a temporary file, a device online.
 using System;
 using System.IO;
 using UnityEngine;
@@ -15,6 +15,9 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(folder);
         Application.persistentDataPath = folder;
         PlayerPrefs.FilePath = Path.Combine(folder, "prefs.txt");
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        Application.systemLanguage = SystemLanguage.English;
         Engine.Reset();
     }
 
