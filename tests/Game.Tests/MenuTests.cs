@@ -38,8 +38,6 @@ public abstract class SceneTest : GameTest, IDisposable
         SetStatic(typeof(MainMenu), "socialPanelShowed", false);
         SetStatic(typeof(LevelsManager), "instance", null);
         SetStatic(typeof(Languages), "_wasInit", false);
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Application.systemLanguage = SystemLanguage.English;
         AppInfo.Instance.DefaultLanguage = AppInfo.LANGUAGE.None;
         UserProfile.RewardedVideoShowed = false;
     }
