@@ -48,7 +48,7 @@ public class CharacterTests : GameTest
         return go;
     }
 
-    static void Accept() { Parts.Click(Object.FindObjectOfType<DialogWindow>().acceptButton); }
+    static void Accept() { Click(Object.FindObjectOfType<DialogWindow>().acceptButton); }
 
     void ResetFor(int gold)
     {
@@ -65,8 +65,8 @@ public class CharacterTests : GameTest
         panel.SetActive(true);
         Engine.Step();
         Assert.Equal("2", points.text);
-        Parts.Click(plus);
-        Parts.Click(plus);
+        Click(plus);
+        Click(plus);
         Assert.Equal("0", points.text);
         Assert.Equal(120f, CharParameters_Kostil.inst.clf.MaxHealth, 1);
 
@@ -89,18 +89,18 @@ public class CharacterTests : GameTest
         panel.SetActive(true);
         Engine.Step();
         // Refunds reach only the points held when the panel opened.
-        Parts.Click(minus);
+        Click(minus);
         Assert.Equal(1f, CharParameters_Kostil.inst.Max_health);
-        Parts.Click(plus);
-        Parts.Click(plus);
+        Click(plus);
+        Click(plus);
         Assert.Contains(XLocalization.Get("idNoSkillPoints"), Parts.Notices());
         Assert.Equal(1.1f, CharParameters_Kostil.inst.Max_health, 3);
-        Parts.Click(minus);
-        Parts.Click(minus);
+        Click(minus);
+        Click(minus);
         Assert.Equal(1f, CharParameters_Kostil.inst.Max_health, 3);
         Assert.Equal(1, CharParameters_Kostil.inst.ExpirencePoints);
 
-        Parts.Click(plus);
+        Click(plus);
         ResetFor(999);
         Assert.Contains(XLocalization.Get("idNoMoney"), Parts.Notices());
         Assert.Equal(999, AchievementsManager.CurrentGold);
@@ -155,7 +155,7 @@ public class CharacterTests : GameTest
         for (int i = 0; i < characters; i++) list._characters.Add(new MainCharactersCollectionBasedNPCAsset.MainCharacter());
         var select = new GameObject("Select").AddComponent<MainBtnSelectCharacter>();
         select.Characters = list;
-        Parts.Set(select, "_uiButton", Parts.Ui<Button>("SelectButton").transform);
+        Set(select, "_uiButton", Parts.Ui<Button>("SelectButton").transform);
         return select;
     }
 
@@ -180,14 +180,14 @@ public class CharacterTests : GameTest
         });
         Engine.Step(60);
         GameObject.FindWithTag("Player").GetComponent<CharLife>().currentHealth = 40;
-        Parts.Click(GameObject.Find("SelectButton").GetComponent<Button>());
+        Click(GameObject.Find("SelectButton").GetComponent<Button>());
         Engine.Step(20);
         var player = GameObject.FindWithTag("Player");
         Assert.Equal(1, PlayerPrefs.GetInt("selectedCharacterID"));
         Assert.StartsWith("Hero1", player.name);
         Assert.Equal(40f, player.GetComponent<CharLife>().CurrentHealth);
 
-        Parts.Click(first);
+        Click(first);
         Engine.Step();
         Assert.StartsWith("Hero0", GameObject.FindWithTag("Player").name);
         Assert.Empty(Engine.Exceptions);
@@ -207,12 +207,12 @@ public class CharacterTests : GameTest
         Engine.Step(60);
         // Character 1 waits for quests 3 to 5; a second click within a second is ignored.
         var button = GameObject.Find("SelectButton").GetComponent<Button>();
-        Parts.Click(button);
+        Click(button);
         Assert.Equal(2, StaticParams.GetCharID());
-        Parts.Click(button);
+        Click(button);
         Assert.Equal(2, StaticParams.GetCharID());
         Engine.Step(60);
-        Parts.Click(button);
+        Click(button);
         Assert.Equal(0, StaticParams.GetCharID());
 
         select.Characters._characters[2].Enable = false;
@@ -243,7 +243,7 @@ public class CharacterTests : GameTest
             new GameObject("Analytics").AddComponent<AdsManager>();
             var useAid = Parts.Add<UseAid>(aid = Parts.Ui<Button>("Aid"));
             useAid.EnableRewardVideo = true;
-            Parts.Set(useAid, "_addOnAdsAmount", 2);
+            Set(useAid, "_addOnAdsAmount", 2);
             Parts.Add<UseEnergetic>(drink = Parts.Ui<Button>("Drink"));
         });
         Engine.Step();
@@ -254,28 +254,28 @@ public class CharacterTests : GameTest
 
         var life = player.GetComponent<CharLife>();
         life.currentHealth = 30;
-        Parts.Click(aid);
+        Click(aid);
         Assert.Equal(100f, life.CurrentHealth);
         Assert.Equal(0, PlayerPrefs.GetInt("AidKits"));
         // No kit left: a watched video gives two; at full health a kit is kept.
-        Parts.Click(aid);
-        Parts.Click(aid);
+        Click(aid);
+        Click(aid);
         Assert.Equal(2, inventory.AidKit);
 
         // Asked through a dialog only the first time, then the video plays at once.
-        Parts.Set(aid.GetComponent<UseAid>(), "_showAdsType", ShowADSType.severalTimes);
-        Parts.Set(aid.GetComponent<UseAid>(), "_showAmount", 1);
+        Set(aid.GetComponent<UseAid>(), "_showAdsType", ShowADSType.severalTimes);
+        Set(aid.GetComponent<UseAid>(), "_showAmount", 1);
         inventory.AidKit = 0;
-        Parts.Click(aid);
-        Parts.Click(Object.FindObjectOfType<DialogWindowExpPoint>().acceptButton);
+        Click(aid);
+        Click(Object.FindObjectOfType<DialogWindowExpPoint>().acceptButton);
         Engine.Step();
         inventory.AidKit = 0;
-        Parts.Click(aid);
+        Click(aid);
         Assert.Null(Object.FindObjectOfType<DialogWindowExpPoint>());
         Assert.Equal(2, inventory.AidKit);
 
         player.GetComponent<GTAThirdPersonCharacter>().staminaParam = 0.2f;
-        Parts.Click(drink);
+        Click(drink);
         Assert.Equal(0, inventory.EnergyDrink);
         Assert.Equal(1f, player.GetComponent<GTAThirdPersonCharacter>().staminaParam);
         Assert.Empty(Engine.Exceptions);

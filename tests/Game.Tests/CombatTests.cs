@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
@@ -24,8 +23,8 @@ static class CharacterScene
         new GameObject("PlayerState").AddComponent<PlayerState>();
         new GameObject("MMusic").AddComponent<AudioSource>().gameObject.AddComponent<MMusic>();
         var fx = new GameObject("FightingFX").AddComponent<FightingFX>();
-        Set(fx, "hitSounds", new AudioClip[1]);
-        Set(fx, "hitParticles", new GameObject("HitParticles").AddComponent<ParticleSystem>());
+        GameTest.Set(fx, "hitSounds", new AudioClip[1]);
+        GameTest.Set(fx, "hitParticles", new GameObject("HitParticles").AddComponent<ParticleSystem>());
         return cam;
     }
 
@@ -55,9 +54,9 @@ static class CharacterScene
         tpc.gameObject.AddComponent<CharInventory>();
         tpc.gameObject.AddComponent<GTAThirdPersonUserControl>();
         var fight = tpc.gameObject.AddComponent<FightningController>();
-        Set(fight, "_maxComboIndex", 5);
-        Set(fight, "_farDistance", 20f);
-        Set(fight, "_maxActiveEnemies", 3f);
+        GameTest.Set(fight, "_maxComboIndex", 5);
+        GameTest.Set(fight, "_farDistance", 20f);
+        GameTest.Set(fight, "_maxActiveEnemies", 3f);
         return tpc;
     }
 
@@ -66,12 +65,6 @@ static class CharacterScene
         var tpc = Human(name, position, fraction);
         tpc.transform.forward = Vector3.back;
         return tpc.gameObject.AddComponent<AICharacter>();
-    }
-
-    /// <summary>Sets a serialized private field, as the inspector does.</summary>
-    public static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>Walkers for the generators: the NpcAsset's one kind of passer-by.</summary>
@@ -163,7 +156,7 @@ public class CombatTests : GameTest
             player = CharacterScene.Player(new Vector3(20, 0, 0));
             walker = CharacterScene.Npc("Walker", Vector3.forward, CharacterFraction.StandartNPC);
             crate = new GameObject("Crate").AddComponent<BoxCollider>().gameObject.AddComponent<FlameObject>();
-            CharacterScene.Set(crate, "maxFireResistance", 20f);
+            Set(crate, "maxFireResistance", 20f);
             bottle = new GameObject("Molotov").AddComponent<AudioSource>().gameObject.AddComponent<MolotovBottle>();
             bottle.firePrefab = firePrefab;
         });
@@ -229,10 +222,10 @@ public class CombatTests : GameTest
         {
             shield = new GameObject("Shield").AddComponent<ShieldController>();
             shield.transform.SetParent(arm, false);
-            CharacterScene.Set(shield, "shieldInBack", player.transform.Find("Spine"));
-            CharacterScene.Set(shield, "_shieldDamage", 30f);
-            CharacterScene.Set(shield, "_throwingRange", 10f);
-            CharacterScene.Set(shield, "_flyingSpeed", 0.5f);
+            Set(shield, "shieldInBack", player.transform.Find("Spine"));
+            Set(shield, "_shieldDamage", 30f);
+            Set(shield, "_throwingRange", 10f);
+            Set(shield, "_flyingSpeed", 0.5f);
         });
         CrossPlatformInputManager.SetButtonDown("ThrowShield");   // takes it off the back
         Engine.Step(2);
@@ -281,7 +274,7 @@ public class CombatTests : GameTest
             player = CharacterScene.Player(Vector3.zero);
             new GameObject("Ads").AddComponent<AdsManager>();
             new GameObject("UIChanger").AddComponent<UIChanger>();
-            CharacterScene.Set(new GameObject("PlayerListner").AddComponent<PlayerListner>(), "_timeBeforeSecondChance", 1f);
+            Set(new GameObject("PlayerListner").AddComponent<PlayerListner>(), "_timeBeforeSecondChance", 1f);
             var chance = new GameObject("SecondChance").AddComponent<SecondСhanceDeathController>();
             chance.enable = true;
             chance.countBonusAid = 2;

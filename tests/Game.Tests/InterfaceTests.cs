@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
@@ -17,9 +16,7 @@ static class Scene5
 
     public static T Set<T>(this T target, string field, object value)
     {
-        Type t = target.GetType();
-        while (t.GetField(field, All | BindingFlags.DeclaredOnly) == null) t = t.BaseType;
-        t.GetField(field, All | BindingFlags.DeclaredOnly).SetValue(target, value);
+        GameTest.Set(target, field, value);
         return target;
     }
 
@@ -38,8 +35,6 @@ static class Scene5
     }
 
     public static T Ui<T>(string name, Component parent = null) where T : Component { return Ui(name, parent, typeof(T)).GetComponent<T>(); }
-
-    public static void Click(Button button) { button.OnPointerClick(new PointerEventData(null)); }
 
     public static void RunContextMenu(Component target, string item)
     {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -74,7 +73,7 @@ public abstract class SceneTest : GameTest, IDisposable
         return go;
     }
 
-    protected static void Click(string name) { Get<Button>(name).OnPointerClick(new PointerEventData(null)); }
+    protected static void Click(string name) { Click(Get<Button>(name)); }
 
     protected static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 

@@ -25,11 +25,11 @@ public class NpcTests : GameTest
             var people = new GameObject("Passers-by").AddComponent<FootPassangersGenerator>();
             people.enableOnStart = true;
             people.limit = 3;
-            CharacterScene.Set(people, "_criminalLevel", 0f);
-            CharacterScene.Set(people, "_copsLevel", 0f);
+            Set(people, "_criminalLevel", 0f);
+            Set(people, "_copsLevel", 0f);
             bars = new GameObject("Healthbars").AddComponent<Healthbars>();
             bars.goPrefab = barPrefab;
-            CharacterScene.Set(bars, "deltaAlive", Vector3.up * 2);
+            Set(bars, "deltaAlive", Vector3.up * 2);
         });
         var spawned = new List<CharLife>();
         NPCEventMaster.Instance.OnNPCSpawned += spawned.Add;

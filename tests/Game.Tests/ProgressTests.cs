@@ -1,7 +1,5 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -20,8 +18,8 @@ public class ProgressTests : GameTest
         {
             player = new GameObject("Player").AddComponent<CharParameters_Kostil>();
             hud = new GameObject("HUD", typeof(RectTransform));
-            Parts.Set(Parts.Add<AdapterTakeMoney>(money = Parts.Ui<Text>("Money", hud)), "_moneyText", money);
-            Parts.Set(Parts.Add<AdapterTakeExprerience>(xp = Parts.Ui<Text>("Xp", hud)), "_moneyText", xp);
+            Set(Parts.Add<AdapterTakeMoney>(money = Parts.Ui<Text>("Money", hud)), "_moneyText", money);
+            Set(Parts.Add<AdapterTakeExprerience>(xp = Parts.Ui<Text>("Xp", hud)), "_moneyText", xp);
             Parts.Add<TextCurLevel>(level = Parts.Ui<Text>("Level", hud));
             Parts.Add<TextCurExp>(exp = Parts.Ui<Text>("Exp", hud));
             Parts.Add<ImageCurExp>(bar = Parts.Ui<Image>("ExpBar", hud));
@@ -110,7 +108,7 @@ public class ProgressTests : GameTest
         var panel = window.GetComponentInChildren<AchievementPanel>();
         Assert.Equal("100 %", panel.progressText.text);
         Assert.Equal("+1000", panel.rewardButton.GetComponentInChildren<Text>().text);
-        Parts.Click(panel.rewardButton);
+        Click(panel.rewardButton);
         Engine.Step();
         Assert.Equal(1000, AchievementsManager.CurrentGold);
         Assert.False(window.GetComponentInChildren<AchievementPanel>().rewardButton.gameObject.activeSelf);
@@ -144,7 +142,7 @@ public class ProgressTests : GameTest
         Assert.True(kills.Unlocked);
         achUi.ShowProfileWindow();
         var panel = window.GetComponentsInChildren<AchievementPanel>().Single(p => p.achievement == kills);
-        Parts.Click(panel.rewardButton);
+        Click(panel.rewardButton);
         Assert.Equal(10, AchievementsManager.CurrentGold);
         Assert.Equal(1, kills.currentLevel);
         Assert.Equal(9, kills.MaxProgress);
@@ -155,11 +153,6 @@ public class ProgressTests : GameTest
 // Objects and prefabs that several tests build as the game's scenes and Resources hold them.
 static class Parts
 {
-    public static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
     public static T Ui<T>(string name, GameObject parent = null) where T : Component
     {
         var go = new GameObject(name, typeof(RectTransform));
@@ -168,11 +161,6 @@ static class Parts
     }
 
     public static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
-
-    public static void Click(Component c)
-    {
-        c.GetComponent<Button>().OnPointerClick(new PointerEventData(null));
-    }
 
     // The UI root with UIManager, and room for the banner.
     public static void Manager()
@@ -217,9 +205,9 @@ static class Parts
             Engine.RegisterPrefab(type.Name, () =>
             {
                 var d = Ui<Canvas>(type.Name).gameObject.AddComponent(type);
-                Set(d, "acceptButton", Ui<Button>("Yes", d.gameObject));
-                Set(d, "discardButton", Ui<Button>("No", d.gameObject));
-                Set(d, "questionText", Ui<Text>("Question", d.gameObject));
+                GameTest.Set(d, "acceptButton", Ui<Button>("Yes", d.gameObject));
+                GameTest.Set(d, "discardButton", Ui<Button>("No", d.gameObject));
+                GameTest.Set(d, "questionText", Ui<Text>("Question", d.gameObject));
                 return d.gameObject;
             });
     }

@@ -15,11 +15,6 @@ static class QuestScene
 {
     public static QuestUI UI;
 
-    public static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-    }
-
     public static GameObject Go(string name, GameObject parent, params Type[] types)
     {
         var go = new GameObject(name, types);
@@ -32,7 +27,6 @@ static class QuestScene
         return Go(name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>();
     }
 
-    public static void Click(Button b) { b.OnPointerClick(new PointerEventData(null)); }
 
     /// <summary>Clicks within the next frame, after the open dialog's Update (which pauses the game every frame),
     /// as an event system updating after it does; clicked between frames, the closed dialog pauses again.</summary>
@@ -45,7 +39,7 @@ static class QuestScene
     class FrameClick : MonoBehaviour
     {
         public Button button;
-        void Update() { Click(button); Destroy(gameObject); }
+        void Update() { GameTest.Click(button); Destroy(gameObject); }
     }
 
     /// <summary>A quest prefab (an asset the quest system holds): a BaseQuest with its job parts.</summary>
@@ -55,7 +49,7 @@ static class QuestScene
         {
             var q = new GameObject(name).AddComponent<BaseQuest>();
             q.time = time;
-            Set(q, "_AutostartQuest", autostart);
+            GameTest.Set(q, "_AutostartQuest", autostart);
             if (jobs != null) jobs(q.gameObject);
             return q.gameObject;
         });
@@ -94,8 +88,8 @@ static class QuestScene
             UI.questButton.onClick.AddListener(UI.QuestButton_OnClick);
             UI.infoButton = Ui<Button>("InfoButton", hud);
             UI.waitButton = Ui<Button>("WaitButton", hud);
-            Set(UI, "_subQuestButton", Ui<Button>("SubQuestButton", hud));
-            Set(UI, "_subInfoButton", Ui<Button>("SubInfoButton", hud));
+            GameTest.Set(UI, "_subQuestButton", Ui<Button>("SubQuestButton", hud));
+            GameTest.Set(UI, "_subInfoButton", Ui<Button>("SubInfoButton", hud));
             UI.waitTimerText = Ui<Text>("WaitTimer", hud);
             UI.enemyText = Ui<Text>("Enemies", hud);
             UI.timeText = Ui<Text>("Time", hud);
@@ -109,7 +103,7 @@ static class QuestScene
     {
         Engine.Step();
         for (int i = 0; i < 1000 && !UI.questButton.gameObject.activeSelf; i++) Engine.Step();
-        Click(UI.questButton);
+        GameTest.Click(UI.questButton);
         return UnityEngine.Object.FindObjectOfType<GTADialogWindow>();
     }
 

@@ -64,7 +64,7 @@ public class ShopTests : GameTest
         // Video, sharing and the two gold items are offered; the in-app packs are not.
         Assert.Equal(4, ShopUI.Instance.itemsContainer.GetComponentsInChildren<ShopItemButton>().Length);
         Assert.Equal(0f, Time.timeScale);
-        Parts.Click(Row("500").buyButton);
+        Click(Row("500").buyButton);
         Engine.Step();
         Assert.Equal(100, AchievementsManager.CurrentGold);
         Assert.Equal("100", ShopUI.Instance.currentGold.text);
@@ -84,20 +84,20 @@ public class ShopTests : GameTest
     {
         BuildShop();
         ShopUI.Show();
-        Parts.Click(Row("1000").buyButton);
+        Click(Row("1000").buyButton);
         Assert.Equal(0, Shop.Instance.GetItemByID("RemoveInterstitialAdsWeek").CurrentCount);
         Assert.False(PlayerPrefs.HasKey("AdsDisabledUntil_Interstitial"));
 
-        Parts.Click(Row(XLocalization.Get("Share")).buyButton);
+        Click(Row(XLocalization.Get("Share")).buyButton);
         SharingUI.Instance.FBButton_OnClick();
         Assert.Equal(0, AchievementsManager.CurrentGold);
         Assert.Equal(0, Shop.Instance.GetItemByID("Gold2").CurrentCount);
 
         Application.internetReachability = NetworkReachability.NotReachable;
-        Parts.Click(Row(XLocalization.Get("Watch ADS")).buyButton);
+        Click(Row(XLocalization.Get("Watch ADS")).buyButton);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Assert.Equal(0, AchievementsManager.CurrentGold);
-        Parts.Click(Row(XLocalization.Get("Watch ADS")).buyButton);
+        Click(Row(XLocalization.Get("Watch ADS")).buyButton);
         Assert.Equal(100, AchievementsManager.CurrentGold);
         Assert.Empty(Engine.Exceptions);
     }
@@ -128,21 +128,21 @@ public class ShopTests : GameTest
         var inventory = GameObject.FindWithTag("Player").GetComponent<CharInventory>();
         open.OnClick();
         Engine.Step();
-        Parts.Click(gun);
+        Click(gun);
         Assert.True(inventory.HasWeapon(Weapon.WeaponID.pistol));
-        Parts.Click(ammo);
+        Click(ammo);
         Assert.Equal(0, inventory.BulletsCount(Weapon.WeaponID.pistol));
         Assert.Equal(50, CharParameters_Kostil.inst.Money);
 
         // Aid for the last 50 gold; an energy drink then needs a video.
-        Parts.Click(aid);
+        Click(aid);
         Assert.Equal(1, inventory.AidKit);
         Assert.True(aid.check.activeSelf);
         Assert.False(aid.GetComponent<Button>().interactable);
-        Parts.Click(drink);
+        Click(drink);
         Assert.Equal(0, inventory.EnergyDrink);
         Assert.Contains(XLocalization.Get("idNoMoney"), Parts.Notices());
-        Parts.Click(videoDrink);
+        Click(videoDrink);
         Assert.Equal(1, PlayerPrefs.GetInt("EnergyDrinks"));
 
         // Reopened, the store no longer sells the gun; ammo sells again and again.
@@ -150,8 +150,8 @@ public class ShopTests : GameTest
         CharParameters_Kostil.inst.Money = 1000;
         open.OnClick();
         Assert.False(gun.GetComponent<Button>().enabled);
-        Parts.Click(ammo);
-        Parts.Click(ammo);
+        Click(ammo);
+        Click(ammo);
         Assert.Equal(20, inventory.BulletsCount(Weapon.WeaponID.pistol));
         Assert.Equal(800, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Empty(Engine.Exceptions);
