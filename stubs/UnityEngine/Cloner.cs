@@ -77,7 +77,7 @@ namespace UnityEngine
         }
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField"))) return false;
+            if (!JsonFill.Marked(f)) return false;
             Type t = f.FieldType;
             if (t.IsArray) { if (t.GetArrayRank() > 1) return false; t = t.GetElementType(); }
             else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) t = t.GetGenericArguments()[0];

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -68,12 +67,9 @@ namespace UnityEngine
                 old.destroyed = true;
                 return rt;
             }
-            foreach (object req in type.GetCustomAttributes(true).Where(a => a.GetType().Name == "RequireComponent"))
-                foreach (FieldInfo f in req.GetType().GetFields().Where(f => f.FieldType == typeof(Type)))
-                {
-                    var t = (Type)f.GetValue(req);
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
                     if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
-                }
             Component c = AddComponentInternal(type);
             Engine.ComponentAdded(c);
             return c;

@@ -63,9 +63,10 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField")))
-                        yield return f;
+                    if (Marked(f)) yield return f;
         }
+        /// <summary>A field Unity serializes: public or [SerializeField], neither readonly nor [NonSerialized].</summary>
+        internal static bool Marked(FieldInfo f) { return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)); }
         internal static void Fill(object target, JsonElement json)
         {
             foreach (FieldInfo f in SerializedFields(target.GetType()))
