@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Runs the fire rescue either with carried bodies (_characterForCarring set) or with spawned NPCs
+/// Runs the fire rescue either with carried bodies (_characterForCarring not empty) or with spawned NPCs
 /// that follow the player to markEndPoint.
 /// </summary>
 public class FireQuestHelper : MonoBehaviour {
@@ -34,7 +34,7 @@ public class FireQuestHelper : MonoBehaviour {
         }
 
         // Carry mode: the end point shows only while the player holds something.
-        if(_characterForCarring != null){
+        if(_characterForCarring.Length > 0){
             if (_player.ObjectInHand != null)
             {
                 SetStateSphereEndPoint(true);
@@ -103,7 +103,7 @@ public class FireQuestHelper : MonoBehaviour {
 
     void Start()
     {
-        if(_characterForCarring != null){
+        if(_characterForCarring.Length > 0){
             foreach(var i in _characterForCarring){
                 i.gameObject.SetActive(true);
                 var arr = JoinArrow.TargetArrowNPC(i.GetComponentInChildren<Animator>().gameObject, JoinArrow.ColorArrow.GREEN);

@@ -53,8 +53,8 @@ public class GTAQuestSystem : MonoBehaviour
     public static void AcceptQuest()
     {
         inst.AcceptIter();
-        QuestLogSystem.Instance.AddEntry(string.Format("{0}: {1}", XLocalization.Get("Quest started"), curQuestName));
-        QuestLogSystem.Instance.AddEntry(curQuestBeginText);
+        QuestLogSystem.Instance.AddEntry(string.Format("{0}: {1}", XLocalization.Get("Quest started"), XLocalization.Get(curQuestName)));
+        QuestLogSystem.Instance.AddEntry(XLocalization.Get(curQuestBeginText));
     }
 
     public static void DeclineQuest()
@@ -212,6 +212,8 @@ public class GTAQuestSystem : MonoBehaviour
         {
             if (growProgress)
             {
+                if (curQuest.DoubleBonus)
+                    DoubleBonus = true;
                 _indexComplitedQuest += 1;
                 _indexEscalateXP += curXPAd;
                 _indexEscalateGold += curGoldAd;
@@ -264,8 +266,8 @@ public class GTAQuestSystem : MonoBehaviour
             }
 
             MediatorUnityAnalytics.QuestComplete(q_name);
-            QuestLogSystem.Instance.AddEntry(curQuestEndingText);
-            QuestLogSystem.Instance.AddEntry(string.Format("{0}: {1}", XLocalization.Get("Quest completed"), curQuestName));
+            QuestLogSystem.Instance.AddEntry(XLocalization.Get(curQuestEndingText));
+            QuestLogSystem.Instance.AddEntry(string.Format("{0}: {1}", XLocalization.Get("Quest completed"), XLocalization.Get(curQuestName)));
         }
         else
         {

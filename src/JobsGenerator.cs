@@ -157,7 +157,7 @@ public class JobsGenerator : MonoBehaviour {
 
     void PromoLookCompleted(){
         // Integer division rounds toward zero, so a rating of -5 becomes -2.
-        if (rating < 0) rating /= 2;
+        if (rating < 0) SetRating(rating / 2);
         MediatorUnityAnalytics.ShowRewardedVideo();
         messageRatingProblem.gameObject.SetActive(false);
         Time.timeScale = 1.0f;

@@ -38,7 +38,7 @@ public class Level : MonoBehaviour
     {
         // Levels 1 and below are always unlocked; higher levels read their saved status.
         if (levelID > 1)
-            unlocked = LevelsInfo.GetStatus(levelID);
+            unlocked = LevelsInfo.GetStatus(levelID - 1);
         else
             unlocked = true;
 
@@ -47,7 +47,7 @@ public class Level : MonoBehaviour
         
         if (useStars && unlocked)
         {
-            int progress  = LevelsInfo.GetProgress(levelID);
+            int progress  = LevelsInfo.GetProgress(levelID - 1);
 
             // This always touches three stars, so stars needs at least three entries. Progress 2
             // fills the first two stars and leaves the third empty.

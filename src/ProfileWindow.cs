@@ -50,9 +50,7 @@ public class ProfileWindow : MonoBehaviour
             playerGoldField.text = AchievementsManager.CurrentGold.ToString();
         }
 
-        // Fill is XP above the level floor divided by the full next threshold, not by the span;
-        // e.g. floor 100, next 400, XP 250 gives 0.375.
-        playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP - AchievementsManager.CurrentXPFloor) / (float)AchievementsManager.XPToNextLevel;
+        playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP - AchievementsManager.CurrentXPFloor) / (float)(AchievementsManager.XPToNextLevel - AchievementsManager.CurrentXPFloor);
 
 		playerNameField.text = AppInfo.Instance.PlayerName;
 

@@ -177,7 +177,7 @@ public class QuestUI : MonoBehaviour
         double time = GTAQuestSystem.inst.GetTimeOut();
         // The wait button is visible exactly while the quest cooldown is positive; SetActive runs
         // only on a state change.
-        if (time == 0 && waitButton.gameObject.activeSelf){
+        if (time <= 0 && waitButton.gameObject.activeSelf){
             waitButton.gameObject.SetActive(false);
         }
         else if (time > 0 && !waitButton.gameObject.activeSelf){

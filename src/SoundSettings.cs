@@ -71,9 +71,7 @@ public class SoundSettings : MonoBehaviour
 
 		musicOn.SetActive (MMusic.volume > 0 ? true : false);
 		musicOff.SetActive (MMusic.volume == 0 ? true : false);
-		// The music slider raises onChangeSoundVolume, and the sound slider raises
-		// onChangeMusicVolume.
-		onChangeSoundVolume.Invoke (MMusic.volume);
+		onChangeMusicVolume.Invoke (MMusic.volume);
 	}
 
 	public void SoundSlider_OnUpdate ()
@@ -84,7 +82,7 @@ public class SoundSettings : MonoBehaviour
 
 		soundOn.SetActive (MSound.volume > 0 ? true : false);
 		soundOff.SetActive (MSound.volume == 0 ? true : false);
-		onChangeMusicVolume.Invoke (MSound.volume);
+		onChangeSoundVolume.Invoke (MSound.volume);
 	}
 
 	/// <summary>

@@ -98,7 +98,8 @@ public class EventQuestTests : QuestTest
         Assert.Equal("-6", jobs.ratingText.text);
 
         jobs.PromoLook();
-        Assert.Equal(-3, JobsGenerator.rating);
+        Assert.Equal(-3, PlayerPrefs.GetInt("SuperManRating"));
+        Assert.Equal("-3", jobs.ratingText.text);
         Assert.False(jobs.messageRatingProblem.gameObject.activeSelf);
         Engine.Step(2510);   // a new job after 50 s without one
         Assert.NotNull(GameObject.Find("Job(Clone)"));

@@ -113,8 +113,11 @@ public class LevelTests : SceneTest
         {
             var go = new GameObject("Level", typeof(Image), typeof(Button), typeof(Level));
             Label(go, "Label");
-            go.GetComponent<Level>().stars = new Image[0];
-            go.GetComponent<Level>().lockImage = lockImage;
+            var level = go.GetComponent<Level>();
+            level.stars = Enumerable.Range(1, 3).Select(i => Add<Image>(go, "Star" + i)).ToArray();
+            level.fill = fill;
+            level.empty = empty;
+            level.lockImage = lockImage;
             return go;
         });
         RegisterLevels();
@@ -123,10 +126,13 @@ public class LevelTests : SceneTest
         {
             var info = Add<LevelsInfo>(root, "Levels");
             info.levelsCount = 9;
+            info.useStars = true;
             info.buttonPrefab = Resources.Load<Level>("Level");
             info.container = Child(info.gameObject, "Grid");
         });
-        LevelsInfo.SetStatus(2, true);
+        // Level 1 won with two stars, saved zero-numbered as the end of a level saves them.
+        LevelsInfo.SetStatus(1, true);
+        LevelsInfo.SetProgress(0, 2);
         StartMenu();
 
         // Four scenes in the build: the count is lowered to the three level scenes.
@@ -134,6 +140,7 @@ public class LevelTests : SceneTest
         Assert.True(Get<Level>("level1").unlocked);
         Assert.True(Get<Level>("level2").unlocked);
         Assert.Same(lockImage, Get<Image>("level3").sprite);
+        Assert.Equal(new[] { fill, fill, empty }, Get<Level>("level1").stars.Select(s => s.sprite));
 
         // The first button loads the first level.
         Click("level1");

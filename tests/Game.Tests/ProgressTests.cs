@@ -105,6 +105,7 @@ public class ProgressTests : GameTest
         achUi.ShowProfileWindow();
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal("2", window.playerLvlField.text);
+        Assert.Equal(0.5f, window.playerXPBar.fillAmount, 3);
         var panel = window.GetComponentInChildren<AchievementPanel>();
         Assert.Equal("100 %", panel.progressText.text);
         Assert.Equal("+1000", panel.rewardButton.GetComponentInChildren<Text>().text);

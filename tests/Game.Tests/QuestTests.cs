@@ -161,8 +161,10 @@ public class QuestTests : QuestTest
         Assert.Equal(1, PlayerPrefs.GetInt("CurQuest"));
         Assert.Equal(50, AchievementsManager.GetAchievementByID("quests").CurrentProgress);
         string journal = File.ReadAllText(Application.persistentDataPath + "/LogFile.txt");
-        Assert.Contains("Quest started: quest_main_01_name", journal);
-        Assert.Contains("Quest completed: quest_main_01_name", journal);
+        Assert.Contains("Quest started: Main job 1", journal);
+        Assert.Contains("Someone in the city has a job for you.", journal);
+        Assert.Contains("Job done. Word about you is spreading.", journal);
+        Assert.Contains("Quest completed: Main job 1", journal);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -173,7 +175,9 @@ public class QuestTests : QuestTest
         Accept();
         Engine.Step(30);
         Assert.Equal("00 : 09", UI.timeText.text);
-        Engine.Step(500);
+        Engine.Step(300);
+        Assert.False(UI.waitButton.gameObject.activeSelf);   // the cooldown is over
+        Engine.Step(200);
         Assert.False(GTAQuestSystem.inst.CurQuestInGame);
         Assert.Equal(0, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Equal(0, PlayerPrefs.GetInt("CurQuest"));
@@ -213,7 +217,7 @@ public class QuestTests : QuestTest
         Assert.True(GTAQuestSystem.inst.CurQuestInGame);
         second.Completed(true);
         Engine.Step();
-        Assert.Equal(200, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Equal(400, PlayerPrefs.GetInt("PlayerGold"));   // an autostarted quest doubles the chain's gold
         Assert.Equal(200, PlayerPrefs.GetInt("PlayerXP"));
         Assert.Equal(2, PlayerPrefs.GetInt("CurQuest"));
     }
@@ -303,6 +307,28 @@ public class QuestTests : QuestTest
         Assert.Equal(200, PlayerPrefs.GetInt("PlayerGold"));
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
         Assert.True(player.GetComponent<GTAThirdPersonUserControl>().enabled);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FireRescue_WithNoBodiesToCarry_PassersBySpawnAtTheMarkers()
+    {
+        Build(Prefab("Fire", q =>
+        {
+            var helper = Go("Helper", q).AddComponent<FireQuestHelper>();
+            Set(helper, "_characterForCarring", new Transform[0]);   // an unset serialized array
+            helper.markBasePoint = Go("Base", q, typeof(IndicateObjOnMap)).GetComponent<IndicateObjOnMap>();
+            helper.markEndPoint = Go("End", q, typeof(SphereCollider), typeof(MeshRenderer), typeof(IndicateObjOnMap)).GetComponent<IndicateObjOnMap>();
+            Go("Marker1", q, typeof(CapsuleCollider));
+            Go("Marker2", q, typeof(CapsuleCollider));
+        }));
+        Npc(NpcTypes.NpcType.footPassangers);
+        Engine.Build(() => Player());
+        var helper = Accept().GetComponentInChildren<FireQuestHelper>();
+        Engine.Step();
+        helper.SetActiveIndicators();   // the player reached the fire
+        Engine.Step();
+        Assert.Equal(2, Object.FindObjectsOfType<FollowToPlayerNPC>().Length);
         Assert.Empty(Engine.Exceptions);
     }
 

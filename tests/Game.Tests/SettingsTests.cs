@@ -45,6 +45,8 @@ public class SettingsTests : GameTest
         Assert.Equal(4, quality.options.Count);
         Assert.Equal(2, quality.value);
         Assert.Equal(1, QualitySettings.GetQualityLevel());
+        float heardMusic = -1;
+        settings.onChangeMusicVolume.AddListener(v => heardMusic = v);
 
         sound.value = 0;
         music.value = 0.3f;
@@ -52,6 +54,7 @@ public class SettingsTests : GameTest
         Assert.Equal(0f, PlayerPrefs.GetFloat("AppSoundVolume"));
         Assert.True(settings.soundOff.activeSelf);
         Assert.Equal(0.3f, musicSource.volume);
+        Assert.Equal(0.3f, heardMusic);
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Empty(Engine.Exceptions);
     }
