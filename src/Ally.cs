@@ -84,7 +84,7 @@ public class Ally : MonoBehaviour
                 }
             }
 
-            if (damager.GetComponentInParent<CharLife>().Equals(_ally.GetComponent<CharLife>())
+            if (_ally.GetComponent<CharLife>().Equals(damager.GetComponentInParent<CharLife>())
                 && victum != null && !victum.Equals(GetComponent<CharLife>()))
             {
                 _ai.Attack(victum.transform);

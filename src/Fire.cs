@@ -30,9 +30,9 @@ public class Fire : MonoBehaviour
         if(other.gameObject.GetComponent<IFire>() != null)
         {
             other.gameObject.GetComponent<IFire>().DealFireDamage(damage);
-            // It spreads only once resistance is exactly zero and the target has no Fire
-            // underneath it yet. A resistance pushed below zero never matches.
-            if( other.gameObject.GetComponent<IFire>().FireResistance == 0 && other.transform.GetComponentsInChildren<Fire>().Length == 0)
+            // It spreads once resistance is not above zero and the target has no Fire
+            // underneath it yet.
+            if( other.gameObject.GetComponent<IFire>().FireResistance <= 0 && other.transform.GetComponentsInChildren<Fire>().Length == 0)
             {
                 // The copy includes the current age. A fire with little time left spawns one that
                 // burns out just as soon.

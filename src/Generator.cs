@@ -229,7 +229,7 @@ public class Generator : MonoBehaviour
 
         bool isInstance = false;
 
-        foreach (Transform itemPrefab in prefabs)
+        for (int p = 0; p < prefabs.Length; p++)
         {
             for (int i = 0; i < limit; i++)
             {
@@ -239,13 +239,11 @@ public class Generator : MonoBehaviour
                     functionResetGameObect = FunctionResetGameObect,
 
                     position = Vector3.zero,
-                    prefab = prefabs[i],
+                    prefab = prefabs[p],
                     rotation = Quaternion.identity,
                 };
 
-                // Uses the loop index as both the pool key and the prefab index, so the limit must
-                // not exceed the array length.
-                Transform newSpawn = GetObject(i, dataObject, out isInstance);
+                Transform newSpawn = GetObject(p, dataObject, out isInstance);
                 spawnedObjects.Add(newSpawn);
 
                 listObjects.Add(newSpawn.gameObject);

@@ -304,6 +304,7 @@ public class ShieldController : MonoBehaviour {
     {
         // Unparented before targeting so the shield flies in world space.
         transform.parent = null;
+        _currentFlyTime = 0;
         _target = ChooseTarget();
         if (_collider == null)
         {

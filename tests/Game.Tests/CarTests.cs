@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityStandardAssets.Characters.ThirdPerson;
 using UnityStandardAssets.CrossPlatformInput;
@@ -52,9 +53,12 @@ public class CarTests : GameTest
         Assert.True(player.M_Rigidbody.isKinematic);
 
         Input.SetAxis("Horizontal", -1);
+        Input.SetAxis("Vertical", 1);
         Engine.Step(2);
         Assert.Equal(-1, car.GetComponent<RCC_CarControllerV3>().steerInput);
+        Assert.Equal(1, car.GetComponent<RCC_CarControllerV3>().gasInput);
         Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", 0);
 
         CrossPlatformInputManager.SetButtonDown("Submit");
         Engine.Step(80);
@@ -108,6 +112,19 @@ public class CarTests : GameTest
         Engine.Step(100);
         Assert.True(car == null);
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void Cars_ParkedCarsGenerator_PoolsEachPrefabHidden()
+    {
+        var names = new[] { "Sedan", "Van", "Pickup" };
+        var prefabs = System.Array.ConvertAll(names, n => CharacterScene.Prefab(n, () => new GameObject(n)).transform);
+        EmptyCarsGenerator parked = null;
+        Engine.Build(() => (parked = new GameObject("Parked").AddComponent<EmptyCarsGenerator>()).prefabs = prefabs);
+        Engine.Step(1);
+        for (int p = 0; p < names.Length; p++)   // the default limit of 7 for each prefab
+            Assert.Equal(7, parked.pollObjects[p].Count(car => car.name == names[p] + "(Clone)" && !car.gameObject.activeSelf));
         Assert.Empty(Engine.Exceptions);
     }
 }

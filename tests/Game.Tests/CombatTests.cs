@@ -156,7 +156,7 @@ public class CombatTests : GameTest
             player = CharacterScene.Player(new Vector3(20, 0, 0));
             walker = CharacterScene.Npc("Walker", Vector3.forward, CharacterFraction.StandartNPC);
             crate = new GameObject("Crate").AddComponent<BoxCollider>().gameObject.AddComponent<FlameObject>();
-            Set(crate, "maxFireResistance", 20f);
+            Set(crate, "maxFireResistance", 15f);
             bottle = new GameObject("Molotov").AddComponent<AudioSource>().gameObject.AddComponent<MolotovBottle>();
             bottle.firePrefab = firePrefab;
         });
@@ -170,10 +170,10 @@ public class CombatTests : GameTest
         Assert.Equal(90, walker.GetComponent<CharLife>().CurrentHealth);   // a person has no resistance
         Assert.NotNull(walker.GetComponentInChildren<Fire>());
         fire.SendMessage("OnTriggerStay", crate.GetComponent<Collider>());
-        Assert.Equal(10, crate.FireResistance);                            // a crate resists first
+        Assert.Equal(5, crate.FireResistance);                             // a crate resists first
         Assert.Null(crate.GetComponentInChildren<Fire>());
         fire.SendMessage("OnTriggerStay", crate.GetComponent<Collider>());
-        Assert.NotNull(crate.GetComponentInChildren<Fire>());              // then catches fire
+        Assert.NotNull(crate.GetComponentInChildren<Fire>());              // then catches fire, worn below 0
         Engine.Step(60);
         Assert.Empty(Object.FindObjectsOfType<Fire>());
         Assert.Empty(Engine.Exceptions);
@@ -213,6 +213,19 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void Combat_PlayerPistol_FiresOnFire1()
+    {
+        Engine.Build(() => { CharacterScene.Level(); player = CharacterScene.Player(Vector3.zero); });
+        var pistol = new GameObject("Pistol").AddComponent<Pistol>();
+        pistol.WeaponAmmo = 3;
+        player.currentWeapon = pistol;
+        CrossPlatformInputManager.SetButtonDown("Fire1");
+        Engine.Step(2);
+        Assert.Equal(2, pistol.WeaponAmmo);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void Combat_Shield_ThrownKnocksEnemyDownAndReturnsToArm()
     {
         var enemy = Fight();
@@ -228,10 +241,11 @@ public class CombatTests : GameTest
             Set(shield, "_flyingSpeed", 0.5f);
         });
         CrossPlatformInputManager.SetButtonDown("ThrowShield");   // takes it off the back
-        Engine.Step(2);
+        Engine.Step(10);                                          // and holds it a while
         Assert.Equal(ShieldController.ShieldPosition.inArm, shield.ActualShieldPosition);
         CrossPlatformInputManager.SetButtonDown("ThrowShield");   // throws it
         Engine.Step(3);
+        shield.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());   // touches its owner as it leaves the hand
         Assert.True(shield.Thrown);
         shield.SendMessage("OnCollisionEnter", new Collision { collider = enemy.GetComponent<Collider>() });
         Assert.Equal(70, enemy.GetComponent<CharLife>().CurrentHealth);

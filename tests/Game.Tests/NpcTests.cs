@@ -53,12 +53,7 @@ public class NpcTests : GameTest
     [Fact]
     public void Npcs_FactionRelations_DecideWhoFightsAndWhoFlees()
     {
-        // FractionMap asset rows: citizens fear criminals; criminals bully citizens and back each other.
-        FractionMap.Instance.serializedFractionRelations = new List<CharacterRelation>
-        {
-            new CharacterRelation(), new CharacterRelation { fear = 1 },
-            new CharacterRelation { fear = -1 }, new CharacterRelation { respect = 1 },
-        };
+        // The relations come from the shipped asset, Resources/FractionMap.json.
         AICharacter victim = null, bystander = null, thug = null, mate = null;
         Engine.Build(() =>
         {
@@ -78,6 +73,24 @@ public class NpcTests : GameTest
         Assert.Equal(victim.transform, mate.AttackTarget);
         Assert.Equal(AICharacterState.Neutral, thug.CurrentState);
         Engine.Step(10);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void Npcs_HelpingAlly_LetsACarHurtABystander()
+    {
+        AICharacter walker = null;
+        Engine.Build(() =>
+        {
+            CharacterScene.Level();
+            CharacterScene.Player(Vector3.zero);
+            Set(CharacterScene.Npc("Ally", Vector3.right, CharacterFraction.StandartNPC).gameObject.AddComponent<Ally>(), "_isHelpingAttack", true);
+            walker = CharacterScene.Npc("Walker", new Vector3(0, 0, 10), CharacterFraction.StandartNPC);
+        });
+        Engine.Step(2);
+        var life = walker.GetComponent<CharLife>();
+        life.TakeDamage(30, new GameObject("Car"));   // a car has no CharLife
+        Assert.Equal(70, life.CurrentHealth);
         Assert.Empty(Engine.Exceptions);
     }
 }

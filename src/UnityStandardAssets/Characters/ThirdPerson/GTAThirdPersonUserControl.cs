@@ -245,20 +245,22 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 {
                     // While an object is held, Fire1 acts as the pickup toggle instead of
                     // attacking.
-                    if (_pickUpObjectController == null)
+                    // A weapon that is not melee (a gun, the rocket gun, the molotov) attacks at
+                    // once, aimed as UpdateAimTargetPos set it.
+                    if (_pickUpObjectController == null && m_Character.currentWeapon && !(m_Character.currentWeapon is MeeleeWeapon))
+                    {
+                        m_Character.currentWeapon.StartAttack(m_Character.strangthParam);
+                    }
+                    else if (_pickUpObjectController == null)
                     {
                         _attackButtonPressed = true;
                         SearchTargetFightingMode();
-                        // Attacking at once needs a fighting target within the agent's stopping
+                        // A melee attack at once needs a fighting target within the agent's stopping
                         // distance. Otherwise _attackButtonPressed makes FixedUpdate approach the
                         // current enemy first.
                         if (_fightingMode && Vector3.Distance(transform.position, _targetFightingMode.position) <= _navMeshAgent.stoppingDistance)
                         {
-                            if (m_Character.currentWeapon && m_Character.currentWeapon is RangedWeapon)
-                            {
-                                m_Character.currentWeapon.StartAttack(m_Character.strangthParam);
-                            }
-                            else if (FightningController.Instance.CurrentEnemy)
+                            if (FightningController.Instance.CurrentEnemy)
                             {
                                 m_Character.MeleeAttack(1f, FightningController.Instance.CurrentEnemy.transform);
                             }
@@ -311,10 +313,10 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 if (m_Character.SitInCarController != null)
                 {
 
-                    // Any forward or backward input while seated destroys the seat controller. The
+                    // Forward or backward input after getting out destroys the seat controller. The
                     // null check on the next line relies on the destroyed component comparing
                     // equal to null.
-                    if (v != 0 && m_Character.SitInCarController.CurState == CharSitInCarController.CharState.sitting)
+                    if (v != 0 && m_Character.SitInCarController.CurState == CharSitInCarController.CharState.exitComplited)
                     {
                         Destroy(m_Character.SitInCarController);
                     }
