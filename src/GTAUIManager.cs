@@ -2,7 +2,8 @@
  * Runs the in-game HUD. Setting UIType shows the panels made for that state and hides the rest,
  * and tells PlayerState. A mission offer window registers itself in _missionAcceptWindow; once it
  * is closed, the HUD goes back to the state it had before. Controls are found by their UIElement
- * type among the HUD's children, inactive ones included.
+ * type among the HUD's children, inactive ones included. Of the in-car panels only the one at
+ * GTACarInputTypesMeneger.inputType (modulo their number) shows.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,10 +31,11 @@ public class GTAUIManager : MonoBehaviour
                 _stateBeforeMission = _uiType;
 
             _uiType = value;
+            List<UIManageblePanel> inCar = _panels.FindAll(x => x != null && x.panelState == UIPanelState.inCar);
             foreach (var panel in _panels)
             {
                 if (panel != null)
-                    panel.gameObject.SetActive(panel.panelState == value);
+                    panel.gameObject.SetActive(panel.panelState == value && (value != UIPanelState.inCar || inCar.IndexOf(panel) == GTACarInputTypesMeneger.inputType % inCar.Count));
             }
 
             if (PlayerState.Instance != null)

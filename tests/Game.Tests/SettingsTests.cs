@@ -78,14 +78,23 @@ public class SettingsTests : GameTest
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         SystemInfo.systemMemorySize = memory; SystemInfo.processorCount = cores;
 
-        // The car input type is read back at start and saved when switched.
+        // The car input type is read back at start, saved when switched, and picks the in-car panel (buttons, then wheel).
         PlayerPrefs.SetInt("CarInputType", 1);
         GTACarInputTypesMeneger input = null;
-        Engine.Build(() => { new GameObject("HUD").AddComponent<GTAUIManager>(); input = new GameObject("CarInput").AddComponent<GTACarInputTypesMeneger>(); });
+        var panels = new GameObject[] { new GameObject("Buttons"), new GameObject("Wheel") };
+        Engine.Build(() =>
+        {
+            var hud = new GameObject("HUD").AddComponent<GTAUIManager>();
+            foreach (var panel in panels) { panel.AddComponent<UIManageblePanel>().panelState = UIPanelState.inCar; panel.transform.SetParent(hud.transform); }
+            input = new GameObject("CarInput").AddComponent<GTACarInputTypesMeneger>();
+        });
         Engine.Step();
         input.SwitchInputType();
         Assert.Equal(2, PlayerPrefs.GetInt("CarInputType"));
         Assert.Equal(UIPanelState.inCar, GTAUIManager.Instance.UIType);
+        Assert.True(panels[0].activeSelf && !panels[1].activeSelf);
+        input.SwitchInputType();
+        Assert.True(panels[1].activeSelf && !panels[0].activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 }
