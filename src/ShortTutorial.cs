@@ -1,7 +1,8 @@
 /*
  * Plays a short tutorial: its steps, each on its own object, run one after another. A step is
  * given this tutorial and the overlay before its object is switched on, and calls NextStep when
- * the player has done what it asks. After the last step the overlay and the tutorial switch off.
+ * the player has done what it asks. After the last step the overlay and the tutorial switch off,
+ * and a later NextStep (a step's listener left on a button) does nothing.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,6 +31,9 @@ public class ShortTutorial : MonoBehaviour
 
     public void NextStep()
     {
+        if (_currentStep >= _steps.Count)
+            return;
+
         if (_currentStep >= 0)
             _steps[_currentStep].gameObject.SetActive(false);
 
