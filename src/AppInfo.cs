@@ -18,6 +18,7 @@ public class AppInfo : ScriptableObject
     const string AppInfoSettingPath = "Resources";
     const string AppInfoSettingsAssetName = "AppInfo";
     const string AppInfoSettingsAssetExtension = ".asset";
+    public const string DefaultPlayerName = "New Player";
     public LANGUAGE DefaultLanguage;
     bool pause;
 
@@ -77,7 +78,7 @@ public class AppInfo : ScriptableObject
     public string PlayerName
     { 
         // Defaults to "New Player" until a name is saved.
-        get { return PlayerPrefs.GetString("AppPlayerName", "New Player"); }
+        get { return PlayerPrefs.GetString("AppPlayerName", DefaultPlayerName); }
         set { PlayerPrefs.SetString("AppPlayerName", value); }
     }
 

@@ -1,8 +1,9 @@
 /*
- * The leaderboard: the real player among 99 other players. The others are made up from the
- * number of the period, so they stay the same for the whole period, with scores spread below and
- * above the real player's score. currentUsers runs from the lowest score to the highest, so its
- * last entry is first place. The real player is named, scored and levelled from the profile.
+ * The leaderboard: the real player among 99 other players. The others and their scores are made
+ * up from the number of the period alone, so they stay the same for the whole period.
+ * currentUsers runs from the lowest score to the highest, so its last entry is first place; the
+ * real player stands where the player's score falls, but never among the two lowest or highest.
+ * The real player is named, scored and levelled from the profile, an empty name as a new player.
  */
 using System;
 using System.Collections.Generic;
@@ -38,7 +39,7 @@ namespace Multiplayer
 
         public static string NickNameRealUser
         {
-            get { return AppInfo.Instance.PlayerName; }
+            get { return string.IsNullOrEmpty(AppInfo.Instance.PlayerName) ? AppInfo.DefaultPlayerName : AppInfo.Instance.PlayerName; }
         }
 
         public static int ScoreRealUser
@@ -64,29 +65,19 @@ namespace Multiplayer
             int day = (int)(DateTime.Today - new DateTime(2000, 1, 1)).TotalDays;
             Random random = new Random(day * 10 + (int)period);
 
-            int score = ScoreRealUser;
-            int level = LevelRealUser;
-
-            // Between 2 and 97 players rank below the real one, so two neighbours exist on each
-            // side.
-            positionRealPlayer = random.Next(2, UsersCount - 2);
-
             currentUsers.Clear();
-            int lower = score;
-            for (int i = 0; i < positionRealPlayer; i++)
+            int other = 0;
+            for (int i = 1; i < UsersCount; i++)
             {
-                lower = Math.Max(0, lower - random.Next(5, 50));
-                currentUsers.Insert(0, MakeUser(random, lower, Math.Max(1, level - random.Next(0, 3))));
+                other += random.Next(5, 500);
+                currentUsers.Add(MakeUser(random, other, 1 + i / 8));
             }
 
-            currentUsers.Add(new User(NickNameRealUser, score, level));
-
-            int higher = score;
-            for (int i = positionRealPlayer + 1; i < UsersCount; i++)
-            {
-                higher += random.Next(5, 50);
-                currentUsers.Add(MakeUser(random, higher, level + random.Next(0, 3)));
-            }
+            // The real player stands above the others with a lower score, between 2 and 97 so two
+            // neighbours exist on each side.
+            int score = ScoreRealUser;
+            positionRealPlayer = Math.Min(Math.Max(currentUsers.FindAll(x => x.score < score).Count, 2), UsersCount - 3);
+            currentUsers.Insert(positionRealPlayer, new User(NickNameRealUser, score, LevelRealUser));
         }
 
         static User MakeUser(Random random, int score, int level)

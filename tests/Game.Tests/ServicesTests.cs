@@ -77,6 +77,14 @@ public class ServicesTests : GameTest
         Engine.Step(1);
         Assert.True(MultiplayerPanel.Instance == null);
         Assert.False(AppInfo.Instance.Pause);
+
+        // The others come from the day alone, so a 40 times higher score climbs (to 3rd at most); a cleared name is a new player's.
+        PlayerPrefs.SetInt("PlayerXP", 40 * 1234);
+        AppInfo.Instance.PlayerName = "";
+        MultiplayerPanel.ShowLeaderboard();
+        Engine.Step(1);
+        table = MultiplayerPanel.Instance.transform.Find("Table");
+        Assert.Contains(">3.New Player<", cell(6, "Nick"));
     }
 
     // The ads' scene: AdsManager comes from the menu already started; a rewarded-video offer, the no-ads button, back key.
