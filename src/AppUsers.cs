@@ -1,7 +1,7 @@
 /*
  * Registers the player as a user of the app, kept across scenes; a second copy removes itself.
  * An e-mail registration is kept in PlayerPrefs and counts from then on. A Facebook registration
- * succeeds when the Facebook log-in does.
+ * succeeds when the Facebook log-in does, and is kept as well.
  */
 using System;
 using System.Collections.Generic;
@@ -11,12 +11,13 @@ using UnityEngine;
 public class AppUsers : MonoBehaviour
 {
     const string EmailKey = "AppUserEmail";
+    const string FacebookKey = "AppUserFacebook";
 
     public static AppUsers Instance;
 
     public static bool IsRegistered
     {
-        get { return !string.IsNullOrEmpty(PlayerPrefs.GetString(EmailKey, string.Empty)); }
+        get { return !string.IsNullOrEmpty(PlayerPrefs.GetString(EmailKey, string.Empty)) || PlayerPrefs.GetInt(FacebookKey, 0) == 1; }
     }
 
     void Awake()
@@ -42,11 +43,20 @@ public class AppUsers : MonoBehaviour
 
     public void LoginFBAndRegisterUser(Action onSuccess, Action onFail = null)
     {
-        FB.LogInWithReadPermissions(new List<string> { "public_profile", "email" }, result =>
+        FB.LogInWithReadPermissions(new List<string> { "public_profile", "email" }, result => FBLoginResult(result, onSuccess, onFail));
+    }
+
+    void FBLoginResult(ILoginResult result, Action onSuccess, Action onFail)
+    {
+        bool success = !result.Cancelled && string.IsNullOrEmpty(result.Error);
+        if (success)
         {
-            Action done = result.Cancelled || !string.IsNullOrEmpty(result.Error) ? onFail : onSuccess;
-            if (done != null)
-                done();
-        });
+            PlayerPrefs.SetInt(FacebookKey, 1);
+            PlayerPrefs.Save();
+        }
+
+        Action done = success ? onSuccess : onFail;
+        if (done != null)
+            done();
     }
 }

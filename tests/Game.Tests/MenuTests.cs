@@ -181,6 +181,9 @@ public abstract class SceneTest : GameTest, IDisposable
 
 public class MenuTests : SceneTest
 {
+    /// <summary>The answer of a Facebook log-in that succeeds (the stand-in refuses).</summary>
+    class FacebookAccepts : Facebook.Unity.ILoginResult { public bool Cancelled => false; public string Error => null; }
+
     [Fact]
     public void MainMenu_Play_LoadsFirstLevel()
     {
@@ -304,6 +307,10 @@ public class MenuTests : SceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("ShowDiscardADS"));
         StartMenu();
         Assert.True(Shown("MainPanel"));
+
+        // A Facebook log-in that succeeds is kept, as an e-mail one is.
+        typeof(AppUsers).GetMethod("FBLoginResult", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(AppUsers.Instance, new object[] { new FacebookAccepts(), null, null });
+        Assert.True(AppUsers.IsRegistered);
         Assert.Empty(Engine.Exceptions);
     }
 }
