@@ -31,6 +31,8 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public Color color = Color.white;
 
+        internal Material() { }
+
         public Material(Material source)
         {
             name = source.name;

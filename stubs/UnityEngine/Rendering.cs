@@ -67,7 +67,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material sharedMaterial;
+        public Material sharedMaterial = new Material(); // Unity's default material
         public string sortingLayerName = "Default";
         public int sortingOrder;
         bool ownMaterial;

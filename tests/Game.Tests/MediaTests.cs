@@ -166,5 +166,6 @@ public class MediaTests : GameTest
         Assert.Equal(view.x + view.width / 2, background.transform.position.x, 3);
         Assert.Equal(view.x + 0.5f, widget.transform.position.x, 3);
         Assert.Equal(view.yMax - 0.5f, widget.transform.position.y, 3);
+        Assert.Empty(Engine.Exceptions); // BackScript sets the alpha of the renderer's default material
     }
 }
