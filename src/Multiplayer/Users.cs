@@ -1,6 +1,7 @@
 /*
- * The leaderboard: the real player among 99 other players. The others and their scores are made
- * up from the number of the period alone, so they stay the same for the whole period.
+ * Stands in for the leaderboard service: the real player among 99 other players. The others and
+ * their scores are made up from the number of the period alone, so they stay the same for the
+ * whole period.
  * currentUsers runs from the lowest score to the highest, so its last entry is first place; the
  * real player stands where the player's score falls, but never among the two lowest or highest.
  * The real player is named, scored and levelled from the profile, an empty name as a new player.
