@@ -28,7 +28,7 @@ public class LocalizationTests : SceneTest
         StartMenu();
         Assert.Equal("Spanish", XLocalization.language);
         Assert.Equal(2, XLocalization.langIndex);
-        Assert.Equal("No internet connection", Get<Text>("Title").text);
+        Assert.Equal("Sin conexión a Internet", Get<Text>("Title").text);
     }
 
     [Fact]
