@@ -296,11 +296,10 @@ public class FightningController : MonoBehaviour
             }
         }
 
-        // Buffered enemies within range are added every check without a duplicate test, so
-        // _enemies can hold one enemy several times.
+        // Buffered enemies within range join _enemies once each.
         foreach (var enemy in _enemiesBuffer)
         {
-            if (Vector3.Distance(transform.position, enemy.transform.position) < _farDistance)
+            if (Vector3.Distance(transform.position, enemy.transform.position) < _farDistance && !_enemies.Contains(enemy))
             {
                 _enemies.Add(enemy);
             }

@@ -75,9 +75,13 @@ namespace Multiplayer
             }
 
             // The real player stands above the others with a lower score, between 2 and 97 so two
-            // neighbours exist on each side.
+            // neighbours exist on each side; those that this keeps below score no more than the
+            // player, and those it keeps above no less.
             int score = ScoreRealUser;
             positionRealPlayer = Math.Min(Math.Max(currentUsers.FindAll(x => x.score < score).Count, 2), UsersCount - 3);
+            for (int i = 0; i < currentUsers.Count; i++)
+                if (i < positionRealPlayer ? currentUsers[i].score > score : currentUsers[i].score < score)
+                    currentUsers[i].score = score;
             currentUsers.Insert(positionRealPlayer, new User(NickNameRealUser, score, LevelRealUser));
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
@@ -117,6 +118,21 @@ public class CombatTests : GameTest
         Assert.Equal(AICharacterState.Attack, enemy.CurrentState);
         Engine.Step(5 * 50 + 1);   // 5 s without a hit ends the combo
         Assert.Equal(0, player.GetComponent<FightningController>().ComboIndex);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void Combat_TwoEnemies_BothActiveAndListedOnce()
+    {
+        var thug = Fight();
+        AICharacter brute = null;
+        Engine.Build(() => brute = CharacterScene.Npc("Brute", new Vector3(0, 0, 5.5f), CharacterFraction.Enemy));
+        var fight = player.GetComponent<FightningController>();
+        Set(fight, "_maxActiveEnemies", 2f);
+        Punch();   // the brute joins in through the faction
+        Engine.Step(5 * 50);
+        Assert.Equal(new[] { "Brute", "Thug" }, fight.Enemies.ConvertAll(e => e.name).OrderBy(n => n));
+        Assert.True(fight.IsActiveEnemy(thug.TPC) && fight.IsActiveEnemy(brute.TPC));
         Assert.Empty(Engine.Exceptions);
     }
 

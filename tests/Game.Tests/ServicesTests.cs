@@ -78,13 +78,21 @@ public class ServicesTests : GameTest
         Assert.True(MultiplayerPanel.Instance == null);
         Assert.False(AppInfo.Instance.Pause);
 
-        // The others come from the day alone, so a 40 times higher score climbs (to 3rd at most); a cleared name is a new player's.
-        PlayerPrefs.SetInt("PlayerXP", 40 * 1234);
-        AppInfo.Instance.PlayerName = "";
-        MultiplayerPanel.ShowLeaderboard();
-        Engine.Step(1);
-        table = MultiplayerPanel.Instance.transform.Find("Table");
-        Assert.Contains(">3.New Player<", cell(6, "Nick"));
+        // The others come from the day alone, so a score above all of theirs climbs (to 3rd at most); a cleared name is a new player's.
+        // With that score and with none, the scores shown still fall from first place to last.
+        foreach (int xp in new[] { 0, 50000 })
+        {
+            PlayerPrefs.SetInt("PlayerXP", xp);
+            AppInfo.Instance.PlayerName = "";
+            MultiplayerPanel.ShowLeaderboard();
+            Engine.Step(1);
+            table = MultiplayerPanel.Instance.transform.Find("Table");
+            Assert.Contains(xp > 0 ? ">3.New Player<" : ">98.New Player<", cell(6, "Nick"));
+            var scores = Enumerable.Range(0, 9).Where(row => row != 3).Select(row => int.Parse(cell(row, "Score").Split('>', '<')[2])).ToList();
+            Assert.Equal(scores.OrderByDescending(score => score), scores);
+            Input.Press(KeyCode.Escape);
+            Engine.Step(1);
+        }
     }
 
     // The ads' scene: AdsManager comes from the menu already started; a rewarded-video offer, the no-ads button, back key.
