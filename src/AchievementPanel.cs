@@ -35,7 +35,7 @@ public class AchievementPanel : MonoBehaviour, IPointerClickHandler
 
         if (rewardButton != null)
         {
-            if (!ach.rewardReceived && ach.Unlocked && ach.RewardedGold>0)
+            if (!ach.rewardReceived && ach.Unlocked && (ach.RewardedGold>0 || ach.repeated))
             {
                 rewardButton.gameObject.SetActive(true);
                 rewardButton.GetComponentInChildren<Text>().text = "+" + ach.RewardedGold;
