@@ -22,6 +22,11 @@ public class AdapterTakeExprerience : MonoBehaviour
     {
     }
 
+    private void OnDestroy()
+    {
+        AchievementsManager.OnXPChanged -= OnExperienceChangeEvent;
+    }
+
     private void OnExperienceChangeEvent()
     {
         TakeNewExperience();
@@ -34,6 +39,7 @@ public class AdapterTakeExprerience : MonoBehaviour
         {
             // Each tween step calls UpdateValueExperience, which stores the shown number in
             // _currentExp, so a change that arrives mid-tween starts from what is on screen.
+            LeanTween.cancel(gameObject);
             LeanTween.value(gameObject, UpdateValueExperience, _currentExp, _targetExp, 2f);
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the LeanTween tweening library: value, move, moveX and scale tweens that a hidden
-// runner object advances each frame of the player loop.
+// runner object advances each frame of the player loop, and cancel, which stops an object's tweens.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,6 +47,14 @@ public static class LeanTween
         return Add(new LTDescr(gameObject, time, () => start = t.localScale, r => t.localScale = start + (to - start) * r));
     }
 
+    // Stops every tween on the object, without onComplete.
+    public static void cancel(GameObject gameObject)
+    {
+        if (runner == null) return;
+        foreach (LTDescr tween in runner.tweens)
+            if (tween.target == gameObject) tween.reset();
+    }
+
     static LTDescr Add(LTDescr tween)
     {
         init();
@@ -74,7 +82,7 @@ public class LTDescr
 
     enum Loop { None, Clamp, PingPong }
 
-    readonly GameObject target;
+    internal readonly GameObject target;
     readonly float time;
     readonly Action begin;
     readonly Action<float> apply;
