@@ -22,6 +22,11 @@ public class AdapterTakeMoney : MonoBehaviour
     {
     }
 
+    private void OnDestroy()
+    {
+        AchievementsManager.onGoldChanged -= OnGoldChangeEvent;
+    }
+
     private void OnGoldChangeEvent()
     {
         TakeNewMoney();
@@ -34,6 +39,7 @@ public class AdapterTakeMoney : MonoBehaviour
         {
             // Each tween step calls UpdateValueMoney, which stores the shown number in
             // _currentMoney, so a change that arrives mid-tween starts from what is on screen.
+            LeanTween.cancel(gameObject);
             LeanTween.value(gameObject, UpdateValueMoney, _currentMoney, _targetMoney, 2f);
         }
     }
