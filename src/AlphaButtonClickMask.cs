@@ -59,9 +59,9 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
         //1. First we need to know the actual local size of the button on screen 
         Vector2 localPoint;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_image.rectTransform, sp, eventCamera, out localPoint);
-        // This maps local coordinates from -width..0 onto 0..1; for example, x = -50 in a rect 200
-        // wide gives 1 - 0.25 = 0.75.
-        Vector2 spriteRelativeLocalPoint = new Vector2(1 + (localPoint.x / _image.rectTransform.rect.width), 1 + (localPoint.y / _image.rectTransform.rect.height));
+        // This maps local coordinates from rect.x..rect.xMax onto 0..1; for example, x = -50 in a rect
+        // 200 wide with rect.x = -100 gives 50 / 200 = 0.25.
+        Vector2 spriteRelativeLocalPoint = new Vector2((localPoint.x - _image.rectTransform.rect.x) / _image.rectTransform.rect.width, (localPoint.y - _image.rectTransform.rect.y) / _image.rectTransform.rect.height);
 
         //2. To take in account the sprite may have changed position in the texture / atlas / resource, we move our coordinate system accordingly
         Vector2 localPointInTextureCoord = new Vector2(_image.sprite.rect.x + spriteRelativeLocalPoint.x * _image.sprite.rect.width, _image.sprite.rect.y + spriteRelativeLocalPoint.y * _image.sprite.rect.height);
