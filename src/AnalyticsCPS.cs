@@ -57,7 +57,7 @@ public class AnalyticsCPS : MonoBehaviour
 		// -1 marks a missing key. The flag is written before sending, so the install event is
 		// attempted at most once per saved preferences.
 		var txt = PlayerPrefs.GetInt (_InstallPlayerPrefsKey, -1);
-		if(txt == -1)
+		if(txt == -1 && !_advertisingId.Equals (string.Empty))
 		{
 			PlayerPrefs.SetInt(_InstallPlayerPrefsKey, 0);
 			InstallAnalyticsCpsStatic( CrossPromo.GetAppIdStatic() );
