@@ -9,8 +9,8 @@ public class Balance : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Defaults to 0 when no value is saved, which replaces the 1000 initializer.
-		balance = PlayerPrefs.GetInt("balance");
+		// Keeps the 1000 initializer when no value is saved.
+		balance = PlayerPrefs.GetInt("balance", balance);
 		txt = GetComponent<Text>();
 		InvokeRepeating("Work", 0, 0.5f);
 
