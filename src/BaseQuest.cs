@@ -151,7 +151,10 @@ public class BaseQuest : MonoBehaviour
 	public void DecreasedTime(float deltaTime)
 	{
 		time -= deltaTime;
-		_lastStartTime = startTime;
+		if (startTime > 0)
+		{
+			_lastStartTime = startTime;
+		}
 	}
 
 	/// <summary>
