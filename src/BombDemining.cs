@@ -218,6 +218,8 @@ public class BombDemining : MonoBehaviour
         // Damage during the kneel down was only flagged; the player stands up now, faster.
         if (_isDamage)
         {
+            CloseGameWindow();
+
             _bombDeminingSwitchAnimatorControler.StendingUp(true);
         }
     }
