@@ -60,6 +60,10 @@ public class BombDeminingSwitchAnimatorControler : MonoBehaviour
         for (int i = 0; i < values.Length; i++)
         {
             HumanBodyBones humanBodyBones = (HumanBodyBones)i;
+            if (humanBodyBones == HumanBodyBones.LastBone)
+            {
+                continue;
+            }
             
             var currentTransform = animator.GetBoneTransform(humanBodyBones);
 

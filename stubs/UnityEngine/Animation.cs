@@ -8,7 +8,7 @@ namespace UnityEngine
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
 
     // Values run from 0 upward (callers cast indices to bones); a bone is the child transform named after it.
-    public enum HumanBodyBones { Hips, LeftUpperLeg, LeftLowerLeg, LeftFoot, RightFoot, Spine, Neck, Head, LeftShoulder, RightShoulder, LeftHand, RightHand, LeftToes }
+    public enum HumanBodyBones { Hips, LeftUpperLeg, LeftLowerLeg, LeftFoot, RightFoot, Spine, Neck, Head, LeftShoulder, RightShoulder, LeftHand, RightHand, LeftToes, LastBone }
 
     public class RuntimeAnimatorController : Object { }
 
