@@ -115,8 +115,8 @@ public class CameraFollowChar : MonoBehaviour
             {
                 _distance += (_maxDistance - _distance) * Time.fixedDeltaTime;
             }
-            // This runs after the mode blend and overrides it every step: with nothing carried it
-            // eases toward 3.0 again, so the fight and aim targets are reduced. The character is
+            // This runs after the mode blend: with nothing carried it eases toward 3.0 again only
+            // in normal play, so the fight and aim targets are kept. The character is
             // looked up on the root.
             CharPickingUpObject pickUpObject = target.transform.root.GetComponent<GTAThirdPersonCharacter>().PickUpObjectController;
             if (pickUpObject != null && pickUpObject.PickedObject != null)
@@ -128,7 +128,7 @@ public class CameraFollowChar : MonoBehaviour
                 _distance += (delta - _distance) * Time.fixedDeltaTime;
                 
             }
-            else
+            else if (!Fight && !TargetImage.IsAimModeOn)
             {
                 _distance += (_maxDistance - _distance) * Time.fixedDeltaTime;
             }
