@@ -34,8 +34,9 @@ public class CarLife : DestroyableObject {
     public override void TakeDamage(float damage)
     {
         base.TakeDamage(damage);
-        // Runs once, since smoke is nulled afterwards, and the null smoke later marks the car as
-        // dead.
+        if (CurrentHealth <= 0)
+            pozhar = true;
+        // Runs once, since smoke is nulled afterwards.
         if(CurrentHealth <= 0 && smoke)
         {
             Transform newSmoke = (Transform)Instantiate(smoke, transform.position + transform.forward, transform.rotation);
@@ -56,7 +57,7 @@ public class CarLife : DestroyableObject {
 	/// A disabled car that has already died is destroyed outright.
 	/// </summary>
 	void OnDisable(){
-		if (smoke == null) {
+		if (pozhar) {
 			Destroy (gameObject);
 		} 
 	}
