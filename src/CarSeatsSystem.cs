@@ -127,6 +127,18 @@ public class CarSeatsSystem : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
+		// Without a seat point the character is placed half a unit below this object and marked
+		// not visible, so its renderers get switched off while sitting.
+		if (_driverSeatPlace == null) {
+			_isCharVisible = false;
+			var seat = new GameObject ("point");
+			seat.transform.SetParent (transform);
+			seat.transform.localPosition = Vector3.zero;
+			seat.transform.position -= transform.up * 0.5f;
+			seat.transform.localEulerAngles = Vector3.zero;
+			_driverSeatPlace = seat.transform;
+		}
+
 		// Starts at zero volume so the first renderer with any volume wins; with no renderers the
 		// roof distance stays 0.
 		var maxVolumeBounds = new Bounds(Vector3.zero, Vector3.zero);
@@ -140,18 +152,6 @@ public class CarSeatsSystem : MonoBehaviour {
 				maxVolumeBounds = rend.bounds;
 				RecalcDistDriverSitPlaseToRoof(rend.bounds);
 			}
-		}
-
-		// Without a seat point the character is placed half a unit below this object and marked
-		// not visible, so its renderers get switched off while sitting.
-		if (_driverSeatPlace == null) {
-			_isCharVisible = false;
-			var seat = new GameObject ("point");
-			seat.transform.SetParent (transform);
-			seat.transform.localPosition = Vector3.zero;
-			seat.transform.position -= transform.up * 0.5f;
-			seat.transform.localEulerAngles = Vector3.zero;
-			_driverSeatPlace = seat.transform;
 		}
 		
 		if (_driverEnterPoint == null) {
