@@ -177,6 +177,11 @@ public class CharParameters_Kostil : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.O)) AddExp(500);
     }
 
+    void OnDestroy()
+    {
+        AchievementsManager.OnLevelUp -= this.AchievementsManager_OnLevelUp;
+    }
+
     /// <summary>
     /// Увеличивает Expirence на count
     /// </summary>
@@ -204,7 +209,7 @@ public class CharParameters_Kostil : MonoBehaviour {
     void AchievementsManager_OnLevelUp(int level)
     {
         AddExp(0);
-        this.upgradePoints += 2;
+        this.ExpirencePoints += 2;
         SaveParams();
     }
 
