@@ -261,16 +261,15 @@ public class CharPickingUpObject : MonoBehaviour
             }
             else
             {
-                // Adds the shift from the collider center to this character's position when the
+                // Adds the shift from the collider center to the object's pivot when the
                 // pivot is not at the center.
-                CurrentObject.transform.position = _parent.transform.position + _initialOffset * lerp + CurrentObject.Offset * (1f - lerp) + (transform.position - CurrentObject.MainCollider.bounds.center);
+                CurrentObject.transform.position = _parent.transform.position + _initialOffset * lerp + CurrentObject.Offset * (1f - lerp) + (CurrentObject.transform.position - CurrentObject.MainCollider.bounds.center);
             }
 
             Vector3 newEulers = new Vector3(0f, _initialRotation.y + _parent.root.eulerAngles.y, 0f);
             CurrentObject.transform.rotation = Quaternion.Euler(newEulers);
-            // Decreases by fixedDeltaTime in LateUpdate, so the blend speed depends on the fixed
-            // step and not on frame time.
-            lerp -= 2f * Time.fixedDeltaTime;
+            // Decreases by deltaTime in LateUpdate, so the blend speed follows frame time.
+            lerp -= 2f * Time.deltaTime;
             if (lerp < 0f)
             {
                 lerp = 0f;
