@@ -51,6 +51,7 @@ public class CharSitInCarController : MonoBehaviour {
 				//char scale recalc
 				if (defaultCharacterScale == Vector3.zero)
 					defaultCharacterScale = transform.localScale;
+				RecalcScaleMultiplier();
 				transform.localScale = sittingCharacterScale;
 				_vehicle = _carRigidbody.transform.GetComponent<GTAVehicleAdapter>();
 				CurrentCar.HumanDriver = transform;
@@ -187,13 +188,13 @@ public class CharSitInCarController : MonoBehaviour {
 
 	public void Exit(bool extreamMode = false)
 	{
-		// These run even when not sitting, so the exit event fires before the state check returns.
+		if (CurState != CharState.sitting)
+			return;
+		// These run only when sitting, so the exit event fires once an exit actually starts.
 		RendersEnabled = true;
 		if (GetComponent<AICharacter> ())
 			FootPassangersGenerator.Instance.AddExternalNPC(transform);
 		TrafficEventMaster.Instance.OnGetOutTheCar.Invoke(GetComponent<CharLife>(), CurrentCar.transform.root.GetComponent<CarLife>());
-		if (CurState != CharState.sitting)
-			return;
 		SwitchCloth (true);
 		if (!CurrentCar.IsCharVisible)
 			SwitchRenders (true);
