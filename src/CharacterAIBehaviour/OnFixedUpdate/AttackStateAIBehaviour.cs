@@ -26,6 +26,7 @@ namespace CharacterAIBehaviour.OnFixedUpdate
         private float _recalcParamsTimeStamp;
         private Transform _targetForAttack;
         private CharLife _targetForAttackCharLife;
+        private Transform _targetForAttackRoot;
         private float _lastFixedDeltaTime;
         private float _delayBeforeMeleeAttack;
         private float _nextTimeAiming;
@@ -232,7 +233,7 @@ namespace CharacterAIBehaviour.OnFixedUpdate
 
             // Target lost, inactive or dead: wait _attackTimeLimit seconds before leaving the
             // state, so a quickly reappearing target resumes the attack.
-            if (_characterAI.AttackTarget == null || !_characterAI.AttackTarget.gameObject.activeInHierarchy || (_targetForAttackCharLife && _targetForAttackCharLife.CurrentHealth <= 0f))
+            if (_characterAI.AttackTarget == null || !_characterAI.AttackTarget.gameObject.activeInHierarchy || (_targetForAttackCharLife && _targetForAttackCharLife.transform == _characterAI.AttackTarget && _targetForAttackCharLife.CurrentHealth <= 0f))
             {
                 if (_exitAttakeStateTimeStamp < 0)
                 {
@@ -256,8 +257,9 @@ namespace CharacterAIBehaviour.OnFixedUpdate
             _exitAttakeStateTimeStamp = -1;
             _distanceToTarget = (_transform.position - _characterAI.AttackTarget.position).magnitude;
             // Aims at the spine bone when the target has an Animator, else at its root.
-            if (_targetForAttack == null || !_targetForAttack.gameObject.activeInHierarchy)
+            if (_targetForAttack == null || !_targetForAttack.gameObject.activeInHierarchy || _targetForAttackRoot != _characterAI.AttackTarget)
             {
+                _targetForAttackRoot = _characterAI.AttackTarget;
                 _targetForAttack = RecalcTargetForAttack(_characterAI.AttackTarget);
                 _targetForAttackCharLife = _characterAI.AttackTarget.GetComponent<CharLife>();
             }
