@@ -31,8 +31,8 @@ namespace CharacterAIBehaviour.OnFixedUpdate{
         {
             if (Time.time > _searchPlayerTime)
             {
-                // Uses _searchIntervalTime (10 s), not _searchPlayerIntervalTime.
-                _searchPlayerTime = Time.time + _searchIntervalTime;
+                // Uses _searchPlayerIntervalTime (0.2 s), not _searchIntervalTime.
+                _searchPlayerTime = Time.time + _searchPlayerIntervalTime;
                 SearchPlayer();
             }
 
