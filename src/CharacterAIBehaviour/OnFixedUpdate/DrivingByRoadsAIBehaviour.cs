@@ -268,6 +268,10 @@ namespace CharacterAIBehaviour.OnFixedUpdate
                         { //not static obstacle
                             _ostacleDetected = float.PositiveInfinity;
                         }
+                        else
+                        {
+                            _ostacleDetected = ofset / 1.25f;
+                        }
                         return _ostacleDetected;
                     }
                 }
