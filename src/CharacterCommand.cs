@@ -25,6 +25,7 @@ public class TPCCommandSender
     private TPCCommand strafeCommand = new TPCCommand(TPCCommandType.strafe, 0);
     private TPCCommand turnCommand = new TPCCommand(TPCCommandType.turn, 0);
     private TPCCommand jumpCommand = new TPCCommand(TPCCommandType.jump, 0);
+    private TPCCommand hitCommand = new TPCCommand(TPCCommandType.hit, 0);
     #endregion
 
     public TPCCommand CreateCommand(TPCCommandType type, float value)
@@ -46,6 +47,7 @@ public class TPCCommandSender
                 command = strafeCommand;
                 break;
             case TPCCommandType.hit:
+                command = hitCommand;
                 break;
             case TPCCommandType.jump:
                 command = jumpCommand;
