@@ -85,8 +85,10 @@ public class Collection : ScriptableObject
 
 	public void AddFragmentNextCard(int countFragment = 1)
 	{
-		// Returns null when every card is Success or Open, and then AddProgress throws.
+		// Returns null when every card is Success or Open, and then nothing is granted.
 		CollectionItem card = GetNextItemNoSuccess();
+		if (card == null)
+			return;
 
 		card.AddProgress(countFragment);
 		if (OnAddFragment != null)
