@@ -27,7 +27,7 @@ public class ComponentCleanerNpcConfigurator : INpcConfigurator {
 			Destroy(model);
 		}
 		
-		// Animator, Transform and Renderer survive; every other component is destroyed, including
+		// Animator, Transform, Renderer and MeshFilter survive; every other component is destroyed, including
 		// colliders and scripts.
 		Component[] components = npc.GetComponentsInChildren<Component>(true);
 		foreach (var component in components) 
@@ -38,7 +38,7 @@ public class ComponentCleanerNpcConfigurator : INpcConfigurator {
 				{
 					(component as Animator).runtimeAnimatorController = _newAnimator;
 				}
-			}else if (component is Transform || component is Renderer) 
+			}else if (component is Transform || component is Renderer || component is MeshFilter) 
 			{}else{
 			Destroy(component);
 			}
