@@ -33,12 +33,13 @@ public class DynamicObjectSpawnPoint : MonoBehaviour {
 		foreach (var item in cs) {
 			if (item.transform == _prefubDynamicObject) {
 				Component c = _colliders.gameObject.AddComponent (item.GetType ());
-				// Only public fields are copied; collider settings exposed as properties keep
-				// their defaults.
+				// Public fields are copied by reflection; collider settings exposed as properties
+				// are copied explicitly.
 				FieldInfo[] fieldInfos = item.GetType ().GetFields ();
 				foreach (var field in fieldInfos) {
 					field.SetValue (c, field.GetValue (item));
 				}
+				CopyColliderProperties (item, c);
 				_colliders.localScale = item.transform.lossyScale;
 			} else {
 				Transform t = new GameObject ("subCol").transform;
@@ -48,13 +49,37 @@ public class DynamicObjectSpawnPoint : MonoBehaviour {
 				foreach (var field in fieldInfos) {
 					field.SetValue (c, field.GetValue (item));
 				}
+				CopyColliderProperties (item, c);
 				t.localPosition = _prefubDynamicObject.InverseTransformPoint (item.transform.position);
-				t.localRotation = item.transform.rotation;
+				t.localRotation = Quaternion.Inverse (_prefubDynamicObject.rotation) * item.transform.rotation;
 				// Child colliders are placed relative to the prefab root so the copies match the
 				// prefab at this point's pose.
-				t.localScale = _prefubDynamicObject.InverseTransformVector (item.transform.lossyScale);
+				Vector3 rootScale = _prefubDynamicObject.lossyScale;
+				Vector3 itemScale = item.transform.lossyScale;
+				t.localScale = new Vector3 (itemScale.x / rootScale.x, itemScale.y / rootScale.y, itemScale.z / rootScale.z);
 			}
 		}
+	}
+
+	private void CopyColliderProperties(Collider source, Component target){
+		Collider dst = (Collider)target;
+		if (source is BoxCollider) {
+			((BoxCollider)dst).center = ((BoxCollider)source).center;
+			((BoxCollider)dst).size = ((BoxCollider)source).size;
+		} else if (source is SphereCollider) {
+			((SphereCollider)dst).center = ((SphereCollider)source).center;
+			((SphereCollider)dst).radius = ((SphereCollider)source).radius;
+		} else if (source is CapsuleCollider) {
+			((CapsuleCollider)dst).center = ((CapsuleCollider)source).center;
+			((CapsuleCollider)dst).radius = ((CapsuleCollider)source).radius;
+			((CapsuleCollider)dst).height = ((CapsuleCollider)source).height;
+			((CapsuleCollider)dst).direction = ((CapsuleCollider)source).direction;
+		} else if (source is MeshCollider) {
+			((MeshCollider)dst).sharedMesh = ((MeshCollider)source).sharedMesh;
+			((MeshCollider)dst).convex = ((MeshCollider)source).convex;
+		}
+		dst.sharedMaterial = source.sharedMaterial;
+		dst.isTrigger = source.isTrigger;
 	}
 
 	void Work() {

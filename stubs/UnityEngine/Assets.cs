@@ -1,5 +1,5 @@
 // Stand-in for Unity's asset classes: TextAsset holds the text of a file in Resources; Sprite, Texture, Material,
-// Font and Mesh are engine assets holding data (other stand-in files add their members).
+// Font, Mesh and PhysicMaterial are engine assets holding data (other stand-in files add their members).
 using System.Text;
 
 namespace UnityEngine
@@ -18,4 +18,5 @@ namespace UnityEngine
     public partial class Material : Object { }
     public partial class Font : Object { }
     public partial class Mesh : Object { }
+    public class PhysicMaterial : Object { }
 }

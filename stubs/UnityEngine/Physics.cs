@@ -66,6 +66,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+        public PhysicMaterial sharedMaterial;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         protected Bounds Box(Vector3 center, Vector3 size)
@@ -108,6 +109,7 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public bool convex;
+        public Mesh sharedMesh;
     }
 
     public class WheelCollider : Collider
