@@ -109,7 +109,10 @@ public class EQI_KillEnemy : EventQuestItem {
 
 	  // Prunes enemies that are destroyed or have lost AICharacter. The step ends when the list is
 	  // empty.
-	  for (int t = 0; t < _enems.Count;t++) {
+	  if (_enems == null) {
+	    return;
+	  }
+	  for (int t = _enems.Count - 1; t >= 0; t--) {
 	    if (_enems[t] == null) {
 	      _enems.RemoveAt(t);
 	    }
