@@ -122,6 +122,7 @@ public class Energy : MonoBehaviour
                 TimeSpan restoreTimeSpan = new TimeSpan(restoreInMinutes / 60, restoreInMinutes % 60, 0);
 
                 TimeStock %= restoreTimeSpan.Ticks;
+                PlayerPrefs.Save();
             }
         }
 
@@ -140,5 +141,6 @@ public class Energy : MonoBehaviour
     public void ChangeEnergy(int _count)
     {
         count += _count;
+        label.text = count.ToString() + " / " + maxEnergy.ToString();
     }
 }
