@@ -29,7 +29,11 @@ public class FireStartPoint : MonoBehaviour {
             if (player== null)
             {
                 // Polled once a second until a Player-tagged object is found.
-                player = GameObject.FindGameObjectWithTag("Player").transform;
+                GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+                if (playerObject != null)
+                {
+                    player = playerObject.transform;
+                }
             }
             yield return new WaitForSeconds(1);
         }
