@@ -67,9 +67,9 @@ public class FollowToPlayerNPC : MonoBehaviour
     void Update()
     {
         if(!player){
-            player = GameObject.FindObjectOfType<CharParameters_Kostil>().transform;
+            player = FindPlayer();
         }
-        if(!player.gameObject.activeSelf){
+        if(!player || !player.gameObject.activeSelf){
             tpc.Move(Vector3.zero, false, false);
             return;
         }
@@ -111,7 +111,7 @@ public class FollowToPlayerNPC : MonoBehaviour
             }
 
             if(!player){
-                player = GameObject.FindObjectOfType<CharParameters_Kostil>().transform;
+                player = FindPlayer();
             }
             if (player) {
                 if(!player.gameObject.activeSelf){
@@ -143,7 +143,7 @@ public class FollowToPlayerNPC : MonoBehaviour
 
         while (true){
             if(!player){
-                player = GameObject.FindObjectOfType<CharParameters_Kostil>().transform;
+                player = FindPlayer();
             }
 
             bool accessPlayer = false;
@@ -172,7 +172,7 @@ public class FollowToPlayerNPC : MonoBehaviour
                         stageNPC = STAGE.LOST;
                     }
                     if(!player){
-                        player = GameObject.FindObjectOfType<CharParameters_Kostil>().transform;
+                        player = FindPlayer();
                     }
                     if(player && !player.gameObject.activeSelf)
                     {
@@ -180,7 +180,7 @@ public class FollowToPlayerNPC : MonoBehaviour
                     }
                     // Returns to FOLLOW on the next outer pass once the player is back within
                     // maxFollowRadius.
-                    if (Vector3.Distance(transform.position, player.position) <= maxFollowRadius) {
+                    if (player && Vector3.Distance(transform.position, player.position) <= maxFollowRadius) {
                         if (OnTargetToMainPlayer != null && OnTargetToMainPlayer.GetPersistentEventCount() > 0)
                         {
                             OnTargetToMainPlayer.Invoke(gameObject);
@@ -192,6 +192,12 @@ public class FollowToPlayerNPC : MonoBehaviour
             }
             yield return new WaitForSeconds(1);
         }
+    }
+
+    private Transform FindPlayer()
+    {
+        var found = GameObject.FindObjectOfType<CharParameters_Kostil>();
+        return found ? found.transform : null;
     }
 
     void OnDrawGizmos()
