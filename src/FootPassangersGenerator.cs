@@ -174,11 +174,11 @@ public class FootPassangersGenerator : MonoBehaviour
     {
         Transform selectedObject =  null;
 
-        // The second roll is independent of the first, so the cop share is lower than copsLevel
-        // alone would give.
-        if (Random.value < _criminalLevel)
+        // One roll decides the type, so the cop share equals copsLevel.
+        float roll = Random.value;
+        if (roll < _criminalLevel)
             selectedObject = NpcAsset.Instance.GetRandomNpc(NpcTypes.NpcType.criminals);
-        else if(Random.value < _criminalLevel + _copsLevel)
+        else if(roll < _criminalLevel + _copsLevel)
             selectedObject = NpcAsset.Instance.GetRandomNpc(NpcTypes.NpcType.cops);
         else
             selectedObject = NpcAsset.Instance.GetRandomNpc(NpcTypes.NpcType.footPassangers);
