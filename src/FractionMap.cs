@@ -39,13 +39,16 @@ using UnityEngine;
                     instance = CreateInstance<FractionMap>();
                 }
 
-                // The matrix is recreated and reloaded on every Instance access, so relations set
-                // with SetRelation and not saved are lost on the next access.
+                // The matrix is created and loaded only when missing or sized for a different
+                // faction count, so relations set with SetRelation persist between accesses.
                 var fractionsCount = Enum.GetNames(typeof(CharacterFraction)).Length;
 
-                instance.fractionRelations = new CharacterRelation[fractionsCount, fractionsCount];
+                if (instance.fractionRelations == null || instance.fractionRelations.GetLength(0) != fractionsCount)
+                {
+                    instance.fractionRelations = new CharacterRelation[fractionsCount, fractionsCount];
 
-                instance.Load();
+                    instance.Load();
+                }
 
                 return instance;
             }
