@@ -36,6 +36,8 @@ public class GameMenu : MonoBehaviour
 
     private bool won;
 
+    private bool endPending;
+
     /// <summary>
     /// Replays granted per level. The value is copied into replaysAmount in Start and reduced by
     /// one on each successful replay.
@@ -106,6 +108,12 @@ public class GameMenu : MonoBehaviour
         Languages.Init();
 
         canvas = GetComponent<Canvas>();
+    }
+
+    // Disabling stops WaitForEndGame, so a later OnEnd is let through again.
+    void OnDisable()
+    {
+        endPending = false;
     }
 
     // Use this for initialization
@@ -407,8 +415,8 @@ public class GameMenu : MonoBehaviour
 
     public void OnEnd(bool _won, int goldAward = 0, int xpAward = 0, int progress = -1)
     {
-        // Ignored once the end panel is showing.
-        if (state == State.Complete)
+        // Ignored once the end panel is showing or while it is about to show.
+        if (state == State.Complete || endPending)
             return;
 
         gold = goldAward;
@@ -449,6 +457,7 @@ public class GameMenu : MonoBehaviour
             }
         }
 
+        endPending = true;
         StartCoroutine(WaitForEndGame(_won));
     }
 
@@ -458,6 +467,7 @@ public class GameMenu : MonoBehaviour
         yield return new WaitForSeconds(endDelay);
 
         ChangeState(State.Complete);
+        endPending = false;
 
         if (AdsManager.Instance != null)
         {
