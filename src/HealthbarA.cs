@@ -25,7 +25,10 @@ public class HealthbarA : MonoBehaviour {
 
     void Start () {
         if (dObj != null)
+        {
+            dObj.OnHealthChanged -= UpdateHealthBar;
             dObj.OnHealthChanged += UpdateHealthBar;
+        }
         foreach(var item in healthImages)
         {
             item.color = new Color(item.color.r, item.color.g, item.color.b, 0);
@@ -45,8 +48,8 @@ public class HealthbarA : MonoBehaviour {
 
     private void OnEnable()
     {
-        // Subscribes here as well as in Start, so a bar that is enabled when the scene loads gets
-        // two subscriptions to the same object.
+        // Subscribes here as well as in Start; Start removes the earlier one first, so a bar that is
+        // enabled when the scene loads keeps a single subscription.
         if(dObj != null)
             dObj.OnHealthChanged += UpdateHealthBar;
         SetActive(false);
@@ -119,9 +122,13 @@ public class HealthbarA : MonoBehaviour {
             }
             // Waits about one frame per iteration while adding deltaTime, so the fade length
             // follows frame time.
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
             Check();
             t += Time.deltaTime;
+        }
+        foreach (var item in healthImages)
+        {
+            item.color = new Color(item.color.r, item.color.g, item.color.b, 0f);
         }
     }
 
