@@ -25,7 +25,7 @@ public class HintHealth : Hint
     {
         OnShow.AddListener(OnHintStartShow);
         OnHide.AddListener(OnHintHide);
-        // Static events are subscribed here but not unsubscribed in OnDestroy.
+        // Static events are subscribed here and unsubscribed in OnDestroy.
         GTAQuestSystem.OnQuestStarted += OnQuestStarted;
         GTAQuestSystem.OnQuestCompleted += OnQuestCompleted;
         base.Start();
@@ -34,6 +34,8 @@ public class HintHealth : Hint
     {
         OnShow.RemoveListener(OnHintStartShow);
         OnHide.RemoveListener(OnHintHide);
+        GTAQuestSystem.OnQuestStarted -= OnQuestStarted;
+        GTAQuestSystem.OnQuestCompleted -= OnQuestCompleted;
         base.OnDestroy();
     }
     void OnQuestStarted()
