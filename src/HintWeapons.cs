@@ -44,23 +44,27 @@ public class HintWeapons : Hint
     }
 
     /// <summary>
-    /// goPlayer is only set in Update, so a death before the first Update would dereference null.
+    /// goPlayer is only set in Update, so a death before the first Update is ignored.
     /// </summary>
     void OnNPCDied(CharLife charLife)
     {
         AICharacter ai = charLife.GetComponent<AICharacter>();
-        if (ai && ai.AttackTarget == goPlayer.transform && stateShowing == false)
+        if (ai && goPlayer != null && ai.AttackTarget == goPlayer.transform && stateShowing == false)
         {
             stateShowing = true;
             Show();
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         OnShow.RemoveListener(OnHintStartShow);
         OnHide.RemoveListener(OnHintHide);
-        NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
+        GTAQuestSystem.OnQuestStarted -= OnQuestStarted;
+        GTAQuestSystem.OnQuestCompleted -= OnQuestCompleted;
+        if (NPCEventMaster.Instance != null)
+            NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
+        base.OnDestroy();
     }
 
     // Update is called once per frame
