@@ -37,7 +37,7 @@ public class HoldThePos : MonoBehaviour
 				tm.text = string.Empty + (int)time;
 				tm.transform.LookAt(Camera.main.transform);
 				// LookAt faces the text away from the camera; the 180° turn makes it readable.
-				tm.transform.Rotate(transform.forward, 180.0f);
+				tm.transform.Rotate(Vector3.up, 180.0f);
 			}
 		}
 	}
