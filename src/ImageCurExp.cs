@@ -15,7 +15,7 @@ public class ImageCurExp : MonoBehaviour {
         int cur_exp = AchievementsManager.PlayerLevels[System.Math.Min(AchievementsManager.CurrentLvl, 98)];
 
         // Progress within the current level. With 100 at this level, 200 at the next and 150
-        // gained, the fill is 0.5. Equal thresholds divide by zero.
-        GetComponent<Image>().fillAmount = ((float)(CharParameters_Kostil.inst.Expirence - cur_exp) / (float)(next_exp - cur_exp));
+        // gained, the fill is 0.5. Equal thresholds (top level) show a full bar.
+        GetComponent<Image>().fillAmount = next_exp == cur_exp ? 1f : ((float)(CharParameters_Kostil.inst.Expirence - cur_exp) / (float)(next_exp - cur_exp));
     }
 }
