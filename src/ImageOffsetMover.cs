@@ -48,5 +48,6 @@ public class ImageOffsetMover : MonoBehaviour
     private void OnDestroy()
     {
         _material.mainTextureOffset = Vector2.zero;
+        Destroy(_material);
     }
 }
