@@ -27,9 +27,9 @@ public class IndicateObjOnMap : MonoBehaviour
         set 
         {
             _externalTarget = value;
-            if (mark && _externalTarget != null)
+            if (mark)
             {
-                mark.Target = _externalTarget;
+                mark.Target = _externalTarget != null ? _externalTarget : this.transform;
             }
         }
     }
@@ -101,7 +101,7 @@ public class IndicateObjOnMap : MonoBehaviour
     {
         // Unity's overloaded == is true once this object is destroyed, so a late callback is
         // ignored.
-        if (this.gameObject == null)
+        if (this == null)
             return;
 
         mark = m;
