@@ -65,8 +65,9 @@ public class InventoryQuestItems : MonoBehaviour {
 
         if (exist >= 0)
         {
-            // Only the stored count changes; the label set in AddItem keeps its old text.
+            // The stored count and the label set in AddItem are both updated.
             listItems[exist].count = newCount;
+            listItems[exist].goItem.GetComponentInChildren<Text>().text = newCount.ToString();
         }
         else
         {
