@@ -66,5 +66,6 @@ public class IsCameraFarAwayThenDestroyNPC : MonoBehaviour
     private void QuestComplete(bool state)
     {
         afterQuestComplete = false;
+        GTAQuestSystem.OnQuestCompleted -= QuestComplete;
     }
 }
