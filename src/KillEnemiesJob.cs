@@ -142,6 +142,9 @@ public class KillEnemiesJob : MonoBehaviour
             }
         }
 
+        if (_enems == null)
+            return;
+
         // Removing inside a forward loop skips the item that slides into index i; it is picked up
         // on the next pass.
         for (int i = 0; i < _enems.Count; i++)
