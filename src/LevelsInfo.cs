@@ -30,9 +30,9 @@ public class LevelsInfo : MonoBehaviour
 		HasLevels = hasLevels;
 		// Without a single shared level scene, each level needs its own scene, so the count is
 		// checked against the build list and lowered if too high.
-		if (!onlyOneLvlsScene && LevelsCount > SceneManager.sceneCountInBuildSettings + 1)
+		if (!onlyOneLvlsScene && LevelsCount > SceneManager.sceneCountInBuildSettings - 1)
 		{
-			Debug.LogError ("ERROR: 'LevelsCount > Application.levelCount + 1'");
+			Debug.LogError ("ERROR: 'LevelsCount > Application.levelCount - 1'");
 			LevelsCount = levelsCount = SceneManager.sceneCountInBuildSettings - 1;
 		}
 		OnlyOneLvlsScene = onlyOneLvlsScene;
