@@ -10,15 +10,10 @@ public class ListnerInventar : MonoBehaviour {
     bool ak, pist, knife, rpg, shotg;
 
 	/// <summary>
-	/// Start assumes the player already exists; the snapshot reads _characterInventory directly.
+	/// The snapshot is taken from _characterInventory as soon as the player is found.
 	/// </summary>
 	void Start () {
         FindPlayer();
-        ak = _characterInventory.HasWeapon(Weapon.WeaponID.automatic);
-        pist = _characterInventory.HasWeapon(Weapon.WeaponID.pistol);
-        knife = _characterInventory.HasWeapon(Weapon.WeaponID.knife);
-        rpg = _characterInventory.HasWeapon(Weapon.WeaponID.rocketgun);
-        shotg = _characterInventory.HasWeapon(Weapon.WeaponID.shotgun);
 
 		// Grants 100 gold each time this component starts.
 		AchievementsManager.AddGold(100);
@@ -50,6 +45,14 @@ public class ListnerInventar : MonoBehaviour {
         if (g != null)
         {
             _characterInventory = g.GetComponent<CharInventory>();
+            if (_characterInventory != null)
+            {
+                ak = _characterInventory.HasWeapon(Weapon.WeaponID.automatic);
+                pist = _characterInventory.HasWeapon(Weapon.WeaponID.pistol);
+                knife = _characterInventory.HasWeapon(Weapon.WeaponID.knife);
+                rpg = _characterInventory.HasWeapon(Weapon.WeaponID.rocketgun);
+                shotg = _characterInventory.HasWeapon(Weapon.WeaponID.shotgun);
+            }
         }
     }
 }
