@@ -95,6 +95,7 @@ public class MMusic : MonoBehaviour
 		SerializedKeyValuePair newClip = playlist.Find (x => x.Key == name);
 		if (newClip != null) {
 			_currentClip = name;
+			StopAllCoroutines ();
 			StartCoroutine (CrossFadeCoroutine (newClip.Value, 1.0f));
 		}
 	}
@@ -144,6 +145,8 @@ public class MMusic : MonoBehaviour
 
 	void OnDestroy ()
 	{
-		musics.Remove (name);
+		if (object.ReferenceEquals (musics [name], this)) {
+			musics.Remove (name);
+		}
 	}
 }
