@@ -11,6 +11,7 @@ public class MSlider : MUIComponent {
 	private float fillWidth;
 	private float fillHeight;
 	private float _value;
+	private Sprite dragSprite;
 	public float DefaultValue = -1;
 
 	public MSlider() : base() { }
@@ -59,7 +60,10 @@ public class MSlider : MUIComponent {
 
 			Rect rect = new Rect (0f, 0f, width, fillHeight);
 
-			fill.sprite = Sprite.Create (fill.sprite.texture, rect, new Vector2 (maxPos/width, 0.5f));
+			Sprite oldSprite = dragSprite;
+			dragSprite = Sprite.Create (fill.sprite.texture, rect, new Vector2 (maxPos/width, 0.5f));
+			fill.sprite = dragSprite;
+			if (oldSprite != null) Destroy (oldSprite);
 
 			if (onUpdate!=null) onUpdate(this);
 		}
