@@ -25,12 +25,13 @@ public class MainCharTransformToCar : MonoBehaviour {
 	void FixedUpdate()
 	{
 		// Once the character is no longer sitting the character id is switched and the car
-		// removed; this runs every physics step while that holds.
+		// removed; this runs once, after which the component disables itself.
 		if (_carController == null || _carController.CurState != CharSitInCarController.CharState.sitting) {
 			MainCharacter.StaticParams.SetCharID (_setMainCharacterIDONExit);
 			if (_carTransform)
 				Destroy (_carTransform.gameObject);
 			Instantiate (_effectPrefub, transform.position, transform.rotation);
+			enabled = false;
 		}
 	}
 
