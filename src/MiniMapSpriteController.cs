@@ -17,6 +17,7 @@ public class MiniMapSpriteController : MonoBehaviour {
 	public int textureQuality = 1;
 
 	Texture _miniMapTexture;
+	bool _ownsMiniMapTexture;
 	Transform	mainCamTransform;
 	RectTransform imageRect;
 
@@ -76,6 +77,7 @@ public class MiniMapSpriteController : MonoBehaviour {
 		if(GetComponent<UnityEngine.UI.RawImage>().texture == null){
 
 			GetComponent<UnityEngine.UI.RawImage>().texture = (_miniMapTexture as RenderTexture);
+			_ownsMiniMapTexture = true;
 
 			cam.orthographic = true;
 			// The orthographic size is set to half the image width, so one world unit equals one
@@ -84,8 +86,11 @@ public class MiniMapSpriteController : MonoBehaviour {
 			cam.targetTexture = (_miniMapTexture as RenderTexture);
 			cam.Render();
 		}
-		else
+		else {
+			Destroy(_miniMapTexture);
 			_miniMapTexture = GetComponent<UnityEngine.UI.RawImage>().texture;
+			cam.orthographicSize = imageRect.rect.width / 2;
+		}
 		
 
 		// The camera is switched off after its single render, so the map stays a static snapshot.
@@ -93,6 +98,11 @@ public class MiniMapSpriteController : MonoBehaviour {
 		_miniMapSize = cam.orthographicSize * 2;
 
 		inst = this;
+	}
+
+	void OnDestroy () {
+		if(_ownsMiniMapTexture && _miniMapTexture != null)
+			Destroy(_miniMapTexture);
 	}
 
 
