@@ -26,8 +26,8 @@ public class MolotovBottle : MonoBehaviour
     void OnCollisionEnter(Collision other)
     {
         Instantiate(firePrefab, transform.position, Quaternion.identity);
-        // The object is destroyed straight after, so the sound may be cut off almost at once.
-        audioSource.Play();
+        // The object is destroyed straight after, so the sound plays from a temporary source at this spot.
+        AudioSource.PlayClipAtPoint(audioSource.clip, transform.position, audioSource.volume);
         Destroy(gameObject);
     }
 }
