@@ -48,6 +48,13 @@ private string colorToHash(Color color){
     return "#" + (componentToHex(color.r) + componentToHex(color.g) + componentToHex(color.b));
 }
 
+/// <summary>
+/// Puts a zero-width space after every '<' in a name so it is shown as typed, not read as a tag.
+/// </summary>
+private string EscapeRich(string s){
+    return s == null ? s : s.Replace("<", "<\u200B");
+}
+
     public void LoadKey()
     {
         // Runs before currentUsers and the player position are read, so both are taken after this
@@ -86,7 +93,7 @@ private string colorToHash(Color color){
                 {
                     // The rank is written before the name; with count 100 this row shows users[99]
                     // as rank 1.
-                    model.text = "<color=\"" + firstPlace + "\">1." + users[count - 1].name + "</color>";
+                    model.text = "<color=\"" + firstPlace + "\">1." + EscapeRich(users[count - 1].name) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
@@ -126,7 +133,7 @@ private string colorToHash(Color color){
                 if (model.name == "Nick")
                 {
                     // Second place reads users[98] and uses the SecondPlace colour.
-                    model.text = "<color=\"" + secondPlace + "\">2." + users[count - 2].name + "</color>";
+                    model.text = "<color=\"" + secondPlace + "\">2." + EscapeRich(users[count - 2].name) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
@@ -162,7 +169,7 @@ private string colorToHash(Color color){
             {
                 if (model.name == "Nick")
                 {
-                    model.text = "<color=\"" + otherPlace + "\">3." + users[count - 3].name + "</color>";
+                    model.text = "<color=\"" + otherPlace + "\">3." + EscapeRich(users[count - 3].name) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
@@ -235,7 +242,7 @@ private string colorToHash(Color color){
                     // Player ranked two places above the local one. Example with pos 50: this row
                     // reads users[52] and shows rank 48, the next row users[51] as 49, the player
                     // as 50, then users[49] as 51 and users[48] as 52.
-                    model.text = "<color=\"" + otherPlace + "\">"+(100-pos-2)+"."+ users[pos + 2].name + "</color>";
+                    model.text = "<color=\"" + otherPlace + "\">"+(100-pos-2)+"."+ EscapeRich(users[pos + 2].name) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
@@ -266,7 +273,7 @@ private string colorToHash(Color color){
             {
                 if (model.name == "Nick")
                 {
-                    model.text = "<color=\"" + otherPlace + "\">" + (100 - pos - 1) + "." +users[pos + 1].name + "</color>";
+                    model.text = "<color=\"" + otherPlace + "\">" + (100 - pos - 1) + "." +EscapeRich(users[pos + 1].name) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
@@ -300,7 +307,7 @@ private string colorToHash(Color color){
                 {
                     // Name, level and score here come from the static Users values read at the
                     // top, not from the list entry at pos.
-                    model.text = "<color=\"" + colorPlayer + "\">" + (100 - pos) + "." + nick + "</color>";
+                    model.text = "<color=\"" + colorPlayer + "\">" + (100 - pos) + "." + EscapeRich(nick) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
@@ -333,7 +340,7 @@ private string colorToHash(Color color){
                 {
                     // Rows below the player read pos-1 and pos-2 and show ranks 100 - pos + 1 and
                     // 100 - pos + 2.
-                    model.text = "<color=\"" + otherPlace + "\">" + (100 - pos + 1) + "." + users[pos - 1].name + "</color>";
+                    model.text = "<color=\"" + otherPlace + "\">" + (100 - pos + 1) + "." + EscapeRich(users[pos - 1].name) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
@@ -366,7 +373,7 @@ private string colorToHash(Color color){
             {
                 if (model.name == "Nick")
                 {
-                    model.text = "<color=\"" + otherPlace + "\">" + (100 - pos + 2) + "." + users[pos - 2].name + "</color>";
+                    model.text = "<color=\"" + otherPlace + "\">" + (100 - pos + 2) + "." + EscapeRich(users[pos - 2].name) + "</color>";
                 }
                 if (model.name == "Levels")
                 {
