@@ -16,15 +16,19 @@ public class NPCEventListener : MonoBehaviour {
   }
 
   /// <summary>
-  /// Unsubscribing uses Instance, so it needs the masters still present when this object is
+  /// Unsubscribing uses Instance and skips any master already gone when this object is
   /// destroyed.
   /// </summary>
   void OnDestroy() {
-    NPCEventMaster.Instance.OnNPCSpawned -= OnNPCSpawned;
-    NPCEventMaster.Instance.OnNPCDamaged -= OnNPCDamaged;
-    NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
-    TrafficEventMaster.Instance.OnGetInTheCar -= OnGetInTheCar;
-    TrafficEventMaster.Instance.OnGetOutTheCar -= OnGetOutTheCar;
+    if (NPCEventMaster.Instance != null) {
+      NPCEventMaster.Instance.OnNPCSpawned -= OnNPCSpawned;
+      NPCEventMaster.Instance.OnNPCDamaged -= OnNPCDamaged;
+      NPCEventMaster.Instance.OnNPCDied -= OnNPCDied;
+    }
+    if (TrafficEventMaster.Instance != null) {
+      TrafficEventMaster.Instance.OnGetInTheCar -= OnGetInTheCar;
+      TrafficEventMaster.Instance.OnGetOutTheCar -= OnGetOutTheCar;
+    }
   }
 
 
