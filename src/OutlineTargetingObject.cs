@@ -86,8 +86,9 @@ public class OutlineTargetingObject : MonoBehaviour
         _outlinedObj = null;
         foreach (var meth in _outlinedMeshesList)
         {
-            // Putting back the saved shared materials leaves the per-renderer outline copies
-            // unused.
+            // The per-renderer outline copies are destroyed before the saved shared materials
+            // are put back.
+            Destroy(meth.RendMesh.sharedMaterial);
             meth.RendMesh.sharedMaterial = meth.BaseMaterial;
         }
         _outlinedMeshesList.Clear();
