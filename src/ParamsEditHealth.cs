@@ -18,7 +18,7 @@ public class ParamsEditHealth : MonoBehaviour
     void Start()
     {
         // Counts the 0.1 steps above the base of 1; for example 1.5 gives 5.
-        _currentCount = (int)((CharParameters_Kostil.inst.Max_health - 1f) / 0.1f);
+        _currentCount = Mathf.RoundToInt((CharParameters_Kostil.inst.Max_health - 1f) / 0.1f);
         GetComponent<Button>().onClick.AddListener(Click);
     }
 
@@ -58,7 +58,7 @@ public class ParamsEditHealth : MonoBehaviour
         {
             // Refunds are limited to the points spent since the panel opened: exp_zapas is the
             // number held when it was opened.
-            if (TextCurExpPoints.exp_zapas - CharParameters_Kostil.inst.ExpirencePoints > 0)
+            if (TextCurExpPoints.exp_zapas - CharParameters_Kostil.inst.ExpirencePoints > 0 && _currentCount > 0)
             {
                 CharParameters_Kostil.inst.Max_health += this.count / 10f;
                 CharParameters_Kostil.inst.ExpirencePoints -= this.count;
@@ -70,9 +70,9 @@ public class ParamsEditHealth : MonoBehaviour
     public static void Reset()
     {
         _currentCount = 0;
-        // Converts the steps back into points before the stat is put back to 1; float truncation
-        // can lose one point (1.3 may give 2).
-        int count = (int)(((CharParameters_Kostil.inst.Max_health - 1f) / 0.1f));
+        // Converts the steps back into points before the stat is put back to 1; the value is
+        // rounded so that 1.3 gives 3.
+        int count = Mathf.RoundToInt((CharParameters_Kostil.inst.Max_health - 1f) / 0.1f);
         CharParameters_Kostil.inst.Max_health = 1f;
         CharParameters_Kostil.inst.ExpirencePoints += count;
     }
