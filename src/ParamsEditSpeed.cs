@@ -18,7 +18,7 @@ public class ParamsEditSpeed : MonoBehaviour
     {
         // _currentCount is static, so all speed buttons share it and each one sets it again in
         // Start.
-        _currentCount = (int)((CharParameters_Kostil.inst.Max_speed - 1f) / 0.1f);
+        _currentCount = Mathf.RoundToInt((CharParameters_Kostil.inst.Max_speed - 1f) / 0.1f);
         GetComponent<Button>().onClick.AddListener(Click);
     }
 
@@ -60,7 +60,7 @@ public class ParamsEditSpeed : MonoBehaviour
         else if (_count == -1)
         {
             // Refunds are limited to the points spent since TextCurExpPoints was last enabled.
-            if (TextCurExpPoints.exp_zapas - CharParameters_Kostil.inst.ExpirencePoints > 0)
+            if (TextCurExpPoints.exp_zapas - CharParameters_Kostil.inst.ExpirencePoints > 0 && _currentCount > 0)
             {
                 CharParameters_Kostil.inst.Max_speed += this._count / 10f;
                 CharParameters_Kostil.inst.ExpirencePoints -= this._count;
@@ -75,9 +75,8 @@ public class ParamsEditSpeed : MonoBehaviour
     public static void Reset()
     {
         _currentCount = 0;
-        // Refunds one point for each 0.1 above 1; 2.0 refunds 10, with a possible loss of one
-        // point to float truncation.
-        int count = (int)((( CharParameters_Kostil.inst.Max_speed - 1f) / 0.1f));        
+        // Refunds one point for each 0.1 above 1, rounded; 2.0 refunds 10.
+        int count = Mathf.RoundToInt(( CharParameters_Kostil.inst.Max_speed - 1f) / 0.1f);        
         CharParameters_Kostil.inst.Max_speed = 1f;
         CharParameters_Kostil.inst.ExpirencePoints += count;
     }
