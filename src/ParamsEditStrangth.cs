@@ -18,7 +18,7 @@ public class ParamsEditStrangth : MonoBehaviour
     void Start()
     {
         // Counts the 0.1 steps above 1; the value is static and shared by all strength buttons.
-        _currentCount = (int)((CharParameters_Kostil.inst.Max_strangth - 1f) / 0.1f);
+        _currentCount = Mathf.RoundToInt((CharParameters_Kostil.inst.Max_strangth - 1f) / 0.1f);
         GetComponent<Button>().onClick.AddListener(Click);
     }
 
@@ -58,7 +58,7 @@ public class ParamsEditStrangth : MonoBehaviour
         {
             // Refunds are limited to the points spent since exp_zapas was recorded when the panel
             // opened.
-            if (TextCurExpPoints.exp_zapas - CharParameters_Kostil.inst.ExpirencePoints > 0)
+            if (TextCurExpPoints.exp_zapas - CharParameters_Kostil.inst.ExpirencePoints > 0 && _currentCount > 0)
             {
                 CharParameters_Kostil.inst.Max_strangth += this.count / 10f;
                 CharParameters_Kostil.inst.ExpirencePoints -= this.count;
@@ -70,9 +70,9 @@ public class ParamsEditStrangth : MonoBehaviour
     public static void Reset()
     {
         _currentCount = 0;
-        // Converts the steps into points before strength is put back to 1; truncation can cost one
-        // point.
-        int count = (int)(((CharParameters_Kostil.inst.Max_strangth - 1f) / 0.1f));
+        // Converts the steps into points before strength is put back to 1; the value is rounded so
+        // that no point is lost.
+        int count = Mathf.RoundToInt((CharParameters_Kostil.inst.Max_strangth - 1f) / 0.1f);
         CharParameters_Kostil.inst.Max_strangth = 1f;
         CharParameters_Kostil.inst.ExpirencePoints += count;
     }
