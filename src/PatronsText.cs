@@ -37,14 +37,14 @@ public class PatronsText : MonoBehaviour {
 	{
 		if (chara != null) {
 			
-			if (chara.currentWeapon && chara.currentWeapon.maxWeaponAmmo == 0) {
+			if (!chara.currentWeapon || chara.currentWeapon.maxWeaponAmmo == 0) {
 				txt.enabled = false;
 			} else {
 				txt.enabled = true;
 			}
 
 			// The text is rebuilt only when either count changes.
-			if (_lastWeaponAmmo != chara.currentWeapon.WeaponAmmo || _lastMaxWeaponAmmo != chara.currentWeapon.maxWeaponAmmo) {
+			if (chara.currentWeapon && (_lastWeaponAmmo != chara.currentWeapon.WeaponAmmo || _lastMaxWeaponAmmo != chara.currentWeapon.maxWeaponAmmo)) {
 				
 				_lastWeaponAmmo = chara.currentWeapon.WeaponAmmo;
 				_lastMaxWeaponAmmo = chara.currentWeapon.maxWeaponAmmo;
