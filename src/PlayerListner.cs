@@ -17,6 +17,13 @@ public class PlayerListner : MonoBehaviour
 
     private bool isTimeSlowedDown;
 
+    private void OnEnable()
+    {
+        if(_playersLife != null) {
+            _playersLife.OnHealthChanged += HealthChanged;
+        }
+    }
+
     private void OnDisable()
     {
         if(_playersLife != null) {
