@@ -53,6 +53,14 @@ public class PushButtonsTutorialStep : ShortTutorialStep
     public virtual void EndTutorialStep()
     {
         _tutorialUI.ClearUI();
+        for (int i = 0; i < buttonsToPush.Count; i++)
+        {
+            var uiButton = UIChanger.Instance.GetButtonByType(buttonsToPush[i]);
+            if (uiButton.type == UIElement.BUTTON)
+            {
+                uiButton.GetComponent<Button>().onClick.RemoveListener(CountUp);
+            }
+        }
         _tutorial.NextStep();
     }
 }
