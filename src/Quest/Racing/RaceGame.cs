@@ -63,6 +63,11 @@ namespace Quest.Racing
 			}
 		}
 
+		void OnDestroy()
+		{
+			GetCheckPoint.OnEvenetTriggerEnter.RemoveListener(OnEventTriggerEnter);
+		}
+
 		void OnEnable()
 		{
 			TrafficEventMaster.Instance.OnGetInTheCar += OnGetInTheCar;
@@ -136,6 +141,11 @@ namespace Quest.Racing
 					nextWayPoint = item.transform;
 					break;
 				}
+			}
+
+			if (nextWayPoint == null)
+			{
+				return;
 			}
 
 			var playerPosition = 1;
@@ -304,6 +314,7 @@ namespace Quest.Racing
 		/// </summary>
 		public void GameOver()
 		{
+			started = false;
 			OnEndRace.Invoke(false);
 			GetComponent<BaseQuest>().Completed(false);
 		}
