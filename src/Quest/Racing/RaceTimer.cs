@@ -42,7 +42,7 @@ namespace Quest.Racing
 			var minutes = (int)(timeInSeconds / 60);
 			var seconds = timeInSeconds - (minutes * 60);
 			//Визуализация таймера (начальное состояние)
-			text.text = string.Format("{0}:{1}", minutes, seconds);
+			text.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 		}
 
 		void Update()
