@@ -33,6 +33,8 @@ namespace Quest.Racing
 
 		private Transform _targetCar;
 
+		private Rigidbody _frozenBody;
+
 		void Awake()
 		{
 			if (!_subScribe && TrafficEventMaster.Instance)
@@ -142,9 +144,8 @@ namespace Quest.Racing
 				return;
 			}
 
-		    // Set before the player check, so the first stationary body in the trigger uses up the
-		    // start, even when it is not the player's car.
-		    _isStarting = true;
+		    // Set only when the player's car begins the countdown, so other bodies do not use up
+		    // the start.
 
             FindPlayerCar();
 
@@ -162,6 +163,7 @@ namespace Quest.Racing
                 // With no exactCar any player car can start; otherwise only that car can.
                 if (exactCar == null)
                 {
+                    _isStarting = true;
                     GetComponent<IndicateObjOnMap>().enabled = false;
                     enabled = true;
                     // The player's car is made kinematic, so it stays frozen until the countdown
@@ -172,6 +174,7 @@ namespace Quest.Racing
                 }
                 else if (_targetCar == exactCar)
                 {
+                    _isStarting = true;
                     GetComponent<IndicateObjOnMap>().enabled = false;
                     enabled = true;
                     DisableMovingCar();
@@ -209,12 +212,13 @@ namespace Quest.Racing
 
         private void DisableMovingCar()
         {
-            _targetCar.GetComponent<Rigidbody>().isKinematic = true;
+            _frozenBody = _targetCar.GetComponent<Rigidbody>();
+            _frozenBody.isKinematic = true;
         }
 
 		private void EnableMovingCar()
 		{
-		    _targetCar.GetComponent<Rigidbody>().isKinematic = false;
+		    _frozenBody.isKinematic = false;
 		}
     }
 }
