@@ -121,11 +121,12 @@ public class QuestLogSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears only the file; the log held in memory stays until the next load.
+    /// Clears both the file and the log held in memory.
     /// </summary>
     [ContextMenu("ClearLog")]
     void ClearLog()
     {
+        _log = string.Empty;
         File.WriteAllText(Application.persistentDataPath + "/LogFile.txt", string.Empty);
     }
 }
