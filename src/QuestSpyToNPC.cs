@@ -151,6 +151,8 @@ public class QuestSpyToNPC : MonoBehaviour
 
             _player = playerTemp.transform;
         }
+        if (_player == null)
+            return;
 
         //slider
         if (_slider)
