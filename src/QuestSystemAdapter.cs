@@ -55,6 +55,7 @@ public class QuestSystemAdapter : MonoBehaviour
             OnEndEventQuestSystem.Invoke();
         }
 
+        EventQuestSystem.Instance.OnCureQuestEnd -= DeactivationEventQuestSystem;
         _eventQuestActivated = false;
         // A new random wait between the minimum and maximum, e.g. 5 to 10 s with the defaults.
         _coolDownCurrent = Random.Range(_coolDownToEventMinimum, _coolDownToEventMaximum);
