@@ -120,6 +120,8 @@ public class QuestTrackDown : MonoBehaviour
             {
                 points[i].SetSiblingIndex(i);
             }
+
+            _fillPath = false;
         }
 
         DisableAllPoints();
