@@ -39,11 +39,11 @@ public class RangedWeapon : Weapon
     public override void SingleAttack(float strength)
     {
         OnStaminaConsumingMethod();
-        // Only an exact zero blocks firing. A cost larger than the ammo left drives weaponAmmo
-        // negative, and it then keeps firing.
-        if (weaponAmmo == 0)
+        // Firing is blocked when no ammo is left; a shot that costs more than is left empties the
+        // magazine, so the reload at zero follows.
+        if (weaponAmmo <= 0)
             return;
-        weaponAmmo -= bulletsConsumedPerShot;
+        weaponAmmo = Mathf.Max(0, weaponAmmo - bulletsConsumedPerShot);
         if ((bool)audioSource)
         {
 			audioSource.volume = MSound.volume;
