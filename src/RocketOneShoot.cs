@@ -33,9 +33,11 @@ public class RocketOneShoot : MonoBehaviour {
 			Destroy(explosion.gameObject, 2);
 
 			Destroy(gameObject);
+			enabled = false;
+			return;
 		}
 
-		// Still runs on the step of a hit, because Destroy only takes effect at the end of the
+		// Skipped on the step of a hit, because Destroy only takes effect at the end of the
 		// frame.
 		transform.position += transform.forward * _speed * Time.fixedDeltaTime;
 	
@@ -47,6 +49,7 @@ public class RocketOneShoot : MonoBehaviour {
 			Destroy(explosion.gameObject, 2);
 
 			Destroy(gameObject);
+			enabled = false;
 			return;
 		}
 	}
