@@ -119,10 +119,10 @@ public class RunningToPath : MonoBehaviour
                 _index = 0;
             }
         }
-        // Follow target is set again after the index may have advanced, and speed becomes
-        // runSpeed, replacing _speedMoving set above.
+        // Follow target is set again after the index may have advanced, and speed stays
+        // _speedMoving as set above.
         _aiCharacter.FollowPoint = _pointsEscape[_index].position;
-        _aiCharacter.CurrentSpeed = _aiCharacter.runSpeed;
+        _aiCharacter.CurrentSpeed = _speedMoving;
     }
 
     private TypeWayPoint GetTypePoint(int indexPoint)
