@@ -299,11 +299,12 @@ public class ShortTutorialUI : MonoBehaviour
 
     public void ClearCustomAnimations()
     {
-        // Destroy only queues the objects; the list keeps its references afterwards.
+        // Destroy only queues the objects; the list is emptied afterwards.
         for (int i = customAnimations.Count - 1; i >= 0; i--)
         {
             Destroy(customAnimations[i].gameObject);
         }
+        customAnimations.Clear();
     }
 
     public void AddTitle(UIElement uiToTitle, string titleText, bool inside = true)
@@ -341,6 +342,7 @@ public class ShortTutorialUI : MonoBehaviour
         {
             Destroy(customTitles[i].gameObject);
         }
+        customTitles.Clear();
     }
 
     public Button AddButton(Button buttonPrefab, float xPersentOfScreen, float yPercentOfScreen)
@@ -361,6 +363,7 @@ public class ShortTutorialUI : MonoBehaviour
         {
             Destroy(customButtons[i].gameObject);
         }
+        customButtons.Clear();
     }
 
     public void HideElement(UIManagebleElement elementToHide)
