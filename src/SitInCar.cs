@@ -27,9 +27,9 @@ public class SitInCar : MonoBehaviour {
         {
             GetComponent<IndicateObjOnMap>().externalTarget = nextPoint;
         }
-        else
+        else if (GetComponent<IndicateObjOnMap>() != null)
         {
-            // Also runs when IndicateObjOnMap is missing and would throw here.
+            // Runs only when IndicateObjOnMap is present.
             GetComponent<IndicateObjOnMap>().externalTarget = transform;
         }
 
