@@ -22,6 +22,7 @@ public class SpiderWebController : MonoBehaviour
 
     private void Throw()
     {
+        if(transform.parent != null) _owner = transform.parent;
         transform.parent = null;
         _direction = ChooseDirection();
 
