@@ -53,7 +53,7 @@ public class TakeMoneyUI : MonoBehaviour {
 	}
 
 	private void UpdateValueMoney(float updateValueMoney){
-		_currentMoney = (int)updateValueMoney;
+		_currentMoney = _currentMoney > _targetMoney ? Mathf.CeilToInt (updateValueMoney) : Mathf.FloorToInt (updateValueMoney);
 		_moneyText.text = _currentMoney.ToString ();
 		if (_currentMoney == _targetMoney) {
 			if (_takedMoneyPanel != null) {
