@@ -2,6 +2,7 @@
  * Saves a screenshot with a numbered file name on the Backslash key or from the context menu, in
  * edit mode as well as in play.
  */
+using System.IO;
 using UnityEngine;
 
 [ExecuteInEditMode]
@@ -32,7 +33,11 @@ public class TakeScreenshot : MonoBehaviour
     {
 
         // supersize multiplies the resolution, so 4 on a 1920x1080 screen gives 7680x4320; the
-        // index starts at 0.
+        // index moves on to the first number whose file does not exist yet.
+        while (File.Exists("Screenshot_" + screenshotIndex + ".png"))
+        {
+            screenshotIndex++;
+        }
         Application.CaptureScreenshot("Screenshot_" + screenshotIndex++ + ".png", supersize);
 
         Debug.Log("Screenshot saved: Screenshot_" + (screenshotIndex - 1));
