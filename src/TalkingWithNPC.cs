@@ -164,8 +164,11 @@ public class TalkingWithNPC : MonoBehaviour
         Transform actor = null;
 
 
-        actor = _actors[0].transform;
-        player.transform.LookAt(actor.position);
+        if (_actors.Count > 0)
+        {
+            actor = _actors[0].transform;
+            player.transform.LookAt(actor.position);
+        }
 
         if (_steps[_stepID].actorIsPlayer)
         {
