@@ -30,6 +30,14 @@ public class TargetImage : MonoBehaviour
         InvokeRepeating("Work", 0f, 0.3f);
     }
 
+    void OnDestroy()
+    {
+        if (_playerPersonal != null)
+        {
+            _playerPersonal.charManualLateUpdateEvent -= ManualLateUpdate;
+        }
+    }
+
     /// <summary>
     /// Called from the character's late-update event so the line follows the fire spot after
     /// animation has moved it.
