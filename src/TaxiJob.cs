@@ -328,6 +328,7 @@ public class TaxiJob : MonoBehaviour
 
             passenger_Car = null;
             tr_playerCar = null;
+            _targetCar = null;
         }
     }
     
