@@ -123,11 +123,11 @@ public class TaxiPermanently : MonoBehaviour
             return;
         }
 
-        // With no passenger, or a dead one, the index goes back to 0 and the stage logic is
-        // skipped this frame.
+        // With no passenger, or a dead one, a new passenger is spawned at the next pair and the
+        // stage logic is skipped this frame.
         if (passenger_charLige == null || passenger_charLige.CurrentHealth <= 0f)
         {
-            indexPosition = 0;
+            ActiveSubQuest();
             return;
         }
 
