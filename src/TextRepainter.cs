@@ -95,10 +95,10 @@ public class TextRepainter : MonoBehaviour {
 				} else {
 					// Parents with no enabled image are transparent to the search, which climbs to
 					// the next ancestor.
-					ChangeColor (text, (RectTransform)parent.parent);
+					ChangeColor (text, parent.parent as RectTransform);
 				}
 			} else {
-				ChangeColor (text, (RectTransform)parent.parent);
+				ChangeColor (text, parent.parent as RectTransform);
 			}
 		}
 	}
@@ -112,7 +112,7 @@ public class TextRepainter : MonoBehaviour {
             {
                 text.color = _textColor;
             }
-			RectTransform rectTransform = (RectTransform) text.rectTransform.parent;
+			RectTransform rectTransform = text.rectTransform.parent as RectTransform;
 			ChangeColor (text,rectTransform);
 		}
 	}
