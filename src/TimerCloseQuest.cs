@@ -42,6 +42,7 @@ public class TimerCloseQuest : MonoBehaviour
     private void OnEnable()
     {
         _lastTime = 0f;
+        _workingCorutine = false;
         timeInSeconds = timeDefault;
         // Example: 75 seconds gives minutes 1 and seconds 15, shown as "01:15".
         int minunts = (int)(timeInSeconds / 60);
