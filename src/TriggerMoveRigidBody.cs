@@ -20,8 +20,8 @@ public class TriggerMoveRigidBody : MonoBehaviour
     {
         if (c.GetComponent<Rigidbody>())
         {
-            // Add throws if the same body enters twice, for example through a second collider.
-            _bodys.Add(c.GetComponent<Rigidbody>(), c);
+            // The same body may enter twice, for example through a second collider.
+            _bodys[c.GetComponent<Rigidbody>()] = c;
         }
     }
 
@@ -42,9 +42,9 @@ public class TriggerMoveRigidBody : MonoBehaviour
             Collider collider;
             if (_bodys.TryGetValue(r, out collider))
             {
-                // Bodies whose collider was disabled are dropped, since no exit event arrives for
-                // them.
-                if (!collider.enabled)
+                // Bodies whose collider was disabled or destroyed are dropped, since no exit event
+                // arrives for them.
+                if (r == null || collider == null || !collider.enabled)
                 {
                     container.Add(r);
                 }
