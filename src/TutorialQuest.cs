@@ -23,6 +23,8 @@ public class TutorialQuest : MonoBehaviour
 
     private int _passangersCount;
 
+    private bool _finished;
+
     public enum TutorialStageType
     {
         other,
@@ -98,6 +100,7 @@ public class TutorialQuest : MonoBehaviour
         }
         else
         {
+            _finished = true;
             TutorialUI.Instance.SetMessage(_finalMessage);
             Invoke("Complete", _completeDelay);
         }
@@ -113,7 +116,7 @@ public class TutorialQuest : MonoBehaviour
 
         // IsInvoking stops progress that keeps coming in during _stageDelay from scheduling GoNext
         // twice.
-        if (_progress >= 1 && !IsInvoking("GoNext"))
+        if (_progress >= 1 && !_finished && !IsInvoking("GoNext"))
         {
             Invoke("GoNext", _stageDelay);
         }
