@@ -54,13 +54,12 @@ public class UIColorScheme : MonoBehaviour {
 		bool stateNotCurrent = false;
 		if (colorImage)
 		{
-			// The missing component is only logged; the following GetComponent access still runs
-			// and throws on null.
+			// The missing component is logged and skipped, so the other flags are still applied.
 			if (!GetComponent<Image>())
 			{
 				print("Not find Image " + GetPathFromRoot(transform));
 			} 
-			GetComponent<Image>().color = color;
+			else GetComponent<Image>().color = color;
 		    stateNotCurrent = true;
 		}
 
@@ -70,9 +69,12 @@ public class UIColorScheme : MonoBehaviour {
 			{
 				print("Not find button " + GetPathFromRoot(transform));
 			}
-			ColorBlock cb = GetComponent<Button>().colors;
-			cb.normalColor = color;
-			GetComponent<Button>().colors = cb;
+			else
+			{
+				ColorBlock cb = GetComponent<Button>().colors;
+				cb.normalColor = color;
+				GetComponent<Button>().colors = cb;
+			}
 		    stateNotCurrent = true;
 		}
 
@@ -82,7 +84,7 @@ public class UIColorScheme : MonoBehaviour {
 			{
 				print("Not find Text " + GetPathFromRoot(transform));
 			}
-			GetComponent<Text>().color = color;
+			else GetComponent<Text>().color = color;
             stateNotCurrent = true;
 		}
 	    if (!stateNotCurrent)
@@ -120,7 +122,7 @@ public class UIColorScheme : MonoBehaviour {
 			{
 				print("Not find Image " + GetPathFromRoot(transform));
 			} 
-		    colorReturn = GetComponent<Image>().color; 
+		    else colorReturn = GetComponent<Image>().color; 
 		    stateNotCurrent = true;
 		}
 
@@ -130,7 +132,7 @@ public class UIColorScheme : MonoBehaviour {
 			{
 				print("Not find button " + GetPathFromRoot(transform));
 			}
-		    colorReturn = GetComponent<Button>().colors.normalColor;
+		    else colorReturn = GetComponent<Button>().colors.normalColor;
 		    stateNotCurrent = true;
 		}
 
@@ -140,7 +142,7 @@ public class UIColorScheme : MonoBehaviour {
 			{
 				print("Not find Text " + GetPathFromRoot(transform));
 			}
-            colorReturn = GetComponent<Text>().color;  
+            else colorReturn = GetComponent<Text>().color;  
             stateNotCurrent = true;
 		}
 	    if (!stateNotCurrent)
