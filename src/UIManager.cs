@@ -172,6 +172,7 @@ public class UIManager : MonoBehaviour
 	public static void Remove (Canvas window)
 	{
 		canvases.Remove (window);
+		canvases.RemoveAll (x => x == null);
 		SortCanvases ();
 		Instance.StartCoroutine (Instance.GetTopWindow ());
 	}
@@ -181,6 +182,7 @@ public class UIManager : MonoBehaviour
 		// The top window is found again after the frame ends, once closing and opening of canvases
 		// have settled.
 		yield return new WaitForEndOfFrame ();
+		canvases.RemoveAll (x => x == null);
 		SortCanvases ();
 		TopCanvas = canvases.FindLast (x => true);
 	}
