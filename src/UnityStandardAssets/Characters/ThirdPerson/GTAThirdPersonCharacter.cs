@@ -264,9 +264,9 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             m_Animator = GetComponent<Animator>();
             m_Animator.updateMode = AnimatorUpdateMode.AnimatePhysics;
             m_Rigidbody = GetComponent<Rigidbody>();
-            // Gravity is turned off on the body and handled by this script, which adds extra
-            // gravity in HandleAirborneMovement. Climbing also switches gravity on and off.
-            m_Rigidbody.useGravity = false;
+            // Gravity is left on for the body, and this script adds extra gravity in
+            // HandleAirborneMovement. Climbing also switches gravity on and off.
+            m_Rigidbody.useGravity = true;
             m_Capsule = GetComponent<CapsuleCollider>();
             m_Inventory = GetComponent<Inventory>();
             // Must run after m_Capsule is cached. The radius recorded after it is the base that
@@ -425,8 +425,8 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             #endregion
             #region forceBreakeMelleeAttackState
             // Melee ends when the 2 s limit set in MeleeAttack passes. When no attack is running
-            // the time is -1, so StopMeleeAttack is called on every step.
-            if (_meleeAttackBreakeTime < Time.time) {
+            // the time is -1, so nothing is stopped.
+            if (_meleeAttackBreakeTime > 0 && _meleeAttackBreakeTime < Time.time) {
                 StopMeleeAttack();
             }
             #endregion
@@ -687,8 +687,9 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                     {
                         // A controller in the none stage is destroyed and replaced below with a
                         // fresh one. Destroy takes effect at the end of the frame, so the field
-                        // still refers to it for the null check.
+                        // is cleared for the null check.
                         Destroy(_pickUpObjectController);
+                        _pickUpObjectController = null;
                     }
                     else
                     {
@@ -771,9 +772,10 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 if (_sitInCarController != null) {
                     if (_sitInCarController.CurState == CharSitInCarController.CharState.exitComplited)
                     {
-                        // Destroy is deferred, so the null check below still sees this controller
-                        // and reuses it.
+                        // Destroy is deferred, so the field is cleared and the null check below
+                        // creates a fresh controller.
                         Destroy (_sitInCarController);
+                        _sitInCarController = null;
                     }
                     else
                     {
@@ -1009,8 +1011,10 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 // Without a target, only the first hit that does not belong to this character is
                 // checked, because the loop always breaks after it. It takes damage only if its
                 // root has a Rigidbody.
-                foreach (RaycastHit hit in Physics.RaycastAll(_myTransform.position + Vector3.up * 1.0f,
-                    _myTransform.forward, 1.0f)) {
+                RaycastHit[] hits = Physics.RaycastAll(_myTransform.position + Vector3.up * 1.0f,
+                    _myTransform.forward, 1.0f);
+                System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
+                foreach (RaycastHit hit in hits) {
 
                     if (hit.transform.root.GetInstanceID() != _myTransform.GetInstanceID())
                     {
@@ -1146,7 +1150,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                     centerRay = new Ray(_myTransform.position + Vector3.up * centerRaycastHeight,
                         _myTransform.forward);
                     if (Physics.Raycast(centerRay, out climbingHit, climbRadius)){
-                        Rigidbody zalupaRock = climbingHit.collider.GetComponent<Rigidbody>() ?? climbingHit.collider.GetComponentInParent<Rigidbody>();
+                        Rigidbody zalupaRock = climbingHit.collider.GetComponentInParent<Rigidbody>();
                         if (zalupaRock == null)
                         {
                             mClimbing = true;
@@ -1368,7 +1372,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 // 200.
                 if (move.y < 0)
                 {
-                    _myTransform.LookAt(Vector3.Reflect(_myTransform.forward, _myTransform.position));
+                    _myTransform.LookAt(_myTransform.position + Vector3.Reflect(_myTransform.forward, climbingHit.normal));
                     m_Rigidbody.AddForce((_myTransform.up + _myTransform.forward) * 200, ForceMode.Impulse);
                     mClimbing = false;
                 }
@@ -1535,9 +1539,14 @@ namespace UnityStandardAssets.Characters.ThirdPerson
         /// Waits for the reload time, then refills from the inventory with up to a full magazine.
         /// </summary>
         public IEnumerator ReloadWeapon() {
+            Weapon reloadingWeapon = currentWeapon;
             reloading = true;
             currentWeapon.reloading = true;
             yield return new WaitForSeconds(currentWeapon.reloadingTime);
+            if (currentWeapon != reloadingWeapon) {
+                reloading = false;
+                yield break;
+            }
             int bullets = m_Inventory.TakeBullets(currentWeapon.weaponID, currentWeapon.maxWeaponAmmo);
             currentWeapon.WeaponAmmo = bullets;
             reloading = false;
