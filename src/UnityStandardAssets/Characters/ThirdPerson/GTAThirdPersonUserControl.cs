@@ -260,6 +260,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                         // current enemy first.
                         if (_fightingMode && Vector3.Distance(transform.position, _targetFightingMode.position) <= _navMeshAgent.stoppingDistance)
                         {
+                            _attackButtonPressed = false;
                             if (FightningController.Instance.CurrentEnemy)
                             {
                                 m_Character.MeleeAttack(1f, FightningController.Instance.CurrentEnemy.transform);
@@ -368,6 +369,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                     if (v < 0)
                     {
                         _targetFightingMode = null;
+                        _fightingMode = false;
                     }
 
                     h = Mathf.Clamp(h, -1f, 1f);
@@ -587,7 +589,8 @@ namespace UnityStandardAssets.Characters.ThirdPerson
                 {
                     // The ray starts 2 units out and stops 1 unit short of the target, so neither
                     // the hero nor the target's own collider counts as a wall.
-                    if (Physics.Raycast(transform.position + direction.normalized * 2, direction.normalized, direction.magnitude - 3))
+                    var worldDirection = targetPosition.position - transform.position;
+                    if (Physics.Raycast(transform.position + worldDirection.normalized * 2, worldDirection.normalized, worldDirection.magnitude - 3))
                     {
                         return true;
                     }
