@@ -79,6 +79,10 @@ public class UseAid : MonoBehaviour
         if (_characterInventory == null)
         {
             FindPlayer();
+            if (_characterInventory == null)
+            {
+                return;
+            }
         }
         if (_characterInventory.AidKit > 0)
         {
@@ -176,6 +180,10 @@ public class UseAid : MonoBehaviour
         if (_characterInventory == null)
         {
             FindPlayer();
+            if (_characterInventory == null)
+            {
+                return;
+            }
         }
         if (_characterInventory.AidKit > 0)
         {
