@@ -78,6 +78,10 @@ public class UseEnergetic : MonoBehaviour
         if (_characterInventory == null)
         {
             FindPlayer();
+            if (_characterInventory == null)
+            {
+                return;
+            }
         }
         if (_characterInventory.EnergyDrink > 0)
         {
@@ -175,6 +179,10 @@ public class UseEnergetic : MonoBehaviour
         if (_characterInventory == null)
         {
             FindPlayer();
+            if (_characterInventory == null)
+            {
+                return;
+            }
         }
         if (_characterInventory.EnergyDrink > 0)
         {
