@@ -86,7 +86,7 @@ public class WaypointPlacer : MonoBehaviour
                 // Points are placed at 0.8/3 and 2.2/3 along the shortest side. On a side of
                 // length 14.6 that gives offsets of about 3.9 and 10.7 from its first point. The
                 // downward ray from 50 above skips a spot that a layer 16 collider already covers.
-                if (!Physics.Raycast(triangle.MinSide.firstPoint + (triangle.MinSide.secondPoint - triangle.MinSide.firstPoint) * 0.8f / 3 + Vector3.up * 50, Vector3.down, 100, 16)) {
+                if (!Physics.Raycast(triangle.MinSide.firstPoint + (triangle.MinSide.secondPoint - triangle.MinSide.firstPoint) * 0.8f / 3 + Vector3.up * 50, Vector3.down, 100, 1 << 16)) {
                     // The point is lifted by half the prefab's x scale so that it sits on the road
                     // surface.
                     GameObject tempWaypoint = (GameObject)Instantiate(_trafficWayPointPrefab, triangle.MinSide.firstPoint + (triangle.MinSide.secondPoint - triangle.MinSide.firstPoint) * 0.8f / 3 + 0.5f * Vector3.up * _trafficWayPointPrefab.transform.lossyScale.x, Quaternion.identity);
@@ -94,7 +94,7 @@ public class WaypointPlacer : MonoBehaviour
                     tempWaypoint.name = $"trafficWayPoint{tempWaypoint.transform.localPosition}";
                     _waypointList.Add(tempWaypoint);
                 }
-                if (!Physics.Raycast(triangle.MinSide.firstPoint + (triangle.MinSide.secondPoint - triangle.MinSide.firstPoint) * 2.2f / 3 + Vector3.up * 50, Vector3.down, 100, 16)) {
+                if (!Physics.Raycast(triangle.MinSide.firstPoint + (triangle.MinSide.secondPoint - triangle.MinSide.firstPoint) * 2.2f / 3 + Vector3.up * 50, Vector3.down, 100, 1 << 16)) {
                     GameObject tempWaypoint = (GameObject)Instantiate(_trafficWayPointPrefab, triangle.MinSide.firstPoint + (triangle.MinSide.secondPoint - triangle.MinSide.firstPoint) * 2.2f / 3 + 0.5f * Vector3.up * _trafficWayPointPrefab.transform.lossyScale.x, Quaternion.identity);
                     tempWaypoint.transform.SetParent(_waypointsContainer.transform);
                     tempWaypoint.name = $"trafficWayPoint{tempWaypoint.transform.localPosition}";
@@ -118,7 +118,7 @@ public class WaypointPlacer : MonoBehaviour
             // The radius is about a lane's width minus half a point's size. With the defaults,
             // 14.6*1.4/3 = 6.81, minus half the x scale. The sphere should catch only this point
             // and its partner on the same side.
-            Collider[] tempColliders = Physics.OverlapSphere(waypoint.transform.position, _roadWidth * 1.4f/3 - (_trafficWayPointPrefab.transform.lossyScale.x)/2, 16); //_roadWidth*1.4f/3 = дистане между сторонами трассы/(количество полос (два вверх и два вниз)) -(ширина коллайдера точки)/2
+            Collider[] tempColliders = Physics.OverlapSphere(waypoint.transform.position, _roadWidth * 1.4f/3 - (_trafficWayPointPrefab.transform.lossyScale.x)/2, 1 << 16); //_roadWidth*1.4f/3 = дистане между сторонами трассы/(количество полос (два вверх и два вниз)) -(ширина коллайдера точки)/2
             // The sphere must hold exactly two colliders, this point and one partner. Any other
             // count leaves both points unmarked and only logs.
             if (tempColliders.Length == 2) {
@@ -160,23 +160,23 @@ public class WaypointPlacer : MonoBehaviour
                     // Each mark casts two diagonal rays and one straight ray, all of length
                     // _roadLength*1.5 (30 by default). The diagonals handle lane changes and
                     // turns.
-                    Physics.Raycast(waypoint.transform.position, new Vector3(-1, 0, 1), out hitRaycast, _roadLength*6/4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(-1, 0, 1), out hitRaycast, _roadLength*6/4, 1 << 16);
                     Collider tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, new Vector3(-1f, 0f, -1f), out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(-1f, 0f, -1f), out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, Vector3.left, out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, Vector3.left, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
                     else if (waypoint.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(waypoint.transform.position, Vector3.back, out hitRaycast, _roadLength * 6 / 4, 16);
+                        Physics.Raycast(waypoint.transform.position, Vector3.back, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                         tempCollider = hitRaycast.collider;
                         if (tempCollider != null) {
                             LinkTwoWaypoints(waypoint, tempCollider.gameObject);
@@ -185,23 +185,23 @@ public class WaypointPlacer : MonoBehaviour
                     break;
                 case CarWayPoint.Mark.down:
                     hitRaycast = new RaycastHit();
-                    Physics.Raycast(waypoint.transform.position, new Vector3(1, 0, 1), out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(1, 0, 1), out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, new Vector3(1f, 0f, -1f), out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(1f, 0f, -1f), out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, Vector3.right, out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, Vector3.right, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
                     else if (waypoint.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(waypoint.transform.position, Vector3.forward, out hitRaycast, _roadLength * 6 / 4, 16);
+                        Physics.Raycast(waypoint.transform.position, Vector3.forward, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                         tempCollider = hitRaycast.collider;
                         if (tempCollider != null) {
                             LinkTwoWaypoints(waypoint, tempCollider.gameObject);
@@ -210,22 +210,22 @@ public class WaypointPlacer : MonoBehaviour
                     break;
                 case CarWayPoint.Mark.left:
                     hitRaycast = new RaycastHit();
-                    Physics.Raycast(waypoint.transform.position, new Vector3(-1, 0, -1), out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(-1, 0, -1), out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, new Vector3(1f, 0f, -1f), out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(1f, 0f, -1f), out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, Vector3.back, out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, Vector3.back, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     } else if (waypoint.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(waypoint.transform.position, Vector3.right, out hitRaycast, _roadLength * 6 / 4, 16);
+                        Physics.Raycast(waypoint.transform.position, Vector3.right, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                         tempCollider = hitRaycast.collider;
                         if (tempCollider != null) {
                             LinkTwoWaypoints(waypoint, tempCollider.gameObject);
@@ -234,22 +234,22 @@ public class WaypointPlacer : MonoBehaviour
                     break;
                 case CarWayPoint.Mark.right:
                     hitRaycast = new RaycastHit();
-                    Physics.Raycast(waypoint.transform.position, new Vector3(-1, 0, 1), out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(-1, 0, 1), out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, new Vector3(1f, 0f, 1f), out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, new Vector3(1f, 0f, 1f), out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     }
-                    Physics.Raycast(waypoint.transform.position, Vector3.forward, out hitRaycast, _roadLength * 6 / 4, 16);
+                    Physics.Raycast(waypoint.transform.position, Vector3.forward, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                     tempCollider = hitRaycast.collider;
                     if (tempCollider != null) {
                         LinkTwoWaypoints(waypoint, tempCollider.gameObject);
                     } else if (waypoint.GetComponent<CarWayPoint>().list_otm.Count == 0) {
-                        Physics.Raycast(waypoint.transform.position, Vector3.left, out hitRaycast, _roadLength * 6 / 4, 16);
+                        Physics.Raycast(waypoint.transform.position, Vector3.left, out hitRaycast, _roadLength * 6 / 4, 1 << 16);
                         tempCollider = hitRaycast.collider;
                         if (tempCollider != null) {
                             LinkTwoWaypoints(waypoint, tempCollider.gameObject);
@@ -375,7 +375,7 @@ public class WaypointPlacer : MonoBehaviour
                 // Every other layer 16 collider within reduceRadius is destroyed, including ones
                 // further down the list. Later null entries are skipped, so the first point of
                 // each cluster survives.
-                Collider[] tempColliders = Physics.OverlapSphere(initialSpawnPointList[i].transform.position, reduceRadius, 16);
+                Collider[] tempColliders = Physics.OverlapSphere(initialSpawnPointList[i].transform.position, reduceRadius, 1 << 16);
                 foreach (var collider in tempColliders) {
                     // The sphere also finds the centre point's own collider, which is excluded
                     // here.
