@@ -64,7 +64,7 @@ public static class XLocalization
 		if(!localizationLoaded)
 		{
 			dictionary.Clear();
-			string[] lineSplitter = { "\n" };
+			string[] lineSplitter = { "\r\n", "\n" };
 			TextAsset file = (TextAsset)Resources.Load(filePath, typeof(TextAsset));
 				
 			if(file == null)
@@ -85,7 +85,7 @@ public static class XLocalization
 				// langIndex 1 stores B under KEY.
 				string[] valuePair = row.Split(valueSplitter, System.StringSplitOptions.None).ToArray();
 				// Rows with no separator, such as blank lines, are skipped.
-				if (valuePair.Length > 1)
+				if (valuePair.Length > langIndex + 1)
 				{
 					// The first row for a key wins; later rows with the same key only log an
 					// error.
