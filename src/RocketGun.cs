@@ -14,9 +14,9 @@ public class RocketGun : RangedWeapon
     public override void SingleAttack(float strength)
     {
         OnStaminaConsumingMethod();
-        if (weaponAmmo == 0)
+        if (weaponAmmo <= 0)
             return;
-        weaponAmmo -= bulletsConsumedPerShot;
+        weaponAmmo = Mathf.Max(0, weaponAmmo - bulletsConsumedPerShot);
         audioSource.Stop();
         audioSource.Play();
         // Unlike the base class, this assumes fire, audioSource and fireSpot are assigned.

@@ -9,9 +9,9 @@ public class ShotGun : RangedWeapon
     public override void SingleAttack(float strength)
     {
         OnStaminaConsumingMethod();
-        if (weaponAmmo == 0)
+        if (weaponAmmo <= 0)
             return;
-        weaponAmmo -= bulletsConsumedPerShot;
+        weaponAmmo = Mathf.Max(0, weaponAmmo - bulletsConsumedPerShot);
         if ((bool)audioSource)
         {
 			audioSource.volume = MSound.volume;

@@ -30,10 +30,10 @@ public class ThrowingWeapon : Weapon
     public override void SingleAttack(float strength)
     {
         OnStaminaConsumingMethod();
-        // Same zero-only ammo check as the ranged weapons.
-        if (weaponAmmo == 0)
+        // Same ammo check as the ranged weapons.
+        if (weaponAmmo <= 0)
             return;
-        weaponAmmo -= bulletsConsumedPerShot;
+        weaponAmmo = Mathf.Max(0, weaponAmmo - bulletsConsumedPerShot);
         audioSource.Stop();
         audioSource.Play();
         Vector3 throwingStartPos = transform.position;
