@@ -50,7 +50,8 @@ public class ProfileWindow : MonoBehaviour
             playerGoldField.text = AchievementsManager.CurrentGold.ToString();
         }
 
-        playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP - AchievementsManager.CurrentXPFloor) / (float)(AchievementsManager.XPToNextLevel - AchievementsManager.CurrentXPFloor);
+        // At the top level the floor and the next threshold are equal, and the bar shows full.
+        playerXPBar.fillAmount = AchievementsManager.XPToNextLevel == AchievementsManager.CurrentXPFloor ? 1f : (float)(AchievementsManager.CurrentXP - AchievementsManager.CurrentXPFloor) / (float)(AchievementsManager.XPToNextLevel - AchievementsManager.CurrentXPFloor);
 
 		playerNameField.text = AppInfo.Instance.PlayerName;
 
