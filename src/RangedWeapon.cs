@@ -44,13 +44,13 @@ public class RangedWeapon : Weapon
         if (weaponAmmo <= 0)
             return;
         weaponAmmo = Mathf.Max(0, weaponAmmo - bulletsConsumedPerShot);
-        if ((bool)audioSource)
+        if (audioSource)
         {
 			audioSource.volume = MSound.volume;
             audioSource.Stop();
             audioSource.Play();
         }
-        if ((bool)fire)
+        if (fire)
         {
             fire.gameObject.SetActive(true);
             // The muzzle flash is switched off after 0.1 s through FireOff, which is looked up by
@@ -61,7 +61,7 @@ public class RangedWeapon : Weapon
         Transform bloodOrSparks = null;
 
 
-        if ((bool)fireSpot)
+        if (fireSpot)
         {
             RaycastHit hit;
             Vector3 direction = fireSpot.position;
@@ -74,13 +74,13 @@ public class RangedWeapon : Weapon
 
                     // The damage target is looked up on the root, so hitting any limb damages the
                     // whole character.
-                    if ((bool)hit.rigidbody.transform.root.GetComponent<CharLife>())
+                    if (hit.rigidbody.transform.root.GetComponent<CharLife>())
                     {
                         hit.rigidbody.transform.root.GetComponent<CharLife>().TakeDamage(damage, gameObject, 0.2f);
                         bloodOrSparks = Instantiate(blood, hit.point, Quaternion.identity) as Transform;
                         Destroy(bloodOrSparks.gameObject, 0.5f);
                     }
-                    else if ((bool)hit.rigidbody.GetComponentInParent<DestroyableObject>())
+                    else if (hit.rigidbody.GetComponentInParent<DestroyableObject>())
                     {
                         hit.rigidbody.GetComponentInParent<DestroyableObject>().TakeDamage(damage, gameObject);
                     }
@@ -121,7 +121,7 @@ public class RangedWeapon : Weapon
 
     protected void FireOff()
     {
-        if ((bool)fire)
+        if (fire)
         {
             fire.gameObject.SetActive(false);
         }

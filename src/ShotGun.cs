@@ -12,13 +12,13 @@ public class ShotGun : RangedWeapon
         if (weaponAmmo <= 0)
             return;
         weaponAmmo = Mathf.Max(0, weaponAmmo - bulletsConsumedPerShot);
-        if ((bool)audioSource)
+        if (audioSource)
         {
 			audioSource.volume = MSound.volume;
             audioSource.Stop();
             audioSource.Play();
         }
-        if ((bool)fire)
+        if (fire)
         {
             fire.gameObject.SetActive(true);
             Invoke("FireOff", 0.1f);
@@ -27,7 +27,7 @@ public class ShotGun : RangedWeapon
         Transform bloodOrSparks = null;
 
 
-        if ((bool)fireSpot)
+        if (fireSpot)
         {
             RaycastHit hit;
             Vector3 direction = fireSpot.position;
@@ -47,7 +47,7 @@ public class ShotGun : RangedWeapon
                     if (hit.rigidbody != null)
                     {
 
-                        if ((bool)hit.rigidbody.transform.root.GetComponent<CharLife>())
+                        if (hit.rigidbody.transform.root.GetComponent<CharLife>())
                         {
                             hit.rigidbody.transform.root.GetComponent<CharLife>().TakeDamage(damage / 20, gameObject, 0.2f);
                             if (bloodOutCount > 0)
@@ -57,7 +57,7 @@ public class ShotGun : RangedWeapon
                                 Destroy(bloodOrSparks.gameObject, 0.5f);
                             }
                         }
-                        else if ((bool)hit.rigidbody.GetComponentInParent<DestroyableObject>())
+                        else if (hit.rigidbody.GetComponentInParent<DestroyableObject>())
                         {
                             hit.rigidbody.GetComponentInParent<DestroyableObject>().TakeDamage(damage / 20, gameObject);
                         }
