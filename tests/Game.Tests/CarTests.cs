@@ -112,6 +112,12 @@ public class CarTests : GameTest
         Engine.Step(100);
         Assert.True(car == null);
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+
+        var healthy = Car();   // no smoke prefab; hidden by a pool, it is kept
+        Engine.Step(1);
+        healthy.SetActive(false);
+        Engine.Step(1);
+        Assert.True(healthy != null);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -118,6 +118,7 @@ public class CombatTests : GameTest
         Assert.Equal(AICharacterState.Attack, enemy.CurrentState);
         Engine.Step(5 * 50 + 1);   // 5 s without a hit ends the combo
         Assert.Equal(0, player.GetComponent<FightningController>().ComboIndex);
+        Assert.True(player.GetComponent<Animator>().GetFloat("ResetAttack") <= 0f);   // the combo timer ran out
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -225,6 +226,12 @@ public class CombatTests : GameTest
         Assert.True(ammo.GetRange(empty, 25).TrueForAll(a => a == 0));           // 0.5 s reloading
         Assert.Equal(2, ammo[empty + 30]);                                        // reloaded, firing again
         Assert.Equal(94, gunman.GetComponent<Inventory>().BulletsCount(Weapon.WeaponID.pistol)); // two magazines taken
+        var gun = gunman.TPC.currentWeapon;   // a partial magazine: 3 bullets, 2 a shot
+        gun.bulletsConsumedPerShot = 2;
+        gun.WeaponAmmo = 3;
+        ammo.Clear();
+        for (int i = 0; i < 60; i++) { Engine.Step(1); ammo.Add(gun.WeaponAmmo); }
+        Assert.True(ammo.Min() == 0 && ammo.LastIndexOf(1) > ammo.IndexOf(0), string.Join(",", ammo));   // 3, 1, 0, reloaded and 1 again
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -61,7 +61,10 @@ public class LevelTests : SceneTest
 
         Engine.Step();
         GameMenu.Instance.OnEnd(true, 50, 0, 2);
+        GameMenu.Instance.OnEnd(true, 50, 0, 2);   // a second end during the delay is ignored
         Engine.Step(EndDelayFrames);
+        Assert.Equal(50, AchievementsManager.CurrentGold);
+        Assert.Equal(1, DeadController.GetCountDead());
         Assert.True(Shown("EndPanel"));
         Assert.Equal("You won!", Get<Text>("Result").text);
         Assert.Equal("50", Get<Text>("Gold").text);
