@@ -83,7 +83,7 @@ public class InterfaceTests : GameTest
         Input.Press(KeyCode.Mouse0);
         Engine.Step(2);
         Assert.False(tutorial.gameObject.activeSelf || ui.gameObject.activeSelf);
-        Click(attack); // the step's listener is still on the button
+        Click(attack); // a click after the last step does nothing
         Assert.Empty(Engine.Exceptions);
     }
 
