@@ -86,6 +86,8 @@ public class CharacterTests : GameTest
     {
         PlayerPrefs.SetInt("expirencePointsWhiteMan", 1);
         BuildUpgradePanel();
+        var slower = Parts.Add<ParamsEditSpeed>(Parts.Ui<Button>("SpeedMinus", panel));
+        slower._count = -1;
         panel.SetActive(true);
         Engine.Step();
         // Refunds reach only the points held when the panel opened.
@@ -101,6 +103,9 @@ public class CharacterTests : GameTest
         Assert.Equal(1, CharParameters_Kostil.inst.ExpirencePoints);
 
         Click(plus);
+        // A point spent on health is no refund for speed, which stays at its base.
+        Click(slower);
+        Assert.Equal(1f, CharParameters_Kostil.inst.Max_speed, 3);
         ResetFor(999);
         Assert.Contains(XLocalization.Get("idNoMoney"), Parts.Notices());
         Assert.Equal(999, AchievementsManager.CurrentGold);
@@ -222,6 +227,15 @@ public class CharacterTests : GameTest
     [Fact]
     public void Inventory_KeptInPlayerPrefs_AidAndEnergyUsed()
     {
+        // Before a player exists the buttons wait for one.
+        Button aid = null, drink = null;
+        Engine.Build(() => { Parts.Add<UseAid>(aid = Parts.Ui<Button>("Aid")); Parts.Add<UseEnergetic>(drink = Parts.Ui<Button>("Drink")); });
+        Engine.Step(2);
+        Click(aid);
+        Click(drink);
+        Assert.Empty(Engine.Exceptions);
+        Engine.Reset();
+
         GameObject hide = null;
         Engine.Build(() => { Parts.Player(); (hide = new GameObject("HideWeapon")).AddComponent<HideWeaponBtn>(); });
         Engine.Step(40);
@@ -235,7 +249,6 @@ public class CharacterTests : GameTest
         // The next session loads it back.
         Engine.Reset();
         Parts.RegisterDialog();
-        Button aid = null, drink = null;
         Engine.Build(() =>
         {
             Parts.Player();

@@ -131,6 +131,13 @@ public class MediaTests : GameTest
         Engine.Step(60);
         Assert.Same(city, source.clip);
         Assert.Equal(0.6f, source.volume);
+        // A fade started while another one comes back up takes over.
+        music.CrossFade("menu");
+        Engine.Step(40);
+        music.CrossFade("city");
+        Engine.Step(120);
+        Assert.Same(city, source.clip);
+        Assert.Equal(0.6f, source.volume);
         MMusic.volume = 1f;
     }
 
@@ -148,8 +155,11 @@ public class MediaTests : GameTest
     public void Legacy2D_BackgroundCoversTheView_AndWidgetsPinToCorners()
     {
         SpriteRenderer background = null, widget = null;
+        Text balance = null;
         Engine.Build(() =>
         {
+            balance = Ui<Text>("Balance");
+            balance.gameObject.AddComponent<Balance>();
             var cam = new GameObject("Camera").AddComponent<Camera>();
             cam.tag = "MainCamera";
             cam.orthographic = true;
@@ -166,6 +176,9 @@ public class MediaTests : GameTest
         Assert.Equal(view.x + view.width / 2, background.transform.position.x, 3);
         Assert.Equal(view.x + 0.5f, widget.transform.position.x, 3);
         Assert.Equal(view.yMax - 0.5f, widget.transform.position.y, 3);
+        // A first launch, with no saved balance, starts from 1000.
+        Assert.Equal("1000", balance.text);
+        Assert.Equal(1000, PlayerPrefs.GetInt("balance"));
         Assert.Empty(Engine.Exceptions); // BackScript sets the alpha of the renderer's default material
     }
 }

@@ -342,8 +342,11 @@ public class QuestTests : QuestTest
             Set(job, "enemies", new List<EnemyItem> { new EnemyItem { npcType = NpcTypes.NpcType.criminals, count = 2, isRandom = true } });
         }));
         Npc(NpcTypes.NpcType.criminals);
-        Engine.Build(() => Player().transform.position = new Vector3(50, 0, 0));
+        // Until the player comes the job waits.
         Accept();
+        Engine.Step(60);
+        Assert.Empty(Engine.Exceptions);
+        Engine.Build(() => Player().transform.position = new Vector3(50, 0, 0));
         Engine.Step(60);
         Assert.Equal("Enemies left : 2", UI.enemyText.text);
         var enemies = Object.FindObjectsOfType<AICharacter>();
