@@ -143,6 +143,8 @@ public class UIManager : MonoBehaviour
 
 	static void SortCanvases ()
 	{
+		// Canvases destroyed since the last sort are dropped, as their sorting order can't be read.
+		canvases.RemoveAll (x => x == null);
 		if (canvases.Count > 0)
 		{
 			canvases.Sort (
@@ -172,7 +174,6 @@ public class UIManager : MonoBehaviour
 	public static void Remove (Canvas window)
 	{
 		canvases.Remove (window);
-		canvases.RemoveAll (x => x == null);
 		SortCanvases ();
 		Instance.StartCoroutine (Instance.GetTopWindow ());
 	}
@@ -182,7 +183,6 @@ public class UIManager : MonoBehaviour
 		// The top window is found again after the frame ends, once closing and opening of canvases
 		// have settled.
 		yield return new WaitForEndOfFrame ();
-		canvases.RemoveAll (x => x == null);
 		SortCanvases ();
 		TopCanvas = canvases.FindLast (x => true);
 	}
