@@ -84,7 +84,7 @@ public static class XLocalization
 				// Pipes split columns just like tabs. For example, the row KEY, A, B with
 				// langIndex 1 stores B under KEY.
 				string[] valuePair = row.Split(valueSplitter, System.StringSplitOptions.None).ToArray();
-				// Rows with no separator, such as blank lines, are skipped.
+				// Rows without a column for this language, such as blank lines, are skipped.
 				if (valuePair.Length > langIndex + 1)
 				{
 					// The first row for a key wins; later rows with the same key only log an
