@@ -183,7 +183,7 @@ public class FightningController : MonoBehaviour
             // this reads whichever one FindObjectOfType returned.
             if (Instance.CurrentEnemy == null)
             {
-                SetCurrentEnemy(source.GetComponent<GTAThirdPersonCharacter>());
+                SetCurrentEnemy(damageSource);
             }
         }
     }
@@ -192,6 +192,7 @@ public class FightningController : MonoBehaviour
     {
         if (_comboIndex >= _maxComboIndex)
         {
+            _resetComboTimer = 0;
             return;
         }
         _comboIndex += 1;

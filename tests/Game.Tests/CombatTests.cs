@@ -116,6 +116,11 @@ public class CombatTests : GameTest
         Assert.Equal(100 - 20 * player.strangthParam, enemy.GetComponent<CharLife>().CurrentHealth, 3);
         Assert.Equal(1, player.GetComponent<FightningController>().ComboIndex);
         Assert.Equal(AICharacterState.Attack, enemy.CurrentState);
+        Set(player.GetComponent<FightningController>(), "_maxComboIndex", 1);
+        Engine.Step(4 * 50);
+        enemy.GetComponent<CharLife>().TakeDamage(1, player.gameObject);   // a hit at the top of the combo keeps it going
+        Engine.Step(2 * 50);
+        Assert.Equal(1, player.GetComponent<FightningController>().ComboIndex);
         Engine.Step(5 * 50 + 1);   // 5 s without a hit ends the combo
         Assert.Equal(0, player.GetComponent<FightningController>().ComboIndex);
         Assert.True(player.GetComponent<Animator>().GetFloat("ResetAttack") <= 0f);   // the combo timer ran out
@@ -130,6 +135,9 @@ public class CombatTests : GameTest
         Engine.Build(() => brute = CharacterScene.Npc("Brute", new Vector3(0, 0, 5.5f), CharacterFraction.Enemy));
         var fight = player.GetComponent<FightningController>();
         Set(fight, "_maxActiveEnemies", 2f);
+        Set(fight, "_currentEnemy", null);
+        player.GetComponent<CharLife>().TakeDamage(1, brute.transform.Find("RightHand").gameObject);   // hit by the brute's hand
+        Assert.Equal(brute.TPC, fight.CurrentEnemy);
         Punch();   // the brute joins in through the faction
         Engine.Step(5 * 50);
         Assert.Equal(new[] { "Brute", "Thug" }, fight.Enemies.ConvertAll(e => e.name).OrderBy(n => n));
