@@ -23,13 +23,15 @@ public class RaceTests : QuestTest
         return car.GetComponent<Collider>();
     }
 
-    [Fact]
-    public void Racing_CountdownThenCheckpointsInOrder_WinsTheRace()
+    // A checkpoint race with its countdown timer; needToFinish false leaves the quest to something else.
+    static BaseQuest CheckpointRace(bool needToFinish = true)
     {
         GetCheckPoint.OnEvenetTriggerEnter = new GetCheckPoint.EvenTriggerEnter();
-        var prefab = Prefab("Race", q =>
+        return Prefab("Race", q =>
         {
             var race = q.AddComponent<RaceGame>();
+            race.needToFinish = needToFinish;
+            Ui<Text>("Timer", q).gameObject.AddComponent<RaceTimer>();
             race.OnStartRace = new UnityEngine.Events.UnityEvent();
             race.audioSource = q.AddComponent<AudioSource>();
             race.carsInRace = new GameObject[0];
@@ -45,6 +47,12 @@ public class RaceTests : QuestTest
             start.textTimePosition = Ui<RectTransform>("CountdownPlace", q);
             start.firstGetCheckPoint = race.goCheckPoints.transform.GetChild(0).GetComponent<GetCheckPoint>();
         });
+    }
+
+    [Fact]
+    public void Racing_CountdownThenCheckpointsInOrder_WinsTheRace()
+    {
+        var prefab = CheckpointRace();
         Build(prefab, Prefab("Quest2"));
         Assert.Equal(BaseQuest.QuestType.racing, prefab.questType);
         var car = PlayerCar();
@@ -63,6 +71,20 @@ public class RaceTests : QuestTest
         Engine.Step();
         Assert.False(GTAQuestSystem.inst.CurQuestInGame);
         Assert.Equal(300, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void Racing_WonWithoutFinishingTheQuest_StopsTheTimer()
+    {
+        Build(CheckpointRace(needToFinish: false), Prefab("Quest2"));
+        var car = PlayerCar();
+        var quest = Accept();
+        quest.GetComponentInChildren<StartRacing>().SendMessage("OnTriggerStay", car);
+        Engine.Step(260);
+        foreach (var p in quest.GetComponentsInChildren<GetCheckPoint>()) p.SendMessage("OnTriggerEnter", car);
+        Engine.Step(110 * 50);   // past the timer's 100 s
+        Assert.True(GTAQuestSystem.inst.CurQuestInGame);   // the won race is not lost on time
         Assert.Empty(Engine.Exceptions);
     }
 

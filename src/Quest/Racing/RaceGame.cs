@@ -301,10 +301,10 @@ namespace Quest.Racing
 		/// </summary>
 		public void Winner()
 		{
-			// When needToFinish is false, winning raises no event and does not complete the quest.
+			// When needToFinish is false, winning ends the race but does not complete the quest.
+			OnEndRace.Invoke(true);
 			if (needToFinish)
 			{
-				OnEndRace.Invoke(true);
 				GetComponent<BaseQuest>().Completed(true);
 			}
 		}
