@@ -91,13 +91,11 @@ public class OnTriggerEnterSender : MonoBehaviour
                 if (_lastTime == 0 || Time.time - _lastTime >= _timeNextEnter)
                 {
                     _lastTime = Time.time;
+                    _tempCountSender++;
 
                     return true;
                 }
             }
-
-            // Entries rejected by the count or the delay add to the counter; accepted ones do not.
-            _tempCountSender++;
         }
 
         return false;
