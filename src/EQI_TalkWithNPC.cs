@@ -309,7 +309,7 @@ public class EQI_TalkWithNPC : EventQuestItem
             // player has entered the trigger.
             player = col.gameObject.GetComponent<Animator>();
             
-            EQI_TalkingUI.Show();
+            EQI_TalkingUI.Show(this);
             StartTalking();
         }
     }

@@ -12,11 +12,12 @@ public class EQI_TalkingUI : MonoBehaviour
 
     private EQI_TalkWithNPC _talkingWithNPC;
     private static EQI_TalkingUI _instance;
+    private static EQI_TalkWithNPC _showing;
     // Use this for initialization
     void Awake()
     {
-        // Binds to the first talk spot found when the UI is created.
-        _talkingWithNPC = FindObjectOfType<EQI_TalkWithNPC>();
+        // Binds to the talk spot that Show was called for.
+        _talkingWithNPC = _showing;
     }
 
     private void OnEnable()
@@ -55,12 +56,13 @@ public class EQI_TalkingUI : MonoBehaviour
     /// <summary>
     /// Only one UI exists at a time; a second Show while one is open does nothing.
     /// </summary>
-    public static void Show()
+    public static void Show(EQI_TalkWithNPC talkWithNPC)
     {
         if (_instance != null)
         {
             return;
         }
+        _showing = talkWithNPC;
 
         _instance = Instantiate(Resources.Load<EQI_TalkingUI>("EQI_TalkingUI"));
         UIManager.SetToFront(_instance.GetComponent<Canvas>());

@@ -16,10 +16,11 @@ public class TalkingUI : MonoBehaviour
     TalkingWithNPC _talkingWithNPC;
 
     static TalkingUI _instance;
+    static TalkingWithNPC _showing;
 
     void Awake()
     {
-        _talkingWithNPC = FindObjectOfType<TalkingWithNPC>();
+        _talkingWithNPC = _showing;
     }
 
     void OnEnable()
@@ -60,10 +61,11 @@ public class TalkingUI : MonoBehaviour
         StartCoroutine(PrintMessage(step.message));
     }
 
-    public static void Show()
+    public static void Show(TalkingWithNPC talkingWithNPC)
     {
         if (_instance != null)
             return;
+        _showing = talkingWithNPC;
         _instance = Instantiate(Resources.Load<TalkingUI>("TalkingUI"));
         UIManager.SetToFront(_instance.GetComponent<Canvas>());
     }

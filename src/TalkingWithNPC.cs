@@ -286,7 +286,7 @@ public class TalkingWithNPC : MonoBehaviour
             if (_steps.Count == 0)
                 return;
             player = col.gameObject.GetComponent<Animator>();
-            TalkingUI.Show();
+            TalkingUI.Show(this);
             StartTalking();
         }
     }

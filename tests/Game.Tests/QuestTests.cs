@@ -361,4 +361,41 @@ public class QuestTests : QuestTest
         Assert.Equal(300, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void Talking_SubtitlesFollowTheSpotThePlayerEnters()
+    {
+        Engine.RegisterPrefab("TalkingUI", () =>
+        {
+            var ui = Go("TalkingUI", null, typeof(RectTransform), typeof(Canvas)).AddComponent<TalkingUI>();
+            Set(ui, "_talkingText", Ui<Text>("Subtitle", ui.gameObject));
+            return ui.gameObject;
+        });
+        TalkingWithNPC second = null; GameObject player = null;
+        Engine.Build(() =>
+        {
+            new GameObject("QuestLog").AddComponent<QuestLogSystem>();
+            new GameObject("GameMenu").AddComponent<Canvas>().gameObject.AddComponent<GameMenu>().enabled = false;
+            Ui<UIManager>("Canvas", null);
+            Go("Main Camera", new GameObject("Rig"), typeof(Camera)).tag = "MainCamera";
+            player = new GameObject("Player", typeof(Animator), typeof(Rigidbody), typeof(CapsuleCollider));
+            player.tag = "Player";
+            foreach (string line in new[] { "Hello", "Bye" })
+            {
+                second = new GameObject("Talk").AddComponent<TalkingWithNPC>();
+                Set(second, "_actorsSpawnPoints", new SpawnPointNPCAsset[0]);
+                second.Steps.Add(new TalkingWithNPC.TalkingStep { message = line, actorIsPlayer = true });
+            }
+        });
+        second.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+        Engine.Step(60);   // typed at 30 letters a second
+        var ui = Object.FindObjectOfType<TalkingUI>();
+        Assert.Equal("Bye", ui.GetComponentInChildren<Text>().text);
+        ui.NextStepButton();   // past the last line
+        Engine.Step();
+        Assert.True(ui == null);
+        Assert.False(player.GetComponent<Rigidbody>().isKinematic);   // the player is let go
+        Assert.Equal("Rig", Camera.main.transform.parent.name);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
