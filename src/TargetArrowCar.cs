@@ -1,7 +1,7 @@
 /*
- * Spawns an arrow above this car through JoinArrow on Start and then removes the component. While
- * it is enabled with destroyIsQuestComplete set, it destroys the car whenever GTAQuestSystem
- * raises OnQuestCompleted.
+ * Spawns an arrow above this car through JoinArrow on Start and then removes the component, unless
+ * destroyIsQuestComplete is set: then it stays and destroys the car whenever GTAQuestSystem raises
+ * OnQuestCompleted.
  */
 using UnityEngine;
 
@@ -15,7 +15,8 @@ public class TargetArrowCar : MonoBehaviour
     void Start()
     {
         JoinArrow.TargetArrowCar(gameObject, type, isBigCar);
-        Destroy(this);
+        if (!destroyIsQuestComplete)
+            Destroy(this);
     }
 
     void OnEnable()

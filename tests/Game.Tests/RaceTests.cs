@@ -155,7 +155,13 @@ public class RaceTests : QuestTest
     [Fact]
     public void StopTheCar_CarStoppedNearThePlayer_CompletesQuest()
     {
-        Engine.RegisterPrefab("Target", () => new GameObject("Target", typeof(Rigidbody), typeof(RCC_CarControllerV3)));
+        Engine.RegisterPrefab("Arrow_npc_red", () => Go("Mesh", Go("Arrow", null), typeof(MeshRenderer)).transform.parent.gameObject.AddComponent<ArrowAnimation>().gameObject);
+        Engine.RegisterPrefab("Target", () =>
+        {
+            var car = new GameObject("Target", typeof(Rigidbody), typeof(RCC_CarControllerV3));
+            car.AddComponent<TargetArrowCar>().destroyIsQuestComplete = true;
+            return car;
+        });
         Build(Prefab("Stop", q => q.AddComponent<StopTheCarJob>().car = ((GameObject)Resources.Load("Target")).transform),
             Prefab("Quest2"));
         PlayerCar();
@@ -174,6 +180,7 @@ public class RaceTests : QuestTest
         target.velocity = Vector3.zero;
         Engine.Step();
         Assert.False(GTAQuestSystem.inst.CurQuestInGame);
+        Assert.True(target == null);   // its arrow takes it away with the quest
         Assert.Equal(100, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Empty(Engine.Exceptions);
     }
