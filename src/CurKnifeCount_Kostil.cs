@@ -18,8 +18,7 @@ public class CurKnifeCount_Kostil : MonoBehaviour {
     }
 
     /// <summary>
-    /// The player is looked up again on each enable; if none is tagged Player, Update will fail on
-    /// a null inventory.
+    /// The player is looked up again on each enable, and in Update until one is tagged Player.
     /// </summary>
     void OnEnable()
     {
@@ -37,6 +36,10 @@ public class CurKnifeCount_Kostil : MonoBehaviour {
 
 	void Update ()
     {        
+        if (_characterInventory == null)
+            FindPlayer();
+        if (_characterInventory == null)
+            return;
         // Knife shows only whether it is owned, as 1 or 0; the others show counts.
         if(type == "knife")
             txt.text = _characterInventory.HasWeapon(Weapon.WeaponID.knife) ? "1" : "0"; 

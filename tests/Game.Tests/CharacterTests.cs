@@ -227,12 +227,21 @@ public class CharacterTests : GameTest
     [Fact]
     public void Inventory_KeptInPlayerPrefs_AidAndEnergyUsed()
     {
-        // Before a player exists the buttons wait for one.
+        // Before a player exists the buttons and the counts wait for one.
         Button aid = null, drink = null;
-        Engine.Build(() => { Parts.Add<UseAid>(aid = Parts.Ui<Button>("Aid")); Parts.Add<UseEnergetic>(drink = Parts.Ui<Button>("Drink")); });
+        Text count = null;
+        Engine.Build(() =>
+        {
+            Parts.Add<UseAid>(aid = Parts.Ui<Button>("Aid"));
+            Parts.Add<UseEnergetic>(drink = Parts.Ui<Button>("Drink"));
+            Parts.Add<CurKnifeCount_Kostil>(count = Parts.Ui<Text>("AidCount")).type = "aid";
+        });
         Engine.Step(2);
         Click(aid);
         Click(drink);
+        Engine.Build(() => Parts.Player().GetComponent<CharInventory>().AidKit = 2);
+        Engine.Step();
+        Assert.Equal("2", count.text);
         Assert.Empty(Engine.Exceptions);
         Engine.Reset();
 
