@@ -53,11 +53,15 @@ public class UINotification : MonoBehaviour, IPointerClickHandler
 	}
 		
 	/// <summary>
-	/// Callers pass a parameters object, such as one of the UINotificationParameters presets,
-	/// because its anchor, size and animation are read unconditionally below.
+	/// Without a parameters object the panel takes the TopSmall preset.
 	/// </summary>
 	void Setup(Sprite icon, string message, float showTime = 0f, bool hideOnClickOnScreen = false, UINotificationClickHandler onClick = null, UINotificationParameters parameters = null)
 	{
+		if(parameters == null)
+		{
+			parameters = UINotificationParameters.TopSmall;
+		}
+
 		// A null icon keeps whatever sprite the prefab already has.
 		if(icon != null)
 		{

@@ -147,6 +147,20 @@ public class InterfaceTests : GameTest
     }
 
     [Fact]
+    public void Notification_WithoutParameters_PinsToTheTopAndClosesOnClick()
+    {
+        Parts.RegisterNotice();
+        bool clicked = false;
+        UINotification.ShowNotification(null, "Quest completed", 0f, false, () => clicked = true);
+        var notice = UnityEngine.Object.FindObjectOfType<UINotification>();
+        Assert.Equal(new Vector2(400, 100), notice.notificationPanel.sizeDelta);
+        Assert.Equal(new Vector2(0.5f, 1f), notice.notificationPanel.pivot);
+        Click(notice.notificationPanel.GetComponent<Button>());
+        Engine.Step();
+        Assert.True(clicked && notice == null);
+    }
+
+    [Fact]
     public void Collection_FragmentsFillCardsInOrder_AndCardsOpenOnlyInOrder()
     {
         Engine.RegisterPrefab("CollectionUI", () =>
