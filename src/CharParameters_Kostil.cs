@@ -156,10 +156,7 @@ public class CharParameters_Kostil : MonoBehaviour {
         {
             tpc.staminaParam = max_stamina;
             tpc.strangthParam = max_strangth;
-            // The raw speed value is applied here, not the square-root curve used by the Max_speed
-            // setter, so the multiplier differs until the setter is next used (at 3 this gives 3
-            // rather than 2).
-            tpc.m_AnimSpeedMultiplier = max_speed;
+            tpc.m_AnimSpeedMultiplier = 1f + Mathf.Sqrt((max_speed - 1f) / 2f);
         }
         if (clf)
         {

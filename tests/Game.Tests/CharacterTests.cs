@@ -118,7 +118,9 @@ public class CharacterTests : GameTest
     {
         XLocalization.langIndex = 0;
         XLocalization.language = "English";
+        PlayerPrefs.SetFloat("max_speedWhiteMan", 3);
         BuildUpgradePanel();
+        Assert.Equal(2f, CharParameters_Kostil.inst.tpc.m_AnimSpeedMultiplier, 3);   // speed 3 as its upgrade gives it
         var buy = Stat("Health", panel).AddComponent<BuySkillPoint>();
         panel.SetActive(true);
         Engine.Step();
