@@ -128,7 +128,7 @@ public class JobsGenerator : MonoBehaviour {
         // create job!
         timeForJobCur = timeForJob;
         int ww = Random.Range(0, 2);
-        if (ww == 0) ww = 1; else ww = 0; // destroy is not enable!
+        if (ww == 0) ww = 1; // destroy is not enable!
         if (ww == 0)
         {
             messageDestrEnems.GetComponent<Text>().text = "Destroy Enemie";

@@ -78,7 +78,7 @@ public class EventQuestTests : QuestTest
             jobs = new GameObject("Jobs").AddComponent<JobsGenerator>();
             Go("Spot", jobs.gameObject);
             var job = ((GameObject)Resources.Load("Job")).transform;
-            jobs.prefs = new[] { job, job };
+            jobs.prefs = new[] { new GameObject("DestroyEnemies").transform, job };   // the first is not offered
             jobs.messageDestrEnems = Ui<Text>("Message", null).transform;
             jobs.messageRatingProblem = new GameObject("RatingProblem").transform;
             jobs.progress = Ui<Image>("Progress", null);
