@@ -61,12 +61,19 @@ public class CharParameters_Kostil : MonoBehaviour {
         set
         {
             this.max_speed = value;
-            // Maps the upgrade level to an animation multiplier with diminishing growth: 1 gives
-            // 1.0, 3 gives 2.0, 5 gives about 2.41.
-            this.tpc.m_AnimSpeedMultiplier = 1f + Mathf.Sqrt((this.max_speed - 1f) / 2f);
+            this.tpc.m_AnimSpeedMultiplier = AnimSpeedMultiplier;
             this.onChangeMax_speed.Invoke(this.max_speed);
             SaveParams();
         }
+    }
+
+    /// <summary>
+    /// Maps the speed level to an animation multiplier with diminishing growth: 1 gives 1.0, 3
+    /// gives 2.0, 5 gives about 2.41.
+    /// </summary>
+    float AnimSpeedMultiplier
+    {
+        get { return 1f + Mathf.Sqrt((this.max_speed - 1f) / 2f); }
     }
 
     public float Max_strangth
@@ -156,7 +163,7 @@ public class CharParameters_Kostil : MonoBehaviour {
         {
             tpc.staminaParam = max_stamina;
             tpc.strangthParam = max_strangth;
-            tpc.m_AnimSpeedMultiplier = 1f + Mathf.Sqrt((max_speed - 1f) / 2f);
+            tpc.m_AnimSpeedMultiplier = AnimSpeedMultiplier;
         }
         if (clf)
         {
