@@ -120,11 +120,17 @@ static class QuestScene
         return p;
     }
 
-    /// <summary>An NPC prefab of the given type in the NpcAsset, as the spawners take them.</summary>
-    public static void Npc(NpcTypes.NpcType type)
+    /// <summary>The arrows that JoinArrow hangs over targets.</summary>
+    public static void Arrows()
     {
         foreach (string arrow in new[] { "Arrow_npc_red", "Arrow_npc_green" })
             Engine.RegisterPrefab(arrow, () => Go("Mesh", Go(arrow, null), typeof(MeshRenderer)).transform.parent.gameObject.AddComponent<ArrowAnimation>().gameObject);
+    }
+
+    /// <summary>An NPC prefab of the given type in the NpcAsset, as the spawners take them.</summary>
+    public static void Npc(NpcTypes.NpcType type)
+    {
+        Arrows();
         Engine.RegisterPrefab("Npc", () => new GameObject("Npc", typeof(Animator), typeof(GTAThirdPersonCharacter), typeof(AICharacter)));
         NpcAsset.Instance.Npcs = new List<NpcItem> { new NpcItem { npcType = type, npcPrefab = ((GameObject)Resources.Load("Npc")).transform } };
         if (TrafficEventMaster.Instance == null) Engine.Build(() => new GameObject("Masters", typeof(NPCEventMaster), typeof(TrafficEventMaster)));

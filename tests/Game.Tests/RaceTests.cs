@@ -155,7 +155,7 @@ public class RaceTests : QuestTest
     [Fact]
     public void StopTheCar_CarStoppedNearThePlayer_CompletesQuest()
     {
-        Engine.RegisterPrefab("Arrow_npc_red", () => Go("Mesh", Go("Arrow", null), typeof(MeshRenderer)).transform.parent.gameObject.AddComponent<ArrowAnimation>().gameObject);
+        Arrows();
         Engine.RegisterPrefab("Target", () =>
         {
             var car = new GameObject("Target", typeof(Rigidbody), typeof(RCC_CarControllerV3));
